@@ -1,0 +1,33 @@
+using UnityEngine;
+/// <summary>
+/// Debug aid: pressing O logs every child UISprite whose spriteName equals strSprite, then the
+/// total.
+/// </summary>
+public class FindSprite : MonoBehaviour {
+
+	public string strSprite = string.Empty;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	void Update () {
+ 
+	    if (Input.GetKeyUp(KeyCode.O))
+		{
+			// Only active children are returned, so hidden sprites are not counted.
+			UISprite [] obj = (UISprite[]) GetComponentsInChildren<UISprite>();
+			int nCnt = 0;
+			for( int i = 0; i < obj.Length; i++ )
+			{
+				if( obj[i].spriteName == strSprite )
+				{
+					Debug.Log("Find Sprite :" + obj[i].name );
+					nCnt++;
+				}
+			}
+			
+			Debug.Log( strSprite + " : " + nCnt + " Sprites Found" );
+		}
+	}
+}
