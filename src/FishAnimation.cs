@@ -49,7 +49,8 @@ public class FishAnimation : MonoBehaviour
 	{
 		switch( reason )
 		{
-			case MainRoot.SceneEventChangeReason.EndMenuScene:
+			case MainRoot.SceneEventChangeReason.MainGameScene:
+			case MainRoot.SceneEventChangeReason.DefenseGameScene:
 			{
 				// Deactivating stops Update, freezing the fish until the menu returns.
 				gameObject.SetActive(false);

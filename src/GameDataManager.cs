@@ -6,6 +6,17 @@ using UnityEngine;
 
 public class GameDataManager : MonoBehaviour
 {
+	// Index into CurrentUpgradeLevel, in the order UIConnect.UpgradeCharacQuery saves the upgrade columns.
+	public enum UpgradeKeyIndex
+	{
+		UPGRADE_HINTTHROW = 0,
+		UPGRADE_CREATESHELL,
+		UPGRADE_MANYLINKCREATE,
+		UPGRADE_FEVERTIME,
+		UPGRADE_COMBODEALY,
+		UPGRADE_GOLDINCREASE,
+		UPGRADE_LASTPANGSCORE,
+	}
     /// <summary>
     /// Upper bound for sea-creature slots; CurrentWhaleLevel below is sized to the same count of
     /// five.

@@ -102,6 +102,18 @@ public class ItemTreasureData
 
 
 public class GameItemDataSettings : MonoBehaviour {
+
+	// Index into ItemDataList (and EditorItemData), in the order of the Free*Item columns.
+	public enum ItemList
+	{
+		ITEM_HINT = 0,
+		ITEM_TIME,
+		ITEM_BOMB,
+		ITEM_TIME_X_2,
+		ITEM_SORT,
+		ITEM_SCORE_X_2,
+		ITEM_WHISTLE,
+	}
  
     private MainRoot            MainRootScript;
 	

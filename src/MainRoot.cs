@@ -163,6 +163,14 @@ public class MainRoot : MonoBehaviour
 		
 		PopupEventScene,		// Popup Event Scene
 	}
+	// The pet kind: index into GameDataManager.CurrentWhaleLevel and UserScoreTableScript.WhaleList.
+	public enum WhaleStateType
+	{
+		Whale = 0,
+		KillerWhale,
+		Shark,
+		MantaRay,
+	}
 	public enum MainGameEventChangeReason
 	{
 		None = 0,

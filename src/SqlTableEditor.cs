@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
  
 using UnityEngine;
 
@@ -447,15 +446,15 @@ public class SqlTableEditor : MonoBehaviour
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.CurrentWhaleState.ToString()].ToString() );
                 DataManagerScript.CurrentWhaleState                                                               = nValue;
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.WhaleLevel.ToString()].ToString() );
-                DataManagerScript.CurrentWhaleLevel[(int)GameDataManager.eWhaleType.WHALE_WHALE]                  = nValue;
-                if (DataManagerScript.CurrentWhaleLevel[(int)GameDataManager.eWhaleType.WHALE_WHALE] < 1)
-                    DataManagerScript.CurrentWhaleLevel[(int)GameDataManager.eWhaleType.WHALE_WHALE] = 1;
+                DataManagerScript.CurrentWhaleLevel[(int)MainRoot.WhaleStateType.Whale]                  = nValue;
+                if (DataManagerScript.CurrentWhaleLevel[(int)MainRoot.WhaleStateType.Whale] < 1)
+                    DataManagerScript.CurrentWhaleLevel[(int)MainRoot.WhaleStateType.Whale] = 1;
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.KillerWhaleLevel.ToString()].ToString() );
-                DataManagerScript.CurrentWhaleLevel[(int)GameDataManager.eWhaleType.WHALE_KILLER]                 = nValue;
+                DataManagerScript.CurrentWhaleLevel[(int)MainRoot.WhaleStateType.KillerWhale]                 = nValue;
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.SharkLevel.ToString()].ToString() );
-                DataManagerScript.CurrentWhaleLevel[(int)GameDataManager.eWhaleType.WHALE_SHARK]                  = nValue;
+                DataManagerScript.CurrentWhaleLevel[(int)MainRoot.WhaleStateType.Shark]                  = nValue;
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.MantaRayLevel.ToString()].ToString() );
-                DataManagerScript.CurrentWhaleLevel[(int)GameDataManager.eWhaleType.WHALE_MATARAY]                = nValue;
+                DataManagerScript.CurrentWhaleLevel[(int)MainRoot.WhaleStateType.MantaRay]                = nValue;
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.FreeHintItem.ToString()].ToString() );
                 ItemDataScript.ItemDataList[(int)GameItemDataSettings.ItemList.ITEM_HINT].ItemCount                       = nValue;
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.FreeTimeItem.ToString()].ToString() );

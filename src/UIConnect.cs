@@ -1931,25 +1931,25 @@ public class UIConnect : MonoBehaviour {
 
         switch(nSlot)
         {
-            case (int)UIItemSelectList.hintScope:
+            case (int)GameItemDataSettings.ItemList.ITEM_HINT:
                 retQueryStr += ", AP_UserBaseTableInfo.FreeHintItem=" + nItemCount.ToString();
                 break;
-            case (int)UIItemSelectList.timeItem:
+            case (int)GameItemDataSettings.ItemList.ITEM_TIME:
                 retQueryStr += ", AP_UserBaseTableInfo.FreeTimeItem=" + nItemCount.ToString();
                 break;
-            case (int)UIItemSelectList.starFishBomb:
+            case (int)GameItemDataSettings.ItemList.ITEM_BOMB:
                 retQueryStr += ", AP_UserBaseTableInfo.FreeBoomItem=" + nItemCount.ToString();
                 break;
-            case (int)UIItemSelectList.feverTime:
+            case (int)GameItemDataSettings.ItemList.ITEM_TIME_X_2:
                 retQueryStr += ", AP_UserBaseTableInfo.FreeFeverItem=" + nItemCount.ToString();
                 break;
-            case (int)UIItemSelectList.lineUp:
+            case (int)GameItemDataSettings.ItemList.ITEM_SORT:
                 retQueryStr += ", AP_UserBaseTableInfo.FreeLineupItem=" + nItemCount.ToString();
                 break;
-            case (int)UIItemSelectList.pointUp:
+            case (int)GameItemDataSettings.ItemList.ITEM_SCORE_X_2:
                 retQueryStr += ", AP_UserBaseTableInfo.FreeScoreItem=" + nItemCount.ToString();
                 break;
-            case (int)UIItemSelectList.whistle:
+            case (int)GameItemDataSettings.ItemList.ITEM_WHISTLE:
                 retQueryStr += ", AP_UserBaseTableInfo.FreeWhistleItem=" + nItemCount.ToString();
                 break;
         }

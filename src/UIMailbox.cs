@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Vectrosity;
-using Boomlagoon.JSON;
 using System.Collections.Generic;
 
 public class UIMailbox : MonoBehaviour

@@ -400,7 +400,7 @@ public class UIMessagePopup : MonoBehaviour {
 			GameObject GUIManagerObject = GameObject.Find("GUISound");
 			GUISound GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
 			GUISoundScript.UIButtonSound();
-			if(MainRootScript.MainGameEventReason == pang.mgr.PangManager.GameEventReason.Start){
+			if(MainRootScript.MainGameEventReason == MainRoot.MainGameEventChangeReason.None){
 				GUIManagerScript.OpenBuyGoldPopup();
 				UIStartRankScript.SetStartSpriteEnable(false);
 				UIStartRankScript.enStartFalg = UIStartRank.StartFlag.None;
@@ -411,7 +411,7 @@ public class UIMessagePopup : MonoBehaviour {
 			GUIManagerObject = GameObject.Find("GUISound");
 			GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
 			GUISoundScript.UIButtonSound();
-			if(MainRootScript.MainGameEventReason == pang.mgr.PangManager.GameEventReason.Start){
+			if(MainRootScript.MainGameEventReason == MainRoot.MainGameEventChangeReason.None){
 				GUIManagerScript.OpenShellBuyPopup();
 				UIStartRankScript.SetStartSpriteEnable(false);
 				UIStartRankScript.enStartFalg = UIStartRank.StartFlag.None;

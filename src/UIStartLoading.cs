@@ -60,9 +60,9 @@ public class UIStartLoading : MonoBehaviour {
 	void Update ()
 	{
 
-		// Everything below runs only while the scene reason lies between ConnectDatabaseScene and
-		// SelectUserInfomationScene, so the enum order of those values matters.
-		if( (MainRoot.SceneEventChangeReason.ConnectDatabaseScene <= MainRootScript.MainSceneEventReason) && (MainRootScript.MainSceneEventReason <= MainRoot.SceneEventChangeReason.SelectUserInfomationScene) )
+		// Everything below runs only while the scene reason lies between StartLoadingScene and
+		// ConnectDatabaseScene, so the enum order of those values matters.
+		if( (MainRoot.SceneEventChangeReason.StartLoadingScene <= MainRootScript.MainSceneEventReason) && (MainRootScript.MainSceneEventReason <= MainRoot.SceneEventChangeReason.ConnectDatabaseScene) )
 		{
 			// bStartLoadingFlag false means the fade-out countdown is pending, set up by
 			// OnStartLoading or DestroyStartLoadingPage.

@@ -183,8 +183,8 @@ public class UIUpgrade : MonoBehaviour
 
         // Gold Sound
         GameObject GoldAudioObject = GameObject.Find ("GUISound");
-        GUISound GUISoundScript = GoldAudioObject.GetComponent<GUISound> ();
-        GUISoundScript.UIPurchaseSound ();
+        GUISound GoldSoundScript = GoldAudioObject.GetComponent<GUISound> ();
+        GoldSoundScript.UIPurchaseSound ();
 
         // The purchase query is sent before the puzzle chances are recalculated for upgrades 1 and
         // 2.
