@@ -40,4 +40,12 @@ public class UIStartRank : MonoBehaviour
 	public void SetCaviarCanel(int nSlot)
 	{
 	}
+
+	public void SetStartRankPage()
+	{
+	}
+
+	public void DestroyStartRankPage()
+	{
+	}
 }
