@@ -33,7 +33,7 @@ namespace StandIn
 
 		public static void Reset()
 		{
-			scene.Clear(); pendingAwake.Clear(); pendingStart.Clear(); coroutines.Clear(); pendingDestroy.Clear();
+			scene.Clear(); kept.Clear(); Errors.Clear(); LevelRequested = -1; pendingAwake.Clear(); pendingStart.Clear(); coroutines.Clear(); pendingDestroy.Clear();
 			FrameCount = 0; QuitRequested = false; Loading = false; BuildingPrefab = false;
 			Time.Reset(); Input.Reset();
 		}
@@ -78,6 +78,37 @@ namespace StandIn
 			GameObject blank = new GameObject(name);
 			blank.placeholder = true;
 			return blank;
+		}
+
+		static readonly List<GameObject> kept = new List<GameObject>();
+
+		internal static void KeepOnLoad(Object obj)
+		{
+			GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
+			while (go.transform.parent != null) { go = go.transform.parent.gameObject; }
+			kept.Add(go);
+		}
+
+		/// A new level replaces the scene: every object not kept by DontDestroyOnLoad goes at once.
+		public static void UnloadLevel()
+		{
+			LevelRequested = -1;
+			foreach (GameObject go in scene.ToArray())
+			{
+				if (go.destroyed || go.transform.parent != null || kept.Contains(go)) { continue; }
+				DestroyTree(go.transform);
+			}
+			pendingDestroy.Clear();
+		}
+
+		/// An object standing for absent prefab content: its engine and NGUI parts are made on demand.
+		public static void MakeBlank(GameObject go) { go.placeholder = true; }
+
+		/// A scene object by name, active or not (for the start's own wiring, not a Unity call).
+		public static GameObject FindAny(string name)
+		{
+			foreach (GameObject go in scene) { if (!go.destroyed && go.name == name) { return go; } }
+			return null;
 		}
 
 		/// One frame: advance the clock, Start what is new, Update, run coroutines, then destroy.
@@ -141,9 +172,21 @@ namespace StandIn
 			return co;
 		}
 
+		/// As in Unity, a script's exception is logged and the frame goes on; the start and the tests read Errors.
+		public static readonly List<string> Errors = new List<string>();
+		static void Fault(string where, Exception e)
+		{
+			string text = where + ": " + e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim();
+			Errors.Add(text);
+			Print("Exception in " + text);
+		}
+
 		static void Step(Coroutine co)
 		{
-			if (!co.routine.MoveNext()) { co.done = true; return; }
+			bool more;
+			try { more = co.routine.MoveNext(); }
+			catch (Exception e) { Fault(co.owner.GetType().Name + " coroutine", e); co.done = true; return; }
+			if (!more) { co.done = true; return; }
 			object w = co.routine.Current;
 			if (w is IEnumerator nested) { w = StartCoroutine(co.owner, nested); }
 			co.waitingOn = w;
@@ -183,7 +226,7 @@ namespace StandIn
 			MethodInfo m = FindMethod(mb.GetType(), name);
 			if (m == null || m.GetParameters().Length != 0) { return null; }
 			try { return m.Invoke(mb, null); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); return null; }
+			catch (TargetInvocationException e) { Fault(mb.GetType().Name + "." + name, e.InnerException); return null; }
 		}
 
 		internal static void Destroy(Object obj)

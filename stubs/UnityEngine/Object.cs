@@ -27,7 +27,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { StandIn.Engine.Destroy(obj); }
 		public static void Destroy(Object obj, float t) { StandIn.Engine.Destroy(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
+		public static void DontDestroyOnLoad(Object obj) { StandIn.Engine.KeepOnLoad(obj); }
 		public static Object Instantiate(Object original) { return StandIn.Engine.Instantiate(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
