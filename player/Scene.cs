@@ -39,7 +39,8 @@ public static class Scene
 		prefabs.Clear();
 		pendingValues.Clear();
 		Engine.Loading = true;
-		foreach (string file in Directory.GetFiles(Path.Combine(settingsDir, "prefabs"), "*.json"))
+		string prefabDir = Path.Combine(settingsDir, "prefabs");
+		foreach (string file in Directory.Exists(prefabDir) ? Directory.GetFiles(prefabDir, "*.json") : new string[0])
 		{
 			Engine.BuildingPrefab = true;
 			prefabs[Path.GetFileNameWithoutExtension(file)] = Make(Path.GetFileNameWithoutExtension(file), JObject.Parse(File.ReadAllText(file)), null);
