@@ -1387,7 +1387,7 @@ public class UIConnect : MonoBehaviour {
                 UIRewardScript.RewardCaviarPos = nSlotPos;
 
                 UIInvenScript.AddCaviar(nSlotPos);
-                strStateItem += ", AP_UserBaseTableInfo.CaviarSlotID='" + MainRootScript.CaviarSlotID + "'"; 
+                strStateItem += "AP_UserBaseTableInfo.CaviarSlotID='" + MainRootScript.CaviarSlotID + "'"; 
                 strStateItem += ", AP_UserBaseTableInfo.CaviarID='" + MainRootScript.CaviarID + "'";
                 strStateItem += ", AP_UserBaseTableInfo.CaviarLevel='" + MainRootScript.CaviarLevel + "'";
                 strStateItem += ", AP_UserBaseTableInfo.CaviarBookList='" + MainRootScript.CaviarBookList + "'";
