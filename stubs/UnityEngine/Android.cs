@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Android JNI bridge (AndroidJavaClass/AndroidJavaObject/AndroidJNI): there is
-// no phone here, so every call prints the Java method and its arguments and does nothing else.
+// no phone here, so every call prints the Java method and its arguments and does nothing else (a purchase
+// request is also answered by the store stand-in, stubs/Store.cs).
 using System;
 using System.Linq;
 
@@ -12,6 +13,7 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args)
 		{
 			StandIn.Engine.Print("Android " + javaName + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")");
+			StandIn.Store.Answer(methodName, args);
 		}
 		public T Call<T>(string methodName, params object[] args)
 		{
