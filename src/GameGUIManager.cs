@@ -294,7 +294,7 @@ public class GameGUIManager : MonoBehaviour
 	}
 
 	//---------------------------------------------------------------------
-	// Entering the lobby: terms, story, name, notices, attendance.
+	// Entering the lobby: terms, story, notices, attendance.
 	//---------------------------------------------------------------------
 	void OpenEntryPopups ()
 	{
@@ -326,11 +326,6 @@ public class GameGUIManager : MonoBehaviour
 		{
 			EntryPopupList.Add( PopupPage.Condition );
 			EntryPopupList.Add( PopupPage.Story );
-		}
-		// A user without a name must enter one first.
-		if( MainRootScript.userName.Length <= 0 )
-		{
-			EntryPopupList.Add( PopupPage.Profile );
 		}
 		int Today = MainRootScript.CurrentDateTime.Day;
 		bool bText = MainRootScript.strNoticeInfo.Length > 0 && DataManagerScript.NoticeDay != Today;
@@ -368,11 +363,6 @@ public class GameGUIManager : MonoBehaviour
 		case PopupPage.Story :
 			OpenPopupObject( PopupPage.Story, StoryPopupPrefab );
 			UIStoryScript.SetStoryPage();
-			break;
-		case PopupPage.Profile :
-			bProfilePopup = false;
-			OpenPopupObject( PopupPage.Profile, ProfilePopupPrefab );
-			UIProfileScript.SetProfilePage();
 			break;
 		case PopupPage.Notice :
 			OpenPopupObject( PopupPage.Notice, NoticePopupPrefab );
@@ -553,13 +543,6 @@ public class GameGUIManager : MonoBehaviour
 		case PopupPage.Notice :
 		case PopupPage.Attendance :
 			NextEntryPopup();
-			break;
-		case PopupPage.Profile :
-			if( bProfilePopup == false )
-			{
-				bProfilePopup = true;
-				NextEntryPopup();
-			}
 			break;
 		}
 
