@@ -213,7 +213,7 @@ public class UserScoreTableScript : MonoBehaviour
 				GroupRankScoreTableList.Add(UserScoreTable);
 				nCalcGroup++;
 			}
-			if(nCurrRankOrder <= 100)
+			else if(nCurrRankOrder <= 100)
 			{
 				GroupRankScoreTableList.Add(UserScoreTable);
 				nCalcGroup++;
@@ -582,8 +582,8 @@ public class UserScoreTableScript : MonoBehaviour
 		}
 		
 		
-		// Assigns the same list object, so the sort below also reorders AllRankScoreTableList.
-		AllRankLastScoreTableList = AllRankScoreTableList;
+		// Built from every score entry: at load this runs before SortScoreTable fills AllRankScoreTableList.
+		AllRankLastScoreTableList = new List<stUserScoreTable>(dicScoreTableList.Values);
 	
 		AllRankLastScoreTableList.Sort(new UserLastScoreComparer());		
 		
