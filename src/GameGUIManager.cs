@@ -125,7 +125,6 @@ public class GameGUIManager : MonoBehaviour
 
 	// Popups still to show on entering the lobby, in order.
 	List<PopupPage> EntryPopupList = new List<PopupPage>();
-	bool bEntryMessage;			// a version/block/maintenance message stops the lobby
 	bool bNoticeTextPage;		// the text notice page is set in the open notice popup
 	bool bFirstLobby = true;	// the next lobby entry is the first after loading
 	bool bLobby;				// the lobby page is set (UIStartMenu.MainSceneUpdate runs)
@@ -229,10 +228,10 @@ public class GameGUIManager : MonoBehaviour
 			UIStartLoadingScript.DestroyStartLoadingPage();
 		}
 
-		// Leaving a game from the pause menu (return or restart) comes straight here.
+		// Leaving a game from the pause menu (return or restart) comes straight here: the round ends
+		// as at its normal end (UIMainGame), without a result.
 		if( PrevReason == MainRoot.SceneEventChangeReason.PauseGameMenuScene )
 		{
-			UIMainGameScript.DestroyMainGamePage();
 			MainRootScript.OnActiveMainGameEventChanged( MainRoot.MainGameEventChangeReason.None );
 		}
 
@@ -252,7 +251,6 @@ public class GameGUIManager : MonoBehaviour
 			// SetStartRankPage reads StartRankType (1 restart: straight to the item selection, 2 lobby).
 			UIStartRankScript.SetStartRankPage();
 		}
-		StartRankType = 0;
 
 		if( ResultGamePopup )
 		{
@@ -302,19 +300,16 @@ public class GameGUIManager : MonoBehaviour
 		// A server version of 0 means none was given.
 		if( MainRootScript.Inspect )
 		{
-			bEntryMessage = true;
 			OpenMessagePopup( UIMessagePopup.PopupType.INSPECT, UIMessagePopup.PopupStyle.POPUP_OK, 0, 0, "서버 점검 중입니다. 잠시 후 다시 접속해 주세요." );
 			return;
 		}
 		if( MainRootScript.BlockUser != 0 )
 		{
-			bEntryMessage = true;
 			OpenMessagePopup( UIMessagePopup.PopupType.BLOCKUSER, UIMessagePopup.PopupStyle.POPUP_OK, 0, 0, "이용이 제한된 계정입니다." );
 			return;
 		}
 		if( MainRootScript.ServerGameVersion != 0 && MainRootScript.ServerGameVersion != MainRootScript.CurrentGameVersion )
 		{
-			bEntryMessage = true;
 			OpenMessagePopup( UIMessagePopup.PopupType.DIFGAMEVERSION, UIMessagePopup.PopupStyle.POPUP_OK, 0, 0, "새로운 버전이 있습니다. 업데이트 후 이용해 주세요." );
 			return;
 		}
@@ -655,16 +650,15 @@ public class GameGUIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Back from an app pause: the lobby refreshes the shell (heart) refill and saves it.
+	/// Back from an app pause, with MainRoot's clock moved on: the lobby's shell (heart) timer is
+	/// worked out again; shells that came due are added and saved (AddHeart query) by UIStartRank.
 	/// </summary>
 	public void ResumeAddHeart ()
 	{
-		if( MainRootScript.MainSceneEventReason != MainRoot.SceneEventChangeReason.StartMenuScene || ConnectPopupObject != null )
+		if( bLobby )
 		{
-			return;
+			UIStartRankScript.SetHeartSprite();
 		}
-		UIStartRankScript.SetHeartSprite();
-		OpenQueryPopup( UIConnect.ConnectFlag.AddHeart );
 	}
 
 	//---------------------------------------------------------------------

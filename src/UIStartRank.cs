@@ -558,12 +558,4 @@ public class UIStartRank : MonoBehaviour {
 			nDrawCurrentReward = value^MainRootScript.KeyCode;
 		}
 	}
-
-	public void SetStartRankPage()
-	{
-	}
-
-	public void DestroyStartRankPage()
-	{
-	}
 }
