@@ -299,6 +299,7 @@ namespace StandIn
 			GameObject go = new GameObject(source.name);
 			BuildingPrefab = wasPrefab;
 			go.activeSelfFlag = source.activeSelfFlag;
+			go.placeholder = source.placeholder;
 			go.transform.localPosition = source.transform.localPosition;
 			go.transform.localScale = source.transform.localScale;
 			go.transform.localRotation = source.transform.localRotation;
