@@ -30,11 +30,10 @@ public class PuzzleManager : MonoBehaviour
 	public int PuzzleHeight = 7;
 
 	/// <summary>
-	/// Prefabs: the tile (GamePuzzleScript), the chain line (DrawPuzzleLine), the flying
-	/// gold/time/star/damage effect (PuzzleItemEffectScript) and the fever jellyfish.
+	/// Prefabs: the tile (GamePuzzleScript), the flying gold/time/star/damage effect
+	/// (PuzzleItemEffectScript) and the fever jellyfish.
 	/// </summary>
 	public GameObject PuzzlePrefab;
-	public GameObject DrawLinePrefab;
 	public GameObject PuzzleItemEffectPrefab;
 	public GameObject JellyfishPrefab;
 
@@ -148,12 +147,7 @@ public class PuzzleManager : MonoBehaviour
 		SoundObject = GameObject.Find("GUIVoiceSound");
 		GUIVoiceSoundScript = SoundObject.GetComponent<GUIVoiceSound>();
 		ParentPuzzle = GameObject.Find("ParentPuzzle");
-
-		// The line object sits at the screen centre, so its local space (DrawPuzzleLine takes the
-		// pointer through InverseTransformPoint) is the board space and vecPuzzleLinePosition
-		// holds the same cell centres as the tiles.
-		GameObject LineObject = (GameObject)Instantiate(DrawLinePrefab);
-		LineObject.transform.localPosition = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0.0f);
+		GameObject LineObject = GameObject.Find("PuzzleLine");
 		DrawPuzzleLineScript = LineObject.GetComponent<DrawPuzzleLine>();
 	}
 
@@ -242,7 +236,7 @@ public class PuzzleManager : MonoBehaviour
 		{
 			for (int j = 0; j < PuzzleHeight; j++)
 			{
-				vecPuzzleLinePosition[i, j] = GetPuzzlePosition(i * PuzzleHeight + j);
+				vecPuzzleLinePosition[i, j] = GetLinePosition(i * PuzzleHeight + j);
 			}
 		}
 
@@ -296,6 +290,16 @@ public class PuzzleManager : MonoBehaviour
 		int nColumn = nPositionID / PuzzleHeight;
 		int nRow = nPositionID % PuzzleHeight;
 		return new Vector3(PuzzleStartPosition.x + nColumn * PuzzleSize, PuzzleStartPosition.y - nRow * PuzzleSize, 0.0f);
+	}
+
+	/// <summary>
+	/// Cell centre in the line's local space. DrawPuzzleLine takes the pointer in screen pixels
+	/// through its InverseTransformPoint, so the cell's screen point goes the same way.
+	/// </summary>
+	Vector3 GetLinePosition(int nPositionID)
+	{
+		Vector3 vecScreen = GetPuzzlePosition(nPositionID) + new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0.0f);
+		return DrawPuzzleLineScript.transform.InverseTransformPoint(vecScreen);
 	}
 
 	/// <summary>
@@ -669,7 +673,7 @@ public class PuzzleManager : MonoBehaviour
 
 		PuzzleScript.SelectedPuzzle();
 		DrawPuzzleLineScript.SetSelectedPuzzleID(PuzzleScript.PuzzleID);
-		DrawPuzzleLineScript.ShowDrawLine(GetPuzzlePosition(nPosition), nPosition);
+		DrawPuzzleLineScript.ShowDrawLine(GetLinePosition(nPosition), nPosition);
 		GUISoundScript.PuzzleSelectedSound(lstSelectedPosition.Count);
 	}
 
@@ -706,7 +710,7 @@ public class PuzzleManager : MonoBehaviour
 				}
 			}
 
-			DrawPuzzleLineScript.RedoDrawLine(GetPuzzlePosition(nPosition), nPosition);
+			DrawPuzzleLineScript.RedoDrawLine(GetLinePosition(nPosition), nPosition);
 			return;
 		}
 
@@ -730,7 +734,7 @@ public class PuzzleManager : MonoBehaviour
 		}
 
 		PuzzleScript.SelectedPuzzle();
-		DrawPuzzleLineScript.ShowDrawLine(GetPuzzlePosition(nPosition), nPosition);
+		DrawPuzzleLineScript.ShowDrawLine(GetLinePosition(nPosition), nPosition);
 		GUISoundScript.PuzzleSelectedSound(lstSelectedPosition.Count);
 	}
 
