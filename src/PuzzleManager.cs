@@ -635,7 +635,9 @@ public class PuzzleManager : MonoBehaviour
 	{
 		if (Input.GetMouseButtonDown(0) == true)
 		{
-			if (bSelectPuzzle == false && bDestroyRelease == false)
+			// A new chain may start while the last one's holes wait to be refilled; the refill
+			// then waits for its release.
+			if (bSelectPuzzle == false)
 			{
 				SelectPuzzleStart(GetScreenPosition2PuzzleID(Input.mousePosition));
 			}
