@@ -240,9 +240,11 @@ public class PuzzleManager : MonoBehaviour
 			}
 		}
 
+		// Each column is filled from the bottom up, so the many-link chance can copy the tile below.
 		Vector3 vecFallHeight = new Vector3(0.0f, PuzzleSize * PuzzleHeight, 0.0f);
-		for (int i = 0; i < PuzzleWidth * PuzzleHeight; i++)
+		for (int n = 0; n < PuzzleWidth * PuzzleHeight; n++)
 		{
+			int i = (n / PuzzleHeight) * PuzzleHeight + PuzzleHeight - 1 - n % PuzzleHeight;
 			if (MainRootScript.bDefenseMode == true)
 			{
 				CreatePuzzle(i, GetRandomPuzzleID(i), GetPuzzlePosition(i));
