@@ -25,6 +25,7 @@ public class GameGUIManager : MonoBehaviour
 	public GameObject AttendancePopupPrefab;
 	public GameObject MainMenuPopupPrefab;
 	public GameObject MainHelpPopupPrefab;
+	public GameObject ShipListPopupPrefab;
 	public GameObject LeadGamePopupPrefab;
 	public GameObject OptionPopupPrefab;
 	public GameObject ProfilePopupPrefab;
@@ -760,6 +761,12 @@ public class GameGUIManager : MonoBehaviour
 	{
 		OpenPopupObject( PopupPage.MainHelp, MainHelpPopupPrefab );
 		UIMainHelpScript.SetMainHelpPage();
+	}
+
+	public void OpenShipListPopup ()
+	{
+		OpenPopupObject( PopupPage.ShipList, ShipListPopupPrefab );
+		UIShipListScript.SetShipListPopupPage();
 	}
 
 	//---------------------------------------------------------------------

@@ -165,6 +165,8 @@ public class PuzzleManager : MonoBehaviour
 			break;
 		case MainRoot.SceneEventChangeReason.StartMenuScene:
 			DestroyPuzzleBoard();
+			// The ships left from a defense round go, and the next one starts at the first stage.
+			ShipScript.Release();
 			break;
 		}
 	}
@@ -1736,14 +1738,16 @@ public class PuzzleManager : MonoBehaviour
 
 	/// <summary>
 	/// Freezes one column: the tiles show ice and cannot be picked until each tile's freeze runs
-	/// out and it calls FreezeRelease.
+	/// out and it calls FreezeRelease. A tile made this frame has not found its sprites yet (its
+	/// Start would undo the ice), so it is left as it is.
 	/// </summary>
 	public void FreezePuzzle(int nColumn)
 	{
 		for (int i = 0; i < PuzzleHeight; i++)
 		{
 			int nPosition = nColumn * PuzzleHeight + i;
-			if (dicPuzzleObject.ContainsKey(nPosition) == false || lstSelectedPosition.Contains(nPosition) == true)
+			if (dicPuzzleObject.ContainsKey(nPosition) == false || lstSelectedPosition.Contains(nPosition) == true ||
+				IsCreatePuzzle(dicPuzzleObject[nPosition]) == true)
 			{
 				continue;
 			}

@@ -117,12 +117,34 @@ public class UIStartRank : MonoBehaviour {
 		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
 		SoundScript.UIStartButtonSound();  
 		
-		// The first press opens the item selection; the next one starts the game from it.
+		// The first press opens the item selection for the puzzle round; the next one starts the
+		// game from it.
 		if(enStartFalg == StartFlag.None){
+			MainRootScript.bDefenseMode = false;
 			OpenItemSelect();
 		} else if(enStartFalg == StartFlag.ItemSelect){
 			UIItemSelectScript.OnGameStartClick();
 		}
+	}
+	
+	/// <summary>
+	/// The defense button: the ship list shows the ships and how far the player has cleared, and
+	/// the item selection opens beneath it for a defense round (MainRoot.SetStartGame). The round
+	/// stays chosen for a restart, until the start button's first press chooses the puzzle round.
+	/// </summary>
+	public void OnDefenseClick(){
+		if(enStartFalg == StartFlag.GameStart){
+			return;
+		}
+		
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		MainRootScript.bDefenseMode = true;
+		OpenItemSelect();
+		GUIManagerScript.OpenShipListPopup();
+		SetStartSpriteEnable(false);
 	}
 	
 	void OpenItemSelect(){

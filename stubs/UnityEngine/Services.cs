@@ -224,13 +224,32 @@ namespace UnityEngine
 		public float normalizedTime;
 	}
 
-	/// No animation runs here: parameters are kept, and the state is always the entry state at its end.
-	public class Animator : Behaviour
+	/// No animation runs here: parameters are kept. The controller's transitions are given in the object's settings:
+	/// a bool parameter named in BoolStates, set true, enters that state (full name, e.g. "Layer.State"), which plays
+	/// for StateLength seconds (normalizedTime 0 to 1) and replays while the parameter stays true; otherwise the
+	/// state is the entry state at its end.
+	public class Animator : Behaviour, StandIn.ICloneFix
 	{
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public void SetBool(string name, bool value) { bools[name] = value; }
+		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		public Dictionary<string, string> BoolStates = new Dictionary<string, string>();
+		public float StateLength = 1f;
+		string parameter;
+		float enteredAt;
+		public void SetBool(string name, bool value)
+		{
+			bools[name] = value;
+			if (value && BoolStates.ContainsKey(name)) { parameter = name; enteredAt = Time.time; }
+		}
 		public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { nameHash = 0, normalizedTime = 1f }; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+		{
+			if (parameter == null) { return new AnimatorStateInfo { nameHash = 0, normalizedTime = 1f }; }
+			float t = (Time.time - enteredAt) / StateLength;
+			if (t >= 1f && GetBool(parameter)) { enteredAt += StateLength * (int)t; t -= (int)t; }
+			else if (t >= 1f) { parameter = null; return new AnimatorStateInfo { nameHash = 0, normalizedTime = 1f }; }
+			return new AnimatorStateInfo { nameHash = StringToHash(BoolStates[parameter]), normalizedTime = t };
+		}
 		public static int StringToHash(string name) { return name.GetHashCode(); }
+		void StandIn.ICloneFix.AfterClone() { bools = new Dictionary<string, bool>(bools); BoolStates = new Dictionary<string, string>(BoolStates); }
 	}
 }
