@@ -66,12 +66,19 @@ public static class Commands
 		if (main != null) { sb.AppendLine("scene " + main.MainSceneEventReason + " / " + main.MainGameEventReason); }
 		foreach (GameObject go in Engine.Objects.ToArray())
 		{
-			if (!go.activeInHierarchy) { continue; }
+			if (!go.activeInHierarchy || Shrunk(go.transform)) { continue; }
 			UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
 			UISprite sprite = go.GetComponents<UISprite>().FirstOrDefault();
 			if (label != null && label.enabled && label.text.Length > 0) { sb.AppendLine(go.name + " \"" + label.text.Replace("\n", "\\n") + "\""); }
 			else if (sprite != null && sprite.enabled && sprite.spriteName.Length > 0) { sb.AppendLine(go.name + " [" + sprite.spriteName + "]"); }
 		}
 		return sb.ToString().TrimEnd();
+	}
+
+	/// Scaled to nothing (a popup before its open tween or after its close tween): not on the screen.
+	static bool Shrunk(Transform t)
+	{
+		for (; t != null; t = t.parent) { if (t.localScale.x == 0f || t.localScale.y == 0f) { return true; } }
+		return false;
 	}
 }

@@ -756,8 +756,13 @@ public class GameGUIManager : MonoBehaviour
 		UIAddFriendScript.SetAddFriendPage();
 	}
 
+	/// <summary>
+	/// Help holds the scene it opens over (the first round's start, the lobby's update) in PopupEventScene;
+	/// UIMainHelp's close puts the previous scene back.
+	/// </summary>
 	public void OpenMainHelpPopup ()
 	{
+		MainRootScript.OnActiveSceneEventChanged( MainRoot.SceneEventChangeReason.PopupEventScene );
 		OpenPopupObject( PopupPage.MainHelp, MainHelpPopupPrefab );
 		UIMainHelpScript.SetMainHelpPage();
 	}

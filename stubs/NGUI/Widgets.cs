@@ -34,7 +34,9 @@ public class UIInput : MonoBehaviour
 	public delegate char OnValidate(string text, int charIndex, char addedChar);
 	public OnValidate onValidate;
 	public string text = string.Empty;
-	/// What typing does: each character goes through onValidate ('\0' drops it).
+	/// The label that shows the text; as in NGUI, the input's child label when none is set.
+	public UILabel label;
+	/// What typing does: each character goes through onValidate ('\0' drops it); the label shows the text.
 	public void Type(string typed)
 	{
 		foreach (char ch in typed)
@@ -42,6 +44,8 @@ public class UIInput : MonoBehaviour
 			char c = onValidate == null ? ch : onValidate(text, text.Length, ch);
 			if (c != '\0') { text += c; }
 		}
+		if (label == null) { label = GetComponentInChildren<UILabel>(); }
+		if (label != null) { label.text = text; }
 	}
 	public string value { get { return text; } set { text = value; } }
 }
