@@ -188,10 +188,12 @@ public class GameGUIManager : MonoBehaviour
 
 	void Update ()
 	{
-		// UIStartMenu's counters and badges are driven from here while the lobby page is set.
+		// UIStartMenu's counters and badges, and UIStartRank's shell timer and gift gauge, are driven
+		// from here while the lobby page is set.
 		if( bLobby && MainRootScript.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene )
 		{
 			UIStartMenuScript.MainSceneUpdate();
+			UIStartRankScript.StartRankUpdate();
 		}
 	}
 

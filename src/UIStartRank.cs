@@ -369,11 +369,8 @@ public class UIStartRank : MonoBehaviour {
 		}
 		
 		float fYPos = 122f;
+		// The lists are already cut to 100 rows (this week: plus the player, last, when ranked below).
 		for(int i = 0; i < ScoreList.Count; i++){
-			if(i >= 100){
-				break;
-			}
-			
 			RankObjectData RankData = new RankObjectData();
 			RankData.ScoreTable = ScoreList[i];
 			RankData.nListID = i;
