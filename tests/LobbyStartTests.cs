@@ -32,6 +32,7 @@ public class LobbyStartTests
 			("@n", name), ("@s", score), ("@l", lastWeek), ("@h", high), ("@t", DateTime.Now.ToBinary()));
 	}
 
+	// Takes these players off the server again, so their top scores push no other test's players down.
 	static void Forget(params string[] names)
 	{
 		foreach (string name in names)
@@ -87,7 +88,7 @@ public class LobbyStartTests
 		}
 		finally
 		{
-			Forget(above, below);
+			Forget(above, below, device);
 		}
 	}
 
@@ -115,7 +116,7 @@ public class LobbyStartTests
 		}
 		finally
 		{
-			Forget(one, two);
+			Forget(one, two, device);
 		}
 	}
 
