@@ -20,6 +20,7 @@ public static class Commands
 			case "press": Input.Press(Point(w)); Scene.Frame(); return "ok";
 			case "move": Input.Move(Point(w)); Scene.Frame(); return "ok";
 			case "release": Input.Release(); Scene.Frame(); return "ok";
+			case "pause": Engine.Pause(float.Parse(w[1], CultureInfo.InvariantCulture)); Scene.Frame(); return "ok";
 			case "key": Input.Tap((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); Scene.Frame(); return "ok";
 			case "show": return Show();
 			default: return "unknown command: " + w[0];

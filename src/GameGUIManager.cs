@@ -39,6 +39,8 @@ public class GameGUIManager : MonoBehaviour
 	public GameObject MailboxPopupPrefab;
 	public GameObject GiftFriendPopupPrefab;
 	public GameObject AddFriendPopupPrefab;
+	public GameObject GiftHelpPopupPrefab;
+	public GameObject UpgradePopupPrefab;
 
 	[HideInInspector] public bool bReview, bPearlPopup, bNoticePopup, bImageNoticePopup, bProfilePopup, ResultGamePopup;
 	[HideInInspector] public int StartRankType;
@@ -188,10 +190,12 @@ public class GameGUIManager : MonoBehaviour
 
 	void Update ()
 	{
-		// UIStartMenu's counters and badges are driven from here while the lobby page is set.
+		// UIStartMenu's counters and badges, and UIStartRank's shell timer and gift gauge, are driven
+		// from here while the lobby page is set.
 		if( bLobby && MainRootScript.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene )
 		{
 			UIStartMenuScript.MainSceneUpdate();
+			UIStartRankScript.StartRankUpdate();
 		}
 	}
 
@@ -539,6 +543,13 @@ public class GameGUIManager : MonoBehaviour
 		case PopupPage.Attendance :
 			NextEntryPopup();
 			break;
+		case PopupPage.Reward :
+			// The gift gauge takes off the reward just drawn.
+			if( bLobby )
+			{
+				UIStartRankScript.StartGiftPoint();
+			}
+			break;
 		}
 
 		// The lobby's start button, hidden while a lobby popup is open, comes back with the last one.
@@ -670,6 +681,24 @@ public class GameGUIManager : MonoBehaviour
 		SetResultCollider();
 		OpenPopupObject( PopupPage.Reward, RewardPopupPrefab );
 		UIRewardScript.SetRewardPopupPage();
+
+		// A drawn gift box gives way to its reward (its close button stays off after the pick).
+		ClosePopup( PopupPage.GiftHelp );
+	}
+
+	/// <summary>
+	/// The gift box popup: its help page, or the five-box draw of one saved reward.
+	/// </summary>
+	public void OpenGiftHelpPopup ( bool bHelp )
+	{
+		OpenPopupObject( PopupPage.GiftHelp, GiftHelpPopupPrefab );
+		UIGiftHelpScript.SetGiftHelpPopupPage( bHelp );
+	}
+
+	public void OpenUpgradePopup ()
+	{
+		OpenPopupObject( PopupPage.Upgrade, UpgradePopupPrefab );
+		UIUpgradeScript.SetUpgradePopupPage();
 	}
 
 	public void OpenProudFriendPopup ( int nType )

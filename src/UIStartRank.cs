@@ -164,7 +164,7 @@ public class UIStartRank : MonoBehaviour {
 		
 		fLeftHeartSec = 0;
 		if(nHeart < 5 && MainRootScript.strLeftHeartTime.Length > 2){
-			double fBonusSec = MainRootScript.HeartBonusMinute * 60;
+			double fBonusSec = GetHeartChargeSec();
 			long temp = Convert.ToInt64(MainRootScript.strLeftHeartTime);
 			TimeSpan difTime = MainRootScript.CurrentDateTime.Subtract(DateTime.FromBinary(temp));
 			
@@ -191,6 +191,13 @@ public class UIStartRank : MonoBehaviour {
 			HeartCountLabel.text = nHeart.ToString();
 		}
 		DrawLeftHeartTime();
+	}
+	
+	/// <summary>
+	/// Seconds for one shell: HeartBonusMinute less the charge-time power-up (upgrade 0, seconds).
+	/// </summary>
+	double GetHeartChargeSec(){
+		return MainRootScript.HeartBonusMinute * 60 - DataManagerScript.GetDecreaseChargeSec();
 	}
 	
 	void DrawLeftHeartTime(){
@@ -229,7 +236,7 @@ public class UIStartRank : MonoBehaviour {
 			return;
 		}
 		
-		double fBonusSec = MainRootScript.HeartBonusMinute * 60;
+		double fBonusSec = GetHeartChargeSec();
 		long temp = Convert.ToInt64(MainRootScript.strLeftHeartTime);
 		DateTime LeftHeartDate = DateTime.FromBinary(temp);
 		TimeSpan difTime = MainRootScript.CurrentDateTime.Subtract(LeftHeartDate);
@@ -250,6 +257,39 @@ public class UIStartRank : MonoBehaviour {
 		}
 		
 		GUIManagerScript.OpenQueryPopup(UIConnect.ConnectFlag.AddHeart);
+	}
+	
+	//---------------------------------------------------------------------
+	// Lobby buttons: the power-ups, the gift box (the draw while a reward is saved, its help
+	// otherwise) and the official page's one-time pearl gift. Like the shops, they put the start
+	// button away while their popup is open.
+	//---------------------------------------------------------------------
+	public void OnUpgradeClick(){
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		GUIManagerScript.OpenUpgradePopup();
+		SetStartSpriteEnable(false);
+		enStartFalg = StartFlag.None;
+	}
+	
+	public void OnGiftClick(){
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		GUIManagerScript.OpenGiftHelpPopup(MainRootScript.RewardCount <= 0);
+		SetStartSpriteEnable(false);
+		enStartFalg = StartFlag.None;
+	}
+	
+	public void OnFacebookClick(){
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		GUIManagerScript.OpenMessagePopup(UIMessagePopup.PopupType.FACEBOOK_LINK, UIMessagePopup.PopupStyle.POPUP_YESNO, 0, 0, "공식 페이지를 방문하시면 30 진주를 선물로 드려요.");
 	}
 	
 	//---------------------------------------------------------------------
@@ -505,7 +545,7 @@ public class UIStartRank : MonoBehaviour {
 		GiftGaugeSprite = GetSpriteObjectComponent("GiftGaugeSprite");
 		GiftSprite = GetSpriteObjectComponent("GiftSprite");
 		GiftPointLabel = GetLabelObjectComponent("GiftPointLabel");
-		GiftRewardLabel = GetLabelObjectComponent("GiftRewardLabel");
+		GiftRewardLabel = GetLabelObjectComponent("GiftRewardCountLabel");
 		
 		MyRankLabel = GetLabelObjectComponent("MyRankLabel");
 		

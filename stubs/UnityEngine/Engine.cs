@@ -156,6 +156,15 @@ namespace StandIn
 			return true;
 		}
 
+		/// The phone puts the app away for some seconds, as Unity does it: OnApplicationPause(true) to the
+		/// scripts, the clock moves on with no frames, then OnApplicationPause(false).
+		public static void Pause(float seconds)
+		{
+			Broadcast("OnApplicationPause", true);
+			Time.Skip(seconds);
+			Broadcast("OnApplicationPause", false);
+		}
+
 		public static void Broadcast(string method, object arg)
 		{
 			foreach (GameObject go in scene.ToArray())

@@ -17,12 +17,15 @@ namespace UnityEngine
 			string s = Environment.GetEnvironmentVariable("GAME_FRAME_STEP");
 			return string.IsNullOrEmpty(s) ? 1f / 30f : float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 		}
-		internal static void Reset() { now = 0f; }
+		internal static void Reset() { now = 0f; away = 0f; }
 		internal static void Advance() { now += Step; }
+		/// Time that passes with no frames (the app put away): only the real-time clock sees it.
+		static float away;
+		internal static void Skip(float seconds) { away += seconds; }
 		public static float deltaTime { get { return Step; } }
 		public static float smoothDeltaTime { get { return Step; } }
 		public static float time { get { return now; } }
-		public static float realtimeSinceStartup { get { return now; } }
+		public static float realtimeSinceStartup { get { return now + away; } }
 		public static int frameCount { get { return StandIn.Engine.FrameCount; } }
 	}
 

@@ -1,0 +1,376 @@
+using System;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+// Lobby jobs that spend and earn: power-ups, pets, the gold and shell shops, the gift draw, coupons,
+// the review and page rewards, and the shell refill.
+public class LobbyShopTests
+{
+	/// A new player's row set (values as parameters), then a fresh start to the lobby with it.
+	static string Lobby(string set, params (string, object)[] args)
+	{
+		string device = Game.ToLobby();
+		Game.Execute("UPDATE AP_UserBaseTableInfo SET " + set + " WHERE UniqueName = @id", args.Append(("@id", (object)device)).ToArray());
+		Game.ToLobby(device);
+		return device;
+	}
+
+	static int Column(string device, string column) { return Convert.ToInt32(Game.Row("AP_UserBaseTableInfo", device)[column]); }
+
+	/// The text of the open message popup, or null when none is open.
+	static string Message()
+	{
+		foreach (GameObject go in Engine.Objects.ToArray())
+		{
+			if (go.name != "MessagePopupLabel" || !go.activeInHierarchy) { continue; }
+			UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
+			if (label != null) { return label.text; }
+		}
+		return null;
+	}
+
+	static bool Active(string name) { return Engine.Objects.Any(go => go.name == name && go.activeInHierarchy); }
+
+	static void Answer(string button, string expected)
+	{
+		Game.Tap("MessagePopupGUI", button);
+		Assert.True(Game.Until(() => (Message() ?? "").Contains(expected)), "no message " + expected + "; " + Message());
+	}
+
+	static void Ok()
+	{
+		Game.Tap("MessagePopupGUI", "OnMessageOkClick");
+		Game.Frames(10);
+	}
+
+	static void StartRound()
+	{
+		Game.Tap("StartRankGUI", "OnStartClick");
+		Game.Tap("StartRankGUI", "OnStartClick");
+		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.MainGameScene));
+	}
+
+	static long ClockSecondsAgo(int seconds) { return Game.Root.CurrentDateTime.AddSeconds(-seconds).ToBinary(); }
+
+	//---------------------------------------------------------------------
+	// Power-ups.
+	//---------------------------------------------------------------------
+	[Fact]
+	public void PowerUpSpendsGoldSavesItsLevelAndLengthensTheNextRound()
+	{
+		string device = Lobby("TotalGold = 3000");
+		Game.Tap("StartRankGUI", "OnUpgradeClick");
+		for (int i = 0; i < 2; i++)
+		{
+			Game.Tap("UpgradeGUI", "OnUpgradeClick2");
+			Answer("OnMessageYesClick", "파워업에 성공했어요.");
+			Ok();
+		}
+		Assert.Equal("2", Game.Label("UpgradeLevelLabel2"));
+		Assert.Equal(1500, Column(device, "TotalGold"));
+		Assert.Equal(2, Column(device, "CreateShellUpgradeLevel"));
+
+		Game.Tap("UpgradeGUI", "OnMessageUpgradeNoClick");
+		Assert.True(Game.Until(() => Game.Label("GoldCountLabel") == "1,500" && !Active("UpgradePopupObject")));
+		StartRound();
+		Assert.Equal("61", Game.Label("LeftTimeLabel"));
+	}
+
+	[Fact]
+	public void PowerUpWithTooLittleGoldOffersTheGoldShopAndSpendsNothing()
+	{
+		string device = Lobby("TotalGold = 400");
+		Game.Tap("StartRankGUI", "OnUpgradeClick");
+		Game.Tap("UpgradeGUI", "OnUpgradeClick1");
+		Answer("OnMessageYesClick", "골드가 부족해요. 골드 구매 창으로 이동하실래요?");
+		Game.Frames(30);
+		Assert.Equal(400, Game.Root.TotalGold);
+		Assert.Equal(0, Game.Data.CurrentUpgradeLevel[0]);
+		Assert.Equal(400, Column(device, "TotalGold"));
+		Assert.Equal(0, Column(device, "HintUpgradeLevel"));
+
+		Game.Tap("MessagePopupGUI", "OnMessageYesClick");
+		Assert.Equal("x 5,000", Game.Label("GoldBuyLabel1"));
+	}
+
+	[Fact]
+	public void TopLevelsShowMaxAndOfferNoMore()
+	{
+		Lobby("TotalGold = 100000, LastPangScoreUpgradeLevel = 10, WhaleLevel = 6");
+		Game.Tap("StartRankGUI", "OnUpgradeClick");
+		Assert.Equal("MAX", Game.Label("UpgradePriceLabel7"));
+		Assert.Equal("max", GameObject.Find("UpgradeTextSprite7").GetComponent<UISprite>().spriteName);
+		Game.Tap("UpgradeGUI", "OnUpgradeClick7");
+		Assert.Null(Message());
+		Game.Tap("UpgradeGUI", "OnMessageUpgradeNoClick");
+		Game.Frames(10);
+
+		Game.Tap("StartMenuGUI", "OnPetshopClick");
+		Assert.Equal("MAX", Game.Label("WhalePriceLabel1"));
+		Assert.False(GameObject.Find("LevelPlusSprite1").collider.enabled);
+		Assert.Equal(100000, Game.Root.TotalGold);
+	}
+
+	//---------------------------------------------------------------------
+	// Pets.
+	//---------------------------------------------------------------------
+	[Fact]
+	public void PetBoughtWithPearlsIsChosenForTheNextRound()
+	{
+		string device = Lobby("TotalCash = 30");
+		Game.Tap("StartMenuGUI", "OnPetshopClick");
+		Game.Tap("WhaleGUI", "OnWhaleSelect2");
+		Assert.Equal("30", Game.Label("MessagePopPriceLabel"));
+		Answer("OnMessageYesClick", "구매에 성공했어요.");
+		Ok();
+		Assert.Equal("popup_check", GameObject.Find("WhaleTextSprite2").GetComponent<UISprite>().spriteName);
+		Assert.Equal(0, Column(device, "TotalCash"));
+		Assert.Equal(1, Column(device, "KillerWhaleLevel"));
+
+		Game.Tap("WhaleGUI", "OnWhaleCloseClick");
+		Game.Frames(10);
+		StartRound();
+		Assert.True(Game.Until(() => Column(device, "CurrentWhaleState") == 1, 300));
+	}
+
+	[Fact]
+	public void PetsWithTooLittleOfTheirCurrencySpendNothing()
+	{
+		string device = Lobby("TotalCash = 29, TotalGold = 2999");
+		Game.Tap("StartMenuGUI", "OnPetshopClick");
+		Game.Tap("WhaleGUI", "OnWhaleSelect2");
+		Answer("OnMessageYesClick", "진주가 부족해요.");
+		Game.Tap("MessagePopupGUI", "OnMessageNoClick");
+		Game.Frames(10);
+		Game.Tap("WhaleGUI", "OnWhaleClick1");
+		Answer("OnMessageYesClick", "골드가 부족해요.");
+		Game.Frames(30);
+
+		var row = Game.Row("AP_UserBaseTableInfo", device);
+		Assert.Equal(new[] { 29, 2999, 0, 1 }, new[] { "TotalCash", "TotalGold", "KillerWhaleLevel", "WhaleLevel" }.Select(c => Convert.ToInt32(row[c])).ToArray());
+		Assert.Equal(new[] { 29, 2999 }, new[] { Game.Root.TotalCash, Game.Root.TotalGold });
+	}
+
+	//---------------------------------------------------------------------
+	// Shops.
+	//---------------------------------------------------------------------
+	[Fact]
+	public void GoldShopTradesPearlsForGold()
+	{
+		string device = Lobby("TotalGold = 1000, TotalCash = 20");
+		Game.Tap("StartMenuGUI", "OnBuyGoldClick");
+		Game.Tap("GoldBuyGUI", "OnGoldBuyClick1");
+		Assert.Contains("진주 5개를 소모하여 5,000골드로 교환하실래요?", Message());
+		Answer("OnMessageYesClick", "골드로 교환했어요.");
+		Ok();
+		Assert.True(Game.Until(() => Game.Label("GoldCountLabel") == "6,000" && Game.Label("PearlCountLabel") == "15"));
+		var row = Game.Row("AP_UserBaseTableInfo", device);
+		Assert.Equal(new[] { 6000, 15, 5 }, new[] { "TotalGold", "TotalCash", "CurrentPoint" }.Select(c => Convert.ToInt32(row[c])).ToArray());
+	}
+
+	[Fact]
+	public void ShellShopOfferedAtTheStartWithNoShellsTradesPearlsForShells()
+	{
+		string device = Lobby("TotalHeart = 0, TotalCash = 3");
+		StartTapsWithNoShells();
+		Game.Tap("ShellBuyGUI", "OnShellBuyClick2");
+		Answer("OnMessageYesClick", "가리비로 교환했어요.");
+		Ok();
+		Assert.Equal("16", Game.Label("HeartCountLabel"));
+		Assert.Equal(new[] { 16, 0 }, new[] { Column(device, "TotalHeart"), Column(device, "TotalCash") });
+	}
+
+	static void StartTapsWithNoShells()
+	{
+		Game.Tap("StartRankGUI", "OnStartClick");
+		Game.Tap("StartRankGUI", "OnStartClick");
+		Assert.Equal(MainRoot.SceneEventChangeReason.StartMenuScene, Game.Root.MainSceneEventReason);
+		Game.Tap("MessagePopupGUI", "OnMessagePearlYesClick");
+		Assert.Equal("x 16", Game.Label("ShellBuyLabel2"));
+	}
+
+	[Fact]
+	public void ShopsWithTooFewPearlsOfferThePearlShopAndSpendNothing()
+	{
+		string device = Lobby("TotalHeart = 0, TotalCash = 2, TotalGold = 10");
+		StartTapsWithNoShells();
+		Game.Tap("ShellBuyGUI", "OnShellBuyClick2");
+		Answer("OnMessageYesClick", "진주가 부족해요. 진주 구매 창으로 이동하실래요?");
+		Game.Tap("MessagePopupGUI", "OnMessageNoClick");
+		Game.Frames(10);
+		Game.Tap("StartMenuGUI", "OnBuyGoldClick");
+		Game.Tap("GoldBuyGUI", "OnGoldBuyClick1");
+		Answer("OnMessageYesClick", "진주가 부족해요. 진주 구매 창으로 이동하실래요?");
+		Game.Tap("MessagePopupGUI", "OnMessageYesClick");
+		Assert.True(Active("PearlBuyLabel1"));
+		Game.Frames(30);
+
+		var row = Game.Row("AP_UserBaseTableInfo", device);
+		Assert.Equal(new[] { 0, 2, 10 }, new[] { "TotalHeart", "TotalCash", "TotalGold" }.Select(c => Convert.ToInt32(row[c])).ToArray());
+		Assert.Equal(new[] { 0, 2, 10 }, new[] { Game.Root.TotalHeart, Game.Root.TotalCash, Game.Root.TotalGold });
+	}
+
+	//---------------------------------------------------------------------
+	// Gift points and the draw.
+	//---------------------------------------------------------------------
+	[Fact]
+	public void GiftDrawSpendsOneRewardAndCreditsWhatItShows()
+	{
+		string device = Lobby("RewardCount = 1");
+		Game.Tap("StartRankGUI", "OnGiftClick");
+		Game.Tap("GiftHelpGUI", "OnGiftBoxClick3");
+		Assert.True(Game.Until(() => Active("RewardSprite"), 600));
+		Assert.Equal("gift3_open", GameObject.Find("RewardSprite").GetComponent<UISprite>().spriteName);
+		Assert.False(Active("GiftBoxSprite3"));
+		Assert.True(Game.Until(() => Column(device, "RewardCount") == 0, 300));
+		var row = Game.Row("AP_UserBaseTableInfo", device);
+		Assert.Equal(new[] { Game.Root.TotalGold, Game.Root.TotalHeart }, new[] { Convert.ToInt32(row["TotalGold"]), Convert.ToInt32(row["TotalHeart"]) });
+
+		Game.Tap("RewardGUI", "OnRewardCloseClick");
+		Assert.True(Game.Until(() => Game.Label("GiftRewardCountLabel") == "0"));
+		Assert.False(Active("RewardSprite"));
+	}
+
+	[Fact]
+	public void GiftPointsPastAHundredMakeARewardThatTheGiftBoxDraws()
+	{
+		Lobby("CurrentPoint = 96, TotalCash = 5");
+		Game.Tap("StartRankGUI", "OnGiftClick");
+		Assert.False(Active("GiftBoxSprite1"));
+		Game.Tap("GiftHelpGUI", "OnHelpCloseClick");
+		Game.Frames(10);
+
+		Game.Tap("StartMenuGUI", "OnBuyGoldClick");
+		Game.Tap("GoldBuyGUI", "OnGoldBuyClick1");
+		Answer("OnMessageYesClick", "골드로 교환했어요.");
+		Ok();
+		Assert.Equal(new[] { 1, 1 }, new[] { Game.Root.RewardCount, Game.Root.CurrentPoint });
+		Assert.True(Game.Until(() => Game.Label("GiftRewardCountLabel") == "1" && Game.Label("GiftPointLabel") == "1/100"));
+		Assert.True(GameObject.Find("GiftSprite").GetComponent<UISprite>().enabled);
+
+		Game.Tap("StartRankGUI", "OnGiftClick");
+		Assert.True(Active("GiftBoxSprite1"));
+	}
+
+	//---------------------------------------------------------------------
+	// Coupons.
+	//---------------------------------------------------------------------
+	const string Coupon = "555000009550";	// digits 0-3 add up to 15, digits 8-11 to 19
+
+	[Fact]
+	public void ValidCouponIsSavedAndSendsTwentyPearlsToTheMailbox()
+	{
+		string device = Lobby("TotalCash = 0");
+		Game.Tap("StartMenuGUI", "OnOptionClick");
+		Game.Tap("OptionGUI", "OnCouponClick");
+		Commands.Run("type MessagePopupInput " + Coupon);
+		Answer("OnMessageYesClick", "쿠폰등록이 완료되었습니다. 편지함을 확인해보세요.");
+		Assert.Equal(1, Column(device, "CouponCount"));
+		Assert.Equal(Coupon, Game.Row("AP_UserBaseTableInfo", device)["CouponValue"]);
+		var gift = Game.Query("SELECT GiftCash, Invited FROM AP_InviteFriendTableInfo WHERE UniqueName = @id", ("@id", device));
+		Assert.Equal((20, 3), (Convert.ToInt32(gift.Single()["GiftCash"]), Convert.ToInt32(gift.Single()["Invited"])));
+		Assert.True(Game.Until(() => Game.Label("MailMessageLabel") == "1"));
+	}
+
+	[Fact]
+	public void CouponNumbersAreCheckedAndEachIsTakenOnce()
+	{
+		string device = Lobby("CouponValue = @used", ("@used", Coupon));
+		Game.Tap("StartMenuGUI", "OnMessageGiftClick");
+		Game.Tap("GiftFriendGUI", "OnCouponClick");
+		Commands.Run("type MessagePopupInput 555000009551");
+		Answer("OnMessageYesClick", "쿠폰번호가 일치하지 않습니다. 번호를 다시 확인해 주세요.");
+		Commands.Run("type MessagePopupInput " + Coupon);
+		Answer("OnMessageYesClick", "이미 입력된 쿠폰번호입니다. 번호를 다시 확인해 주세요.");
+		Game.Frames(30);
+		Assert.Equal(0, Column(device, "CouponCount"));
+		Assert.Empty(Game.Query("SELECT InviteCountID FROM AP_InviteFriendTableInfo WHERE UniqueName = @id", ("@id", device)));
+
+		Game.Execute("UPDATE AP_UserBaseTableInfo SET CouponCount = 2 WHERE UniqueName = @id", ("@id", device));
+		Game.ToLobby(device);
+		Game.Tap("StartMenuGUI", "OnOptionClick");
+		Game.Tap("OptionGUI", "OnCouponClick");
+		Assert.Contains("이미 쿠폰번호를 등록하셨어요.", Message());
+	}
+
+	//---------------------------------------------------------------------
+	// Review and the page reward.
+	//---------------------------------------------------------------------
+	[Fact]
+	public void LevelThreeAsksForAReviewThatGivesAThousandGold()
+	{
+		// The exp bar is full: the next round's end is a level-up to 3, whatever it scores.
+		string device = Lobby("CurrentLevel = 2, CurrentExp = 400, TotalCash = 0");
+		StartRound();
+		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene, 4000));
+		// The result chain (rank change, level up, medal) is closed popup by popup up to the review.
+		Func<bool> review = () => (Message() ?? "").Contains("리뷰를 남겨 주시면 1000 골드를 선물로 드려요.");
+		for (int i = 0; i < 3 && Game.Until(() => review() || Active("RankChangeCloseObject") || Active("LevelUpCloseObject") || Active("MedalCloseObject")) && !review(); i++)
+		{
+			if (Active("RankChangeCloseObject")) { Game.Tap("RankChangeGUI", "OnRankChangeCloseClick"); }
+			else if (Active("LevelUpCloseObject")) { Game.Tap("LevelUpGUI", "OnLevelUpCloseClick"); }
+			else { Game.Tap("MedalGUI", "OnMedalCloseClick"); }
+			Game.Frames(20);
+		}
+		Assert.True(review());
+		Assert.Equal(3, Game.Root.CurrentLevel);
+		// The result popup credits the round's gold to the counter as it counts up.
+		Assert.True(Game.Until(() => Game.Root.TotalGold == Column(device, "TotalGold")));
+		int gold = Game.Root.TotalGold;
+		Answer("OnMessageYesClick", "소중한 의견 고맙습니다. 1000 골드를 선물로 드려요.");
+		Assert.Equal((gold + 1000, 1), (Column(device, "TotalGold"), Column(device, "GameReview")));
+	}
+
+	[Fact]
+	public void PageVisitGivesThirtyPearlsOnce()
+	{
+		string device = Lobby("TotalCash = 5");
+		for (int i = 0; i < 2; i++)
+		{
+			Game.Tap("StartRankGUI", "OnFacebookClick");
+			Assert.Contains("30 진주", Message());
+			Game.Tap("MessagePopupGUI", "OnMessageYesClick");
+			Game.Frames(60);
+			if (i == 0) { Assert.Contains("방문해 주셔서 감사합니다. 30 진주를 선물로 드려요.", Message()); Ok(); }
+		}
+		Assert.Null(Message());
+		Assert.Equal((35, 1), (Column(device, "TotalCash"), Column(device, "FacebookLink")));
+		Assert.Equal(35, Game.Root.TotalCash);
+	}
+
+	//---------------------------------------------------------------------
+	// Shell refill.
+	//---------------------------------------------------------------------
+	[Fact]
+	public void ShellsComeBackOnTheTimerAndAfterAPause()
+	{
+		string device = Game.ToLobby();
+		long started = ClockSecondsAgo(270);
+		Game.Execute("UPDATE AP_UserBaseTableInfo SET TotalHeart = 2, LeftHeartTime = @t WHERE UniqueName = @id", ("@t", started), ("@id", device));
+		Game.ToLobby(device);
+		Assert.Equal("2", Game.Label("HeartCountLabel"));
+		Assert.True(Game.Until(() => Game.Label("HeartCountLabel") == "3"));
+		Assert.Matches("^(05:00|04:5[0-9])$", Game.Label("HeartTimeLabel"));
+		Assert.True(Game.Until(() => Column(device, "TotalHeart") == 3, 300));
+		Assert.Equal(DateTime.FromBinary(started).AddSeconds(300), DateTime.FromBinary(Convert.ToInt64(Game.Row("AP_UserBaseTableInfo", device)["LeftHeartTime"])));
+
+		Commands.Run("pause 600");
+		Assert.True(Game.Until(() => Game.Label("HeartCountLabel") == "5", 30));
+		Assert.Equal("", Game.Label("HeartTimeLabel"));
+		Assert.True(Game.Until(() => Column(device, "TotalHeart") == 5, 300));
+		Assert.Equal(0L, Convert.ToInt64(Game.Row("AP_UserBaseTableInfo", device)["LeftHeartTime"]));
+	}
+
+	[Fact]
+	public void ChargeTimePowerUpShortensTheShellTimer()
+	{
+		string device = Game.ToLobby();
+		// 250 s ago: due at the top level's 240 s, 50 s off at the plain 300 s.
+		Game.Execute("UPDATE AP_UserBaseTableInfo SET TotalHeart = 2, LeftHeartTime = @t, HintUpgradeLevel = 10 WHERE UniqueName = @id", ("@t", ClockSecondsAgo(250)), ("@id", device));
+		Game.ToLobby(device);
+		Assert.True(Game.Until(() => Game.Label("HeartCountLabel") == "3", 30));
+		Assert.True(Game.Until(() => Column(device, "TotalHeart") == 3, 300));
+	}
+}
