@@ -327,6 +327,37 @@ public class UIStartRank : MonoBehaviour {
 		CaviarLockSprite[nSlot].enabled = UIInvenScript.EquippedCaviarID[nSlot].bLock;
 	}
 	
+	/// <summary>
+	/// A tap on an equip slot of this page; UIInven.ItemSelectSlotID keeps which one. A locked slot
+	/// offers itself for pearls (20 for the second, 40 for the third; only the next one, as buying
+	/// opens the slots in order), an equipped one takes its caviar off, an empty one opens the
+	/// inventory, whose equip button then fills this slot.
+	/// </summary>
+	public void OnCaviarSlotClick1(){ CaviarSlotClick(0); }
+	public void OnCaviarSlotClick2(){ CaviarSlotClick(1); }
+	public void OnCaviarSlotClick3(){ CaviarSlotClick(2); }
+	
+	void CaviarSlotClick(int nSlot){
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		if(UIInvenScript.EquippedCaviarID[nSlot].bLock){
+			if(nSlot != MainRootScript.CaviarSlotCount){
+				return;
+			}
+			UIInvenScript.ItemSelectSlotID = nSlot;
+			int nPearl = nSlot == 1 ? 20 : 40;
+			GUIManagerScript.OpenMessagePopup(UIMessagePopup.PopupType.PURCHASE_CAVIARSLOT, UIMessagePopup.PopupStyle.POPUP_YESNO, 0, 0, "슬롯이 잠겨있습니다.\n진주 " + nPearl.ToString() + "개를 소모하여 해제하시겠습니까?");
+		} else if(UIInvenScript.EquippedCaviarID[nSlot].nSlotID != -1){
+			UIInvenScript.ItemSelectSlotID = nSlot;
+			UIInvenScript.CancleCaviar();
+		} else {
+			UIInvenScript.ItemSelectSlotID = nSlot;
+			GUIManagerScript.OpenUIInvenPopup();
+		}
+	}
+	
 	//---------------------------------------------------------------------
 	// Ranking. Rows are 72 units apart from y 122, like the friend lists. Each row is a
 	// UIUserRank that reads nCurrentPosition, bLastWeekScore, bHighScore and UserScoreInfo in its
