@@ -40,6 +40,10 @@ public class GameGUIManager : MonoBehaviour
 	public GameObject GiftFriendPopupPrefab;
 	public GameObject AddFriendPopupPrefab;
 
+	// The round's page, an instance per round holding the objects UIMainGame hides (the clock, the ship
+	// health): SetMainGamePage finds them by name, and Find does not see one a past round left hidden.
+	public GameObject MainGamePagePrefab;
+
 	[HideInInspector] public bool bReview, bPearlPopup, bNoticePopup, bImageNoticePopup, bProfilePopup, ResultGamePopup;
 	[HideInInspector] public int StartRankType;
 
@@ -118,6 +122,7 @@ public class GameGUIManager : MonoBehaviour
 
 	GameObject MessagePopupObject;		// open message popup instance
 	GameObject ConnectPopupObject;		// open connect (query) popup instance
+	GameObject MainGamePageObject;		// the running round's page instance
 
 	// Open popups, bottom first. ClosePrevPopup closes the last one.
 	List<PopupPage> PopupStack = new List<PopupPage>();
@@ -214,6 +219,7 @@ public class GameGUIManager : MonoBehaviour
 			break;
 		case MainRoot.SceneEventChangeReason.EndGameScene :
 			UIMainGameScript.DestroyMainGamePage();
+			RemoveMainGamePage();
 			OpenQueryPopup( UIConnect.ConnectFlag.EndGame );
 			break;
 		}
@@ -233,6 +239,7 @@ public class GameGUIManager : MonoBehaviour
 		if( PrevReason == MainRoot.SceneEventChangeReason.PauseGameMenuScene )
 		{
 			MainRootScript.OnActiveMainGameEventChanged( MainRoot.MainGameEventChangeReason.None );
+			RemoveMainGamePage();
 		}
 
 		// The end-game query chain switches scene with its popup still open.
@@ -277,7 +284,18 @@ public class GameGUIManager : MonoBehaviour
 		}
 
 		MainRootScript.PlayBGM( false, 0.4f );
+		RemoveMainGamePage();
+		MainGamePageObject = Instantiate( MainGamePagePrefab ) as GameObject;
 		UIMainGameScript.SetMainGamePage();
+	}
+
+	void RemoveMainGamePage ()
+	{
+		if( MainGamePageObject != null )
+		{
+			RemovePopupObject( MainGamePageObject );
+			MainGamePageObject = null;
+		}
 	}
 
 	/// <summary>
@@ -756,8 +774,12 @@ public class GameGUIManager : MonoBehaviour
 		UIAddFriendScript.SetAddFriendPage();
 	}
 
+	/// <summary>
+	/// Help holds the scene (a game waits in StartWait) until UIMainHelp's close puts the previous one back.
+	/// </summary>
 	public void OpenMainHelpPopup ()
 	{
+		MainRootScript.OnActiveSceneEventChanged( MainRoot.SceneEventChangeReason.PopupEventScene );
 		OpenPopupObject( PopupPage.MainHelp, MainHelpPopupPrefab );
 		UIMainHelpScript.SetMainHelpPage();
 	}
