@@ -42,6 +42,10 @@ public class GameGUIManager : MonoBehaviour
 	public GameObject GiftHelpPopupPrefab;
 	public GameObject UpgradePopupPrefab;
 
+	// The round's page, an instance per round holding the objects UIMainGame hides (the clock, the ship
+	// health): SetMainGamePage finds them by name, and Find does not see one a past round left hidden.
+	public GameObject MainGamePagePrefab;
+
 	[HideInInspector] public bool bReview, bPearlPopup, bNoticePopup, bImageNoticePopup, bProfilePopup, ResultGamePopup;
 	[HideInInspector] public int StartRankType;
 
@@ -120,6 +124,7 @@ public class GameGUIManager : MonoBehaviour
 
 	GameObject MessagePopupObject;		// open message popup instance
 	GameObject ConnectPopupObject;		// open connect (query) popup instance
+	GameObject MainGamePageObject;		// the running round's page instance
 
 	// Open popups, bottom first. ClosePrevPopup closes the last one.
 	List<PopupPage> PopupStack = new List<PopupPage>();
@@ -218,6 +223,7 @@ public class GameGUIManager : MonoBehaviour
 			break;
 		case MainRoot.SceneEventChangeReason.EndGameScene :
 			UIMainGameScript.DestroyMainGamePage();
+			RemoveMainGamePage();
 			OpenQueryPopup( UIConnect.ConnectFlag.EndGame );
 			break;
 		}
@@ -237,6 +243,7 @@ public class GameGUIManager : MonoBehaviour
 		if( PrevReason == MainRoot.SceneEventChangeReason.PauseGameMenuScene )
 		{
 			MainRootScript.OnActiveMainGameEventChanged( MainRoot.MainGameEventChangeReason.None );
+			RemoveMainGamePage();
 		}
 
 		// The end-game query chain switches scene with its popup still open.
@@ -281,7 +288,18 @@ public class GameGUIManager : MonoBehaviour
 		}
 
 		MainRootScript.PlayBGM( false, 0.4f );
+		RemoveMainGamePage();
+		MainGamePageObject = Instantiate( MainGamePagePrefab ) as GameObject;
 		UIMainGameScript.SetMainGamePage();
+	}
+
+	void RemoveMainGamePage ()
+	{
+		if( MainGamePageObject != null )
+		{
+			RemovePopupObject( MainGamePageObject );
+			MainGamePageObject = null;
+		}
 	}
 
 	/// <summary>
