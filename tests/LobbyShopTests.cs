@@ -49,7 +49,10 @@ public class LobbyShopTests
 	{
 		Game.Tap("StartRankGUI", "OnStartClick");
 		Game.Tap("StartRankGUI", "OnStartClick");
-		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.MainGameScene));
+		// The first game's help holds the round until it is closed.
+		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.PopupEventScene || Game.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame));
+		if (Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.PopupEventScene) { Game.Tap("MainHelpGUI", "OnHelpCloseClick"); }
+		Assert.True(Game.Until(() => Game.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame));
 	}
 
 	static long ClockSecondsAgo(int seconds) { return Game.Root.CurrentDateTime.AddSeconds(-seconds).ToBinary(); }
