@@ -81,6 +81,7 @@ public class GameGUIManager : MonoBehaviour
 	MainRoot				MainRootScript;
 	GameDataManager			DataManagerScript;
 	UserScoreTableScript	ScoreTableScript;
+	UserFriendTableScript	FriendTableScript;
 
 	UIStartLoading	UIStartLoadingScript;
 	UIStartMenu		UIStartMenuScript;
@@ -140,6 +141,7 @@ public class GameGUIManager : MonoBehaviour
 		GameObject DataManagerObject = GameObject.Find("GameDataManager");
 		DataManagerScript = DataManagerObject.GetComponent<GameDataManager>();
 		ScoreTableScript = DataManagerObject.GetComponent<UserScoreTableScript>();
+		FriendTableScript = DataManagerObject.GetComponent<UserFriendTableScript>();
 
 		UIStartLoadingScript	= GameObject.Find("StartLoadingGUI").GetComponent<UIStartLoading>();
 		UIStartMenuScript		= GameObject.Find("StartMenuGUI").GetComponent<UIStartMenu>();
@@ -611,6 +613,28 @@ public class GameGUIManager : MonoBehaviour
 			ConnectPopupObject = Instantiate( ConnectPopupPrefab ) as GameObject;
 		}
 		UIConnectScript.SetConnectPopupPage( flag );
+
+		// These pages wait for the friend platform: the invitation or message goes out through the phone's
+		// activity, whose answer (UIConnect.SetFriendInviteQuery / SetSendFriendMessageQuery) ends the wait.
+		if( flag == UIConnect.ConnectFlag.FriendInviteHeart )
+		{
+			SendPlatformRequest( "SetInviteFriend", FriendTableScript.inviteFriendID );
+		}
+		else if( flag == UIConnect.ConnectFlag.SendFriendMessage )
+		{
+			SendPlatformRequest( "SetSendHeartMessage", ScoreTableScript.SendMessageFriendID );
+		}
+		else if( flag == UIConnect.ConnectFlag.SendFriendProudMessage )
+		{
+			SendPlatformRequest( "SetSendProudMessage", ScoreTableScript.SendMessageFriendID );
+		}
+	}
+
+	void SendPlatformRequest ( string strMethod, string strFriendID )
+	{
+		AndroidJavaClass UnityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject CurrentActivity = UnityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+		CurrentActivity.Call( strMethod, strFriendID );
 	}
 
 	public void DestroyConnectPopup ()

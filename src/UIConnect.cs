@@ -939,6 +939,7 @@ public class UIConnect : MonoBehaviour {
         else if (CurrentFlag == ConnectFlag.GetGiftCash)
         {
             ConnectLabel.text = string.Empty;
+            GetGiftCashQuery();
         }
         else if (CurrentFlag == ConnectFlag.GiftCash)
         {

@@ -52,7 +52,7 @@ public class UIStartRank : MonoBehaviour {
 	UISprite[] CaviarLockSprite = new UISprite[3];
 	UILabel MyRankLabel;
 	
-	// 0 this week, 1 last week, 2 high score.
+	// 0 this week, 1 last week, 2 high score, 3 friends this week, 4 friends last week.
 	int nRankType;
 	
 	List<RankObjectData> TotalRankList = new List<RankObjectData>();
@@ -344,6 +344,14 @@ public class UIStartRank : MonoBehaviour {
 		OnRankTabClick(2);
 	}
 	
+	public void OnFriendRankClick(){
+		OnRankTabClick(3);
+	}
+	
+	public void OnFriendLastWeekRankClick(){
+		OnRankTabClick(4);
+	}
+	
 	void OnRankTabClick(int nType){
 		GameObject SoundObject = GameObject.Find("GUISound");
 		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
@@ -355,7 +363,9 @@ public class UIStartRank : MonoBehaviour {
 	/// <summary>
 	/// This week: the top 100 by TotalScore plus the player (GroupRankScoreTableList). Last week:
 	/// GroupRankLastWeekScoreTableList by LastWeekScore. High score: HonorTableList by HighScore,
-	/// first 100. Each list is already sorted by UserScoreTableScript and carries its rank order.
+	/// first 100. Friends: the player and the platform's friends, FriendRankScoreTableList by
+	/// TotalScore and FriendLastWeekScoreTableList by LastWeekScore. Each list is already sorted by
+	/// UserScoreTableScript and carries its rank order.
 	/// </summary>
 	void SetRankList(int nType){
 		DestroyRankList();
@@ -366,6 +376,10 @@ public class UIStartRank : MonoBehaviour {
 			ScoreList = ScoreTableScript.GroupRankLastWeekScoreTableList;
 		} else if(nRankType == 2){
 			ScoreList = ScoreTableScript.HonorTableList;
+		} else if(nRankType == 3){
+			ScoreList = ScoreTableScript.FriendRankScoreTableList;
+		} else if(nRankType == 4){
+			ScoreList = ScoreTableScript.FriendLastWeekScoreTableList;
 		}
 		
 		float fYPos = 122f;
@@ -391,7 +405,7 @@ public class UIStartRank : MonoBehaviour {
 			RankClone.transform.localPosition = TotalRankList[i].ListPos;
 			
 			UIUserRank scriptUserRank = RankClone.GetComponent<UIUserRank>();
-			scriptUserRank.bLastWeekScore = (nRankType == 1);
+			scriptUserRank.bLastWeekScore = (nRankType == 1 || nRankType == 4);
 			scriptUserRank.bHighScore = (nRankType == 2);
 			scriptUserRank.nCurrentPosition = GetRankOrder(TotalRankList[i].ScoreTable);
 			scriptUserRank.UserScoreInfo = TotalRankList[i].ScoreTable;
@@ -408,6 +422,10 @@ public class UIStartRank : MonoBehaviour {
 			return ScoreTable.LastTotalRankOrder;
 		} else if(nRankType == 2){
 			return ScoreTable.CurrentHonorRankOrder;
+		} else if(nRankType == 3){
+			return ScoreTable.CurrentFriendRankOrder;
+		} else if(nRankType == 4){
+			return ScoreTable.LastFriendRankOrder;
 		}
 		return ScoreTable.CurrentTotalRankOrder;
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Android JNI bridge (AndroidJavaClass/AndroidJavaObject/AndroidJNI): there is
 // no phone here, so every call prints the Java method and its arguments and does nothing else (a purchase
-// request is also answered by the store stand-in, stubs/Store.cs).
+// request is also answered by the store stand-in, stubs/Store.cs, and a friend platform request by
+// stubs/Platform.cs).
 using System;
 using System.Linq;
 
@@ -14,6 +15,7 @@ namespace UnityEngine
 		{
 			StandIn.Engine.Print("Android " + javaName + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")");
 			StandIn.Store.Answer(methodName, args);
+			StandIn.Platform.Answer(methodName, args);
 		}
 		public T Call<T>(string methodName, params object[] args)
 		{
