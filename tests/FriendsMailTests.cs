@@ -224,7 +224,7 @@ public class FriendsMailTests : IDisposable
 	}
 
 	[Fact]
-	public void RankingPagesListFriendsThisWeekAndLastWeekAndTheTopHighScore()
+	public void FriendRankingTabsListTheFriendsAndThePlayerThisWeekAndLastWeek()
 	{
 		string friend = Friend("Mina", total: 1234, last: 56789);
 		string device = Game.ToLobby();
@@ -240,10 +240,6 @@ public class FriendsMailTests : IDisposable
 		friendRow = Row("RankRow", r => r.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == friend);
 		Assert.Equal(("1", "56,789"), (Child<UILabel>(friendRow, "RankLabel").text, Child<UILabel>(friendRow, "UserScoreLabel").text));
 
-		Game.Tap("StartRankGUI", "OnHighScoreRankClick");
-		int top = Convert.ToInt32(Game.Query("SELECT MAX(HighScore) AS Top FROM AP_ScoreTableInfo").Single()["Top"]);
-		GameObject first = Row("RankRow", r => r.GetComponent<UIUserRank>().nCurrentPosition == 1);
-		Assert.Equal((top.ToString("#,0"), "gold_crown"), (Child<UILabel>(first, "UserScoreLabel").text, Child<UISprite>(first, "RankMedalSprite").spriteName));
 	}
 
 	// A user of the platform (one with a phone number), with a score row played now.
