@@ -260,11 +260,14 @@ public class FriendsMailTests : IDisposable
 			("@to", device), ("@from", from), ("@time", DateTime.Now.ToBinary().ToString()), ("@cash", necklace), ("@gold", gold), ("@invited", invited));
 	}
 
+	// A round from the lobby's start button, with no moves; the first round's help is closed.
 	static void PlayGame()
 	{
 		Game.Tap("StartRankGUI", "OnStartClick");
 		Game.Frames(5);
 		Game.Tap("StartRankGUI", "OnStartClick");
+		Assert.True(Game.Until(() => Engine.FindAny("MainHelpPopupObject") != null));
+		Game.Tap("MainHelpGUI", "OnHelpCloseClick");
 	}
 
 	static void Invite(GameObject row)
