@@ -39,6 +39,12 @@ public class GameGUIManager : MonoBehaviour
 	public GameObject MailboxPopupPrefab;
 	public GameObject GiftFriendPopupPrefab;
 	public GameObject AddFriendPopupPrefab;
+	public GameObject GiftHelpPopupPrefab;
+	public GameObject UpgradePopupPrefab;
+
+	// The round's page, an instance per round holding the objects UIMainGame hides (the clock, the ship
+	// health): SetMainGamePage finds them by name, and Find does not see one a past round left hidden.
+	public GameObject MainGamePagePrefab;
 
 	[HideInInspector] public bool bReview, bPearlPopup, bNoticePopup, bImageNoticePopup, bProfilePopup, ResultGamePopup;
 	[HideInInspector] public int StartRankType;
@@ -119,6 +125,7 @@ public class GameGUIManager : MonoBehaviour
 
 	GameObject MessagePopupObject;		// open message popup instance
 	GameObject ConnectPopupObject;		// open connect (query) popup instance
+	GameObject MainGamePageObject;		// the running round's page instance
 
 	// Open popups, bottom first. ClosePrevPopup closes the last one.
 	List<PopupPage> PopupStack = new List<PopupPage>();
@@ -218,6 +225,7 @@ public class GameGUIManager : MonoBehaviour
 			break;
 		case MainRoot.SceneEventChangeReason.EndGameScene :
 			UIMainGameScript.DestroyMainGamePage();
+			RemoveMainGamePage();
 			OpenQueryPopup( UIConnect.ConnectFlag.EndGame );
 			break;
 		}
@@ -237,6 +245,7 @@ public class GameGUIManager : MonoBehaviour
 		if( PrevReason == MainRoot.SceneEventChangeReason.PauseGameMenuScene )
 		{
 			MainRootScript.OnActiveMainGameEventChanged( MainRoot.MainGameEventChangeReason.None );
+			RemoveMainGamePage();
 		}
 
 		// The end-game query chain switches scene with its popup still open.
@@ -281,7 +290,18 @@ public class GameGUIManager : MonoBehaviour
 		}
 
 		MainRootScript.PlayBGM( false, 0.4f );
+		RemoveMainGamePage();
+		MainGamePageObject = Instantiate( MainGamePagePrefab ) as GameObject;
 		UIMainGameScript.SetMainGamePage();
+	}
+
+	void RemoveMainGamePage ()
+	{
+		if( MainGamePageObject != null )
+		{
+			RemovePopupObject( MainGamePageObject );
+			MainGamePageObject = null;
+		}
 	}
 
 	/// <summary>
@@ -543,6 +563,13 @@ public class GameGUIManager : MonoBehaviour
 		case PopupPage.Attendance :
 			NextEntryPopup();
 			break;
+		case PopupPage.Reward :
+			// The gift gauge takes off the reward just drawn.
+			if( bLobby )
+			{
+				UIStartRankScript.StartGiftPoint();
+			}
+			break;
 		}
 
 		// The lobby's start button, hidden while a lobby popup is open, comes back with the last one.
@@ -696,6 +723,24 @@ public class GameGUIManager : MonoBehaviour
 		SetResultCollider();
 		OpenPopupObject( PopupPage.Reward, RewardPopupPrefab );
 		UIRewardScript.SetRewardPopupPage();
+
+		// A drawn gift box gives way to its reward (its close button stays off after the pick).
+		ClosePopup( PopupPage.GiftHelp );
+	}
+
+	/// <summary>
+	/// The gift box popup: its help page, or the five-box draw of one saved reward.
+	/// </summary>
+	public void OpenGiftHelpPopup ( bool bHelp )
+	{
+		OpenPopupObject( PopupPage.GiftHelp, GiftHelpPopupPrefab );
+		UIGiftHelpScript.SetGiftHelpPopupPage( bHelp );
+	}
+
+	public void OpenUpgradePopup ()
+	{
+		OpenPopupObject( PopupPage.Upgrade, UpgradePopupPrefab );
+		UIUpgradeScript.SetUpgradePopupPage();
 	}
 
 	public void OpenProudFriendPopup ( int nType )
