@@ -593,7 +593,7 @@ public class UIStartRank : MonoBehaviour {
 		GiftPointLabel = GetLabelObjectComponent("GiftPointLabel");
 		GiftRewardLabel = GetLabelObjectComponent("GiftRewardCountLabel");
 		
-		MyRankLabel = GetLabelObjectComponent("MyRankLabel");
+		MyRankLabel = GetLabelObjectComponent("StartRankMyRankLabel");
 		
 		for(int i = 0; i < 3; i++){
 			CaviarLockSprite[i] = GetSpriteObjectComponent("CaviarLockSprite" + (i + 1).ToString());

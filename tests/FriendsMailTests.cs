@@ -234,7 +234,7 @@ public class FriendsMailTests : IDisposable
 		Assert.Equal(("1", "Mina", "1,234", "gold_medal"), (Child<UILabel>(friendRow, "RankLabel").text, Child<UILabel>(friendRow, "UserNameLabel").text,
 			Child<UILabel>(friendRow, "UserScoreLabel").text, Child<UISprite>(friendRow, "RankMedalSprite").spriteName));
 		Assert.Equal("main_popup_bar_me", Child<UISprite>(Row("RankRow", r => r.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == device), "RankBarSprite").spriteName);
-		Assert.Equal("2", Game.Label("MyRankLabel"));
+		Assert.Equal("2", Game.Label("StartRankMyRankLabel"));
 
 		Game.Tap("StartRankGUI", "OnFriendLastWeekRankClick");
 		friendRow = Row("RankRow", r => r.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == friend);

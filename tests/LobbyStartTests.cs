@@ -84,7 +84,7 @@ public class LobbyStartTests
 			Game.ToLobby(device);
 			List<(string who, string rank, string score)> rows = Ranking();
 			Assert.Equal(new[] { N(top + 2), N(top + 1), N(top) }, Adjacent(rows, above, device, below));
-			Assert.Equal(rows.Find(r => r.who == device).rank, Game.Label("MyRankLabel"));
+			Assert.Equal(rows.Find(r => r.who == device).rank, Game.Label("StartRankMyRankLabel"));
 		}
 		finally
 		{
@@ -107,12 +107,12 @@ public class LobbyStartTests
 			Game.Tap("StartRankGUI", "OnLastWeekRankClick");
 			List<(string who, string rank, string score)> rows = Ranking();
 			Assert.Equal(new[] { N(top + 2), N(top + 1), N(top) }, Adjacent(rows, two, device, one));
-			Assert.Equal(rows.Find(r => r.who == device).rank, Game.Label("MyRankLabel"));
+			Assert.Equal(rows.Find(r => r.who == device).rank, Game.Label("StartRankMyRankLabel"));
 
 			Game.Tap("StartRankGUI", "OnHighScoreRankClick");
 			rows = Ranking();
 			Assert.Equal(new[] { N(top + 2), N(top + 1), N(top) }, Adjacent(rows, one, device, two));
-			Assert.Equal(rows.Find(r => r.who == device).rank, Game.Label("MyRankLabel"));
+			Assert.Equal(rows.Find(r => r.who == device).rank, Game.Label("StartRankMyRankLabel"));
 		}
 		finally
 		{
