@@ -40,6 +40,12 @@ public class GameGUIManager : MonoBehaviour
 	public GameObject MailboxPopupPrefab;
 	public GameObject GiftFriendPopupPrefab;
 	public GameObject AddFriendPopupPrefab;
+	public GameObject GiftHelpPopupPrefab;
+	public GameObject UpgradePopupPrefab;
+
+	// The round's page, an instance per round holding the objects UIMainGame hides (the clock, the ship
+	// health): SetMainGamePage finds them by name, and Find does not see one a past round left hidden.
+	public GameObject MainGamePagePrefab;
 
 	[HideInInspector] public bool bReview, bPearlPopup, bNoticePopup, bImageNoticePopup, bProfilePopup, ResultGamePopup;
 	[HideInInspector] public int StartRankType;
@@ -82,6 +88,7 @@ public class GameGUIManager : MonoBehaviour
 	MainRoot				MainRootScript;
 	GameDataManager			DataManagerScript;
 	UserScoreTableScript	ScoreTableScript;
+	UserFriendTableScript	FriendTableScript;
 
 	UIStartLoading	UIStartLoadingScript;
 	UIStartMenu		UIStartMenuScript;
@@ -119,6 +126,7 @@ public class GameGUIManager : MonoBehaviour
 
 	GameObject MessagePopupObject;		// open message popup instance
 	GameObject ConnectPopupObject;		// open connect (query) popup instance
+	GameObject MainGamePageObject;		// the running round's page instance
 
 	// Open popups, bottom first. ClosePrevPopup closes the last one.
 	List<PopupPage> PopupStack = new List<PopupPage>();
@@ -141,6 +149,7 @@ public class GameGUIManager : MonoBehaviour
 		GameObject DataManagerObject = GameObject.Find("GameDataManager");
 		DataManagerScript = DataManagerObject.GetComponent<GameDataManager>();
 		ScoreTableScript = DataManagerObject.GetComponent<UserScoreTableScript>();
+		FriendTableScript = DataManagerObject.GetComponent<UserFriendTableScript>();
 
 		UIStartLoadingScript	= GameObject.Find("StartLoadingGUI").GetComponent<UIStartLoading>();
 		UIStartMenuScript		= GameObject.Find("StartMenuGUI").GetComponent<UIStartMenu>();
@@ -189,10 +198,12 @@ public class GameGUIManager : MonoBehaviour
 
 	void Update ()
 	{
-		// UIStartMenu's counters and badges are driven from here while the lobby page is set.
+		// UIStartMenu's counters and badges, and UIStartRank's shell timer and gift gauge, are driven
+		// from here while the lobby page is set.
 		if( bLobby && MainRootScript.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene )
 		{
 			UIStartMenuScript.MainSceneUpdate();
+			UIStartRankScript.StartRankUpdate();
 		}
 	}
 
@@ -215,6 +226,7 @@ public class GameGUIManager : MonoBehaviour
 			break;
 		case MainRoot.SceneEventChangeReason.EndGameScene :
 			UIMainGameScript.DestroyMainGamePage();
+			RemoveMainGamePage();
 			OpenQueryPopup( UIConnect.ConnectFlag.EndGame );
 			break;
 		}
@@ -234,6 +246,7 @@ public class GameGUIManager : MonoBehaviour
 		if( PrevReason == MainRoot.SceneEventChangeReason.PauseGameMenuScene )
 		{
 			MainRootScript.OnActiveMainGameEventChanged( MainRoot.MainGameEventChangeReason.None );
+			RemoveMainGamePage();
 		}
 
 		// The end-game query chain switches scene with its popup still open.
@@ -278,7 +291,18 @@ public class GameGUIManager : MonoBehaviour
 		}
 
 		MainRootScript.PlayBGM( false, 0.4f );
+		RemoveMainGamePage();
+		MainGamePageObject = Instantiate( MainGamePagePrefab ) as GameObject;
 		UIMainGameScript.SetMainGamePage();
+	}
+
+	void RemoveMainGamePage ()
+	{
+		if( MainGamePageObject != null )
+		{
+			RemovePopupObject( MainGamePageObject );
+			MainGamePageObject = null;
+		}
 	}
 
 	/// <summary>
@@ -540,6 +564,13 @@ public class GameGUIManager : MonoBehaviour
 		case PopupPage.Attendance :
 			NextEntryPopup();
 			break;
+		case PopupPage.Reward :
+			// The gift gauge takes off the reward just drawn.
+			if( bLobby )
+			{
+				UIStartRankScript.StartGiftPoint();
+			}
+			break;
 		}
 
 		// The lobby's start button, hidden while a lobby popup is open, comes back with the last one.
@@ -612,6 +643,28 @@ public class GameGUIManager : MonoBehaviour
 			ConnectPopupObject = Instantiate( ConnectPopupPrefab ) as GameObject;
 		}
 		UIConnectScript.SetConnectPopupPage( flag );
+
+		// These pages wait for the friend platform: the invitation or message goes out through the phone's
+		// activity, whose answer (UIConnect.SetFriendInviteQuery / SetSendFriendMessageQuery) ends the wait.
+		if( flag == UIConnect.ConnectFlag.FriendInviteHeart )
+		{
+			SendPlatformRequest( "SetInviteFriend", FriendTableScript.inviteFriendID );
+		}
+		else if( flag == UIConnect.ConnectFlag.SendFriendMessage )
+		{
+			SendPlatformRequest( "SetSendHeartMessage", ScoreTableScript.SendMessageFriendID );
+		}
+		else if( flag == UIConnect.ConnectFlag.SendFriendProudMessage )
+		{
+			SendPlatformRequest( "SetSendProudMessage", ScoreTableScript.SendMessageFriendID );
+		}
+	}
+
+	void SendPlatformRequest ( string strMethod, string strFriendID )
+	{
+		AndroidJavaClass UnityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject CurrentActivity = UnityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+		CurrentActivity.Call( strMethod, strFriendID );
 	}
 
 	public void DestroyConnectPopup ()
@@ -671,6 +724,24 @@ public class GameGUIManager : MonoBehaviour
 		SetResultCollider();
 		OpenPopupObject( PopupPage.Reward, RewardPopupPrefab );
 		UIRewardScript.SetRewardPopupPage();
+
+		// A drawn gift box gives way to its reward (its close button stays off after the pick).
+		ClosePopup( PopupPage.GiftHelp );
+	}
+
+	/// <summary>
+	/// The gift box popup: its help page, or the five-box draw of one saved reward.
+	/// </summary>
+	public void OpenGiftHelpPopup ( bool bHelp )
+	{
+		OpenPopupObject( PopupPage.GiftHelp, GiftHelpPopupPrefab );
+		UIGiftHelpScript.SetGiftHelpPopupPage( bHelp );
+	}
+
+	public void OpenUpgradePopup ()
+	{
+		OpenPopupObject( PopupPage.Upgrade, UpgradePopupPrefab );
+		UIUpgradeScript.SetUpgradePopupPage();
 	}
 
 	public void OpenProudFriendPopup ( int nType )
@@ -757,8 +828,13 @@ public class GameGUIManager : MonoBehaviour
 		UIAddFriendScript.SetAddFriendPage();
 	}
 
+	/// <summary>
+	/// Help holds the scene it opens over (the first round's start, the lobby's update) in PopupEventScene;
+	/// UIMainHelp's close puts the previous scene back.
+	/// </summary>
 	public void OpenMainHelpPopup ()
 	{
+		MainRootScript.OnActiveSceneEventChanged( MainRoot.SceneEventChangeReason.PopupEventScene );
 		OpenPopupObject( PopupPage.MainHelp, MainHelpPopupPrefab );
 		UIMainHelpScript.SetMainHelpPage();
 	}

@@ -52,7 +52,7 @@ public class UIStartRank : MonoBehaviour {
 	UISprite[] CaviarLockSprite = new UISprite[3];
 	UILabel MyRankLabel;
 	
-	// 0 this week, 1 last week, 2 high score.
+	// 0 this week, 1 last week, 2 high score, 3 friends this week, 4 friends last week.
 	int nRankType;
 	
 	List<RankObjectData> TotalRankList = new List<RankObjectData>();
@@ -186,7 +186,7 @@ public class UIStartRank : MonoBehaviour {
 		
 		fLeftHeartSec = 0;
 		if(nHeart < 5 && MainRootScript.strLeftHeartTime.Length > 2){
-			double fBonusSec = MainRootScript.HeartBonusMinute * 60;
+			double fBonusSec = GetHeartChargeSec();
 			long temp = Convert.ToInt64(MainRootScript.strLeftHeartTime);
 			TimeSpan difTime = MainRootScript.CurrentDateTime.Subtract(DateTime.FromBinary(temp));
 			
@@ -213,6 +213,13 @@ public class UIStartRank : MonoBehaviour {
 			HeartCountLabel.text = nHeart.ToString();
 		}
 		DrawLeftHeartTime();
+	}
+	
+	/// <summary>
+	/// Seconds for one shell: HeartBonusMinute less the charge-time power-up (upgrade 0, seconds).
+	/// </summary>
+	double GetHeartChargeSec(){
+		return MainRootScript.HeartBonusMinute * 60 - DataManagerScript.GetDecreaseChargeSec();
 	}
 	
 	void DrawLeftHeartTime(){
@@ -251,7 +258,7 @@ public class UIStartRank : MonoBehaviour {
 			return;
 		}
 		
-		double fBonusSec = MainRootScript.HeartBonusMinute * 60;
+		double fBonusSec = GetHeartChargeSec();
 		long temp = Convert.ToInt64(MainRootScript.strLeftHeartTime);
 		DateTime LeftHeartDate = DateTime.FromBinary(temp);
 		TimeSpan difTime = MainRootScript.CurrentDateTime.Subtract(LeftHeartDate);
@@ -272,6 +279,39 @@ public class UIStartRank : MonoBehaviour {
 		}
 		
 		GUIManagerScript.OpenQueryPopup(UIConnect.ConnectFlag.AddHeart);
+	}
+	
+	//---------------------------------------------------------------------
+	// Lobby buttons: the power-ups, the gift box (the draw while a reward is saved, its help
+	// otherwise) and the official page's one-time pearl gift. Like the shops, they put the start
+	// button away while their popup is open.
+	//---------------------------------------------------------------------
+	public void OnUpgradeClick(){
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		GUIManagerScript.OpenUpgradePopup();
+		SetStartSpriteEnable(false);
+		enStartFalg = StartFlag.None;
+	}
+	
+	public void OnGiftClick(){
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		GUIManagerScript.OpenGiftHelpPopup(MainRootScript.RewardCount <= 0);
+		SetStartSpriteEnable(false);
+		enStartFalg = StartFlag.None;
+	}
+	
+	public void OnFacebookClick(){
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		GUIManagerScript.OpenMessagePopup(UIMessagePopup.PopupType.FACEBOOK_LINK, UIMessagePopup.PopupStyle.POPUP_YESNO, 0, 0, "공식 페이지를 방문하시면 30 진주를 선물로 드려요.");
 	}
 	
 	//---------------------------------------------------------------------
@@ -349,6 +389,37 @@ public class UIStartRank : MonoBehaviour {
 		CaviarLockSprite[nSlot].enabled = UIInvenScript.EquippedCaviarID[nSlot].bLock;
 	}
 	
+	/// <summary>
+	/// A tap on an equip slot of this page; UIInven.ItemSelectSlotID keeps which one. A locked slot
+	/// offers itself for pearls (20 for the second, 40 for the third; only the next one, as buying
+	/// opens the slots in order), an equipped one takes its caviar off, an empty one opens the
+	/// inventory, whose equip button then fills this slot.
+	/// </summary>
+	public void OnCaviarSlotClick1(){ CaviarSlotClick(0); }
+	public void OnCaviarSlotClick2(){ CaviarSlotClick(1); }
+	public void OnCaviarSlotClick3(){ CaviarSlotClick(2); }
+	
+	void CaviarSlotClick(int nSlot){
+		GameObject SoundObject = GameObject.Find("GUISound");
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
+		SoundScript.UIButtonSound();  
+		
+		if(UIInvenScript.EquippedCaviarID[nSlot].bLock){
+			if(nSlot != MainRootScript.CaviarSlotCount){
+				return;
+			}
+			UIInvenScript.ItemSelectSlotID = nSlot;
+			int nPearl = nSlot == 1 ? 20 : 40;
+			GUIManagerScript.OpenMessagePopup(UIMessagePopup.PopupType.PURCHASE_CAVIARSLOT, UIMessagePopup.PopupStyle.POPUP_YESNO, 0, 0, "슬롯이 잠겨있습니다.\n진주 " + nPearl.ToString() + "개를 소모하여 해제하시겠습니까?");
+		} else if(UIInvenScript.EquippedCaviarID[nSlot].nSlotID != -1){
+			UIInvenScript.ItemSelectSlotID = nSlot;
+			UIInvenScript.CancleCaviar();
+		} else {
+			UIInvenScript.ItemSelectSlotID = nSlot;
+			GUIManagerScript.OpenUIInvenPopup();
+		}
+	}
+	
 	//---------------------------------------------------------------------
 	// Ranking. Rows are 72 units apart from y 122, like the friend lists. Each row is a
 	// UIUserRank that reads nCurrentPosition, bLastWeekScore, bHighScore and UserScoreInfo in its
@@ -366,6 +437,14 @@ public class UIStartRank : MonoBehaviour {
 		OnRankTabClick(2);
 	}
 	
+	public void OnFriendRankClick(){
+		OnRankTabClick(3);
+	}
+	
+	public void OnFriendLastWeekRankClick(){
+		OnRankTabClick(4);
+	}
+	
 	void OnRankTabClick(int nType){
 		GameObject SoundObject = GameObject.Find("GUISound");
 		GUISound SoundScript = SoundObject.GetComponent<GUISound>();   		
@@ -377,7 +456,9 @@ public class UIStartRank : MonoBehaviour {
 	/// <summary>
 	/// This week: the top 100 by TotalScore plus the player (GroupRankScoreTableList). Last week:
 	/// GroupRankLastWeekScoreTableList by LastWeekScore. High score: HonorTableList by HighScore,
-	/// first 100. Each list is already sorted by UserScoreTableScript and carries its rank order.
+	/// first 100. Friends: the player and the platform's friends, FriendRankScoreTableList by
+	/// TotalScore and FriendLastWeekScoreTableList by LastWeekScore. Each list is already sorted by
+	/// UserScoreTableScript and carries its rank order.
 	/// </summary>
 	void SetRankList(int nType){
 		DestroyRankList();
@@ -388,14 +469,15 @@ public class UIStartRank : MonoBehaviour {
 			ScoreList = ScoreTableScript.GroupRankLastWeekScoreTableList;
 		} else if(nRankType == 2){
 			ScoreList = ScoreTableScript.HonorTableList;
+		} else if(nRankType == 3){
+			ScoreList = ScoreTableScript.FriendRankScoreTableList;
+		} else if(nRankType == 4){
+			ScoreList = ScoreTableScript.FriendLastWeekScoreTableList;
 		}
 		
 		float fYPos = 122f;
+		// The lists are already cut to 100 rows (this week: plus the player, last, when ranked below).
 		for(int i = 0; i < ScoreList.Count; i++){
-			if(i >= 100){
-				break;
-			}
-			
 			RankObjectData RankData = new RankObjectData();
 			RankData.ScoreTable = ScoreList[i];
 			RankData.nListID = i;
@@ -413,7 +495,7 @@ public class UIStartRank : MonoBehaviour {
 			RankClone.transform.localPosition = TotalRankList[i].ListPos;
 			
 			UIUserRank scriptUserRank = RankClone.GetComponent<UIUserRank>();
-			scriptUserRank.bLastWeekScore = (nRankType == 1);
+			scriptUserRank.bLastWeekScore = (nRankType == 1 || nRankType == 4);
 			scriptUserRank.bHighScore = (nRankType == 2);
 			scriptUserRank.nCurrentPosition = GetRankOrder(TotalRankList[i].ScoreTable);
 			scriptUserRank.UserScoreInfo = TotalRankList[i].ScoreTable;
@@ -430,6 +512,10 @@ public class UIStartRank : MonoBehaviour {
 			return ScoreTable.LastTotalRankOrder;
 		} else if(nRankType == 2){
 			return ScoreTable.CurrentHonorRankOrder;
+		} else if(nRankType == 3){
+			return ScoreTable.CurrentFriendRankOrder;
+		} else if(nRankType == 4){
+			return ScoreTable.LastFriendRankOrder;
 		}
 		return ScoreTable.CurrentTotalRankOrder;
 	}
@@ -527,9 +613,9 @@ public class UIStartRank : MonoBehaviour {
 		GiftGaugeSprite = GetSpriteObjectComponent("GiftGaugeSprite");
 		GiftSprite = GetSpriteObjectComponent("GiftSprite");
 		GiftPointLabel = GetLabelObjectComponent("GiftPointLabel");
-		GiftRewardLabel = GetLabelObjectComponent("GiftRewardLabel");
+		GiftRewardLabel = GetLabelObjectComponent("GiftRewardCountLabel");
 		
-		MyRankLabel = GetLabelObjectComponent("MyRankLabel");
+		MyRankLabel = GetLabelObjectComponent("StartRankMyRankLabel");
 		
 		for(int i = 0; i < 3; i++){
 			CaviarLockSprite[i] = GetSpriteObjectComponent("CaviarLockSprite" + (i + 1).ToString());
