@@ -93,18 +93,27 @@ public class DefenseTests
 	}
 
 	[Fact]
-	public void LeavingADefenseRoundClearsItsShipsAndTheStartButtonChoosesThePuzzleRound()
+	public void LeavingADefenseRoundClearsItsShipsTheNextStartsAtTheFirstStageAndTheStartButtonChoosesThePuzzleRound()
 	{
 		Game.ToLobby();
 		ToDefenseRound();
 		Assert.True(PlayUntil(() => Ships.DestroyShipCount == 1 && Ships.dicShipObject.Count == 1, 600));
 		Leave();
 		Assert.Empty(Ships.dicShipObject);
-		Assert.Equal(0, Ships.CurrentShipStage);
 		Assert.DoesNotContain(Engine.Objects, o => o.GetComponent<GameShipScript>() != null);
 
+		ToDefenseRound();
+		Assert.True(Game.Until(() => Ships.dicShipObject.Count == 1));
+		Assert.Equal(0, Ships.CurrentShipStage);
+		Assert.Equal(0, Leading.nShipType);
+		Leave();
+
 		Game.Tap("StartRankGUI", "OnStartClick");
-		Assert.False(Game.Root.bDefenseMode);
+		Game.Tap("StartRankGUI", "OnStartClick");
+		Assert.True(Game.Until(() => Playing));
+		Assert.Equal(MainRoot.SceneEventChangeReason.MainGameScene, Game.Root.MainSceneEventReason);
+		Game.Frames(100);
+		Assert.Empty(Ships.dicShipObject);
 		Assert.True(Engine.Errors.Count == 0, string.Join("; ", Engine.Errors));
 	}
 
@@ -125,8 +134,11 @@ public class DefenseTests
 		Game.Tap("ShipListGUI", "OnPopupClose");
 		Game.Frames(10);
 		Game.Tap("StartRankGUI", "OnStartClick");
-		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.DefenseGameScene));
+		// The first game's help holds the round until it is closed.
+		Assert.True(Game.Until(() => Playing || Engine.FindAny("MainHelpPopupObject") != null));
+		if (Engine.FindAny("MainHelpPopupObject") != null) { Game.Tap("MainHelpGUI", "OnHelpCloseClick"); }
 		Assert.True(Game.Until(() => Playing));
+		Assert.Equal(MainRoot.SceneEventChangeReason.DefenseGameScene, Game.Root.MainSceneEventReason);
 	}
 
 	/// Draws chains while the round runs, until the condition holds.
