@@ -18,13 +18,9 @@ public abstract class UITweener : MonoBehaviour
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	float elapsed;
 
-	public float tweenFactor { get { return duration <= 0f ? 1f : Mathf.Clamp01((elapsed - delay) / duration); } }
-
 	public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
 	public void AddOnFinished(EventDelegate.Callback call) { onFinished.Add(new EventDelegate(call)); }
 	public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
-	public void ResetToBeginning() { elapsed = 0f; Sample(0f); }
-	public void PlayForward() { elapsed = 0f; enabled = true; }
 
 	protected abstract void Sample(float factor);
 

@@ -8,7 +8,6 @@ public class UIWidget : MonoBehaviour
 	public Color color = Color.white;
 	public int width = 100;
 	public int height = 100;
-	public int depth;
 	public float alpha { get { return color.a; } set { color.a = value; } }
 	public void MakePixelPerfect() { }
 }
@@ -52,7 +51,6 @@ public class UIInput : MonoBehaviour
 
 public class UIPanel : MonoBehaviour
 {
-	public float alpha = 1f;
 }
 
 public class UIAnchor : MonoBehaviour
@@ -65,7 +63,6 @@ public class UIScrollView : MonoBehaviour
 {
 	public delegate void OnDragFinished();
 	public OnDragFinished onDragFinished;
-	public void ResetPosition() { }
 }
 
 /// A button: on a tap, sends functionName to target (the start's `call` does the same by name).

@@ -29,13 +29,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { StandIn.Engine.Destroy(obj); }
 		public static void DontDestroyOnLoad(Object obj) { StandIn.Engine.KeepOnLoad(obj); }
 		public static Object Instantiate(Object original) { return StandIn.Engine.Instantiate(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = StandIn.Engine.Instantiate(original);
-			GameObject go = o as GameObject;
-			if (go != null) { go.transform.position = position; go.transform.rotation = rotation; }
-			return o;
-		}
 		public override string ToString() { return name; }
 	}
 
@@ -221,7 +214,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { StandIn.Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { StandIn.Engine.StopCoroutines(this, null); }
 		public void Invoke(string methodName, float time) { StartCoroutine(StandIn.Engine.InvokeLater(this, methodName, time)); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component
@@ -242,15 +234,11 @@ namespace UnityEngine
 				if (value != null) { value.children.Add(this); }
 			}
 		}
-		public void SetParent(Transform p) { parent = p; }
 		public Vector3 position
 		{
 			get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
 			set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public int childCount { get { return children.Count; } }
 		public int GetChildCount() { return children.Count; }
 		public Transform GetChild(int index) { return children[index]; }
@@ -261,11 +249,8 @@ namespace UnityEngine
 		}
 		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
 		public Vector3 TransformPoint(Vector3 p) { return p + position; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 }

@@ -35,9 +35,9 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition;
 		static bool button, buttonDown, buttonUp;
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
-		internal static void Reset() { button = buttonDown = buttonUp = false; held.Clear(); down.Clear(); up.Clear(); }
+		internal static void Reset() { button = buttonDown = buttonUp = false; down.Clear(); up.Clear(); }
 		internal static void EndFrame() { buttonDown = buttonUp = false; down.Clear(); up.Clear(); }
 
 		/// Fed by the start: the pointer goes down, moves, or comes up at a screen position.
@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int b) { return button; }
 		public static bool GetMouseButtonDown(int b) { return buttonDown; }
 		public static bool GetMouseButtonUp(int b) { return buttonUp; }
-		public static bool GetKey(KeyCode k) { return held.Contains(k) || down.Contains(k); }
+		public static bool GetKey(KeyCode k) { return down.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
 	}
@@ -61,11 +61,8 @@ namespace UnityEngine
 		public static int height = 1280;
 	}
 
-	public enum RuntimePlatform { Android }
-
 	public static class Application
 	{
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string persistentDataPath
 		{
 			get
@@ -89,7 +86,6 @@ namespace UnityEngine
 	public class AsyncOperation
 	{
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 	}
 
 	public static class SystemInfo
@@ -107,7 +103,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { StandIn.Engine.Print("Debug.Log " + message); }
-		public static void LogError(object message) { StandIn.Engine.Print("Debug.LogError " + message); }
 	}
 
 	public sealed class WaitForSeconds
@@ -120,7 +115,6 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString()); }
 	}
 
 	/// Real HTTP: a GET, or a form POST. The request is made when the WWW is created, so it is done by the
@@ -130,20 +124,16 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 		public string text { get; private set; }
 		public string error { get; private set; }
-		public byte[] bytes { get; private set; }
 		public bool isDone { get { return true; } }
-		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			text = string.Empty;
 			try
 			{
 				HttpResponseMessage reply = form == null ? client.GetAsync(url).Result : client.PostAsync(url, new FormUrlEncodedContent(form.fields)).Result;
-				bytes = reply.Content.ReadAsByteArrayAsync().Result;
-				text = Encoding.UTF8.GetString(bytes);
+				text = Encoding.UTF8.GetString(reply.Content.ReadAsByteArrayAsync().Result);
 				if (!reply.IsSuccessStatusCode) { error = (int)reply.StatusCode + " " + reply.ReasonPhrase; }
 			}
 			catch (Exception e)
@@ -180,16 +170,13 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		public bool isPlaying { get; private set; }
 		public void Play()
 		{
 			isPlaying = true;
 			StandIn.Engine.Print("AudioSource.Play " + gameObject.name + (clip == null ? "" : " " + clip.name));
 		}
-		public void PlayOneShot(AudioClip c) { StandIn.Engine.Print("AudioSource.PlayOneShot " + gameObject.name + (c == null ? "" : " " + c.name)); }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 	}
 
 	public class Camera : Behaviour { }

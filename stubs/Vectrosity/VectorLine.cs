@@ -20,7 +20,7 @@ namespace Vectrosity
 		}
 		public void Draw() { }
 		public void Draw(Transform transform) { }
-		public void ZeroPoints() { for (int i = 0; i < points2.Length; i++) { points2[i] = Vector2.zero; } }
+		public void ZeroPoints() { for (int i = 0; i < points2.Length; i++) { points2[i] = new Vector2(0f, 0f); } }
 		public static void Destroy(ref VectorLine line) { line = null; }
 	}
 }
