@@ -157,9 +157,7 @@ public class DefenseTests
 	{
 		List<int> best = Best();
 		if (best.Count == 0) { return 0; }
-		Commands.Run("press " + Pixel(best[0]));
-		foreach (int id in best.Skip(1)) { Commands.Run("move " + Pixel(id)); }
-		Commands.Run("release");
+		Game.Draw(best);
 		return best.Count;
 	}
 
@@ -209,6 +207,4 @@ public class DefenseTests
 	{
 		return Puzzle.dicPuzzleObject[id].GetComponentsInChildren<UISprite>().First(s => s.name == "UIPuzzleBubble").spriteName;
 	}
-
-	static string Pixel(int id) { return (120 + 96 * (id / 7)) + " " + (928 - 96 * (id % 7)); }
 }

@@ -91,7 +91,7 @@ public class FriendsMailTests : IDisposable
 	{
 		string friend = Friend("Mina", total: 1);
 		string device = Game.ToLobby();
-		PlayGame();
+		Game.StartRound();
 		Assert.True(Game.Until(() => Text("DiffNameLabel") == "Mina"));
 
 		Game.Tap("RankChangeGUI", "OnRankChangeBoastClick");
@@ -112,7 +112,7 @@ public class FriendsMailTests : IDisposable
 		Assert.True(Game.Until(() => Game.Row("AP_UserBaseTableInfo", device) != null));
 		Game.Execute("UPDATE AP_UserBaseTableInfo SET MaxBoastPoint = 101 WHERE UniqueName = @id", ("@id", device));
 		Game.ToLobby(device);
-		PlayGame();
+		Game.StartRound();
 		Assert.True(Game.Until(() => Text("DiffNameLabel") == "Mina"));
 		Game.Tap("RankChangeGUI", "OnRankChangeCloseClick");
 		Assert.True(Game.Until(() => Engine.FindAny("MedalSprite")?.GetComponent<UISprite>().spriteName == "medal_gold"));
@@ -258,16 +258,6 @@ public class FriendsMailTests : IDisposable
 	{
 		Game.Execute("INSERT INTO AP_InviteFriendTableInfo (UniqueName, SendUniqueName, LeftInviteTime, CashCount, GiftGold, Invited) VALUES (@to, @from, @time, @cash, @gold, @invited)",
 			("@to", device), ("@from", from), ("@time", DateTime.Now.ToBinary().ToString()), ("@cash", necklace), ("@gold", gold), ("@invited", invited));
-	}
-
-	// A round from the lobby's start button, with no moves; the first round's help is closed.
-	static void PlayGame()
-	{
-		Game.Tap("StartRankGUI", "OnStartClick");
-		Game.Frames(5);
-		Game.Tap("StartRankGUI", "OnStartClick");
-		Assert.True(Game.Until(() => Engine.FindAny("MainHelpPopupObject") != null));
-		Game.Tap("MainHelpGUI", "OnHelpCloseClick");
 	}
 
 	static void Invite(GameObject row)

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using MySqlConnector;
 using StandIn;
 using UnityEngine;
@@ -49,6 +50,75 @@ public static class Game
 	}
 
 	public static string Label(string objectName) { return GameObject.Find(objectName).GetComponent<UILabel>().text; }
+
+	/// A new device's user row set as given (values as parameters), then a fresh start to the lobby with it.
+	public static string LobbyWith(string set, params (string, object)[] args)
+	{
+		string device = ToLobby();
+		Execute("UPDATE AP_UserBaseTableInfo SET " + set + " WHERE UniqueName = @id", args.Append(("@id", (object)device)).ToArray());
+		ToLobby(device);
+		return device;
+	}
+
+	public static int Column(string device, string column) { return Convert.ToInt32(Row("AP_UserBaseTableInfo", device)[column]); }
+
+	/// The open message popup's text, or null (looked up without leaving a placeholder behind).
+	public static string Message()
+	{
+		GameObject go = Engine.Objects.FirstOrDefault(g => g.name == "MessagePopupLabel" && g.activeInHierarchy);
+		return go == null ? null : go.GetComponent<UILabel>().text;
+	}
+
+	/// The lobby's start button twice (item selection, then the start query); the first game's help holds
+	/// the round until it is closed.
+	public static void StartRound()
+	{
+		Tap("StartRankGUI", "OnStartClick");
+		Tap("StartRankGUI", "OnStartClick");
+		if (!Until(() => Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.PopupEventScene || Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame)) { throw new TimeoutException("no round"); }
+		if (Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.PopupEventScene) { Tap("MainHelpGUI", "OnHelpCloseClick"); }
+		if (!Until(() => Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame)) { throw new TimeoutException("no round"); }
+	}
+
+	/// Screen pixel of a board cell's centre: column c, row r at (120 + 96c, 928 - 96r), id = c * 7 + r.
+	public static Vector3 Cell(int id) { return new Vector3(120 + 96 * (id / 7), 928 - 96 * (id % 7), 0); }
+
+	/// The pointer pressed on the first cell, dragged over the others a frame each, released.
+	public static void Draw(IList<int> cells)
+	{
+		Input.Press(Cell(cells[0]));
+		Frames(1);
+		for (int i = 1; i < cells.Count; i++) { Input.Move(Cell(cells[i])); Frames(1); }
+		Input.Release();
+		Frames(1);
+	}
+
+	/// Every three neighbouring cells of one basic kind, in drawing order.
+	public static IEnumerable<List<int>> Chains()
+	{
+		PuzzleManager puzzle = Script<PuzzleManager>("PuzzleManager");
+		for (int a = 0; a < 42; a++)
+		{
+			int kind = puzzle.GetPuzzleID2Position(a);
+			if (kind < 0 || kind > (int)PuzzleEnum.Puzzle_Turtle) { continue; }
+			foreach (int b in Near(a).Where(b => puzzle.GetPuzzleID2Position(b) == kind))
+			{
+				foreach (int c in Near(b).Where(c => c != a && puzzle.GetPuzzleID2Position(c) == kind)) { yield return new List<int> { a, b, c }; }
+			}
+		}
+	}
+
+	public static IEnumerable<int> Near(int id)
+	{
+		for (int dc = -1; dc <= 1; dc++)
+		{
+			for (int dr = -1; dr <= 1; dr++)
+			{
+				int c = id / 7 + dc, r = id % 7 + dr;
+				if ((dc != 0 || dr != 0) && c >= 0 && c < 6 && r >= 0 && r < 7) { yield return c * 7 + r; }
+			}
+		}
+	}
 
 	public static string Options { get { return File.ReadAllText(Path.Combine(Application.persistentDataPath, "Compass_APdataScript.xml")); } }
 

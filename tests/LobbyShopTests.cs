@@ -8,51 +8,18 @@ using Xunit;
 // the review and page rewards, and the shell refill.
 public class LobbyShopTests
 {
-	/// A new player's row set (values as parameters), then a fresh start to the lobby with it.
-	static string Lobby(string set, params (string, object)[] args)
-	{
-		string device = Game.ToLobby();
-		Game.Execute("UPDATE AP_UserBaseTableInfo SET " + set + " WHERE UniqueName = @id", args.Append(("@id", (object)device)).ToArray());
-		Game.ToLobby(device);
-		return device;
-	}
-
-	static int Column(string device, string column) { return Convert.ToInt32(Game.Row("AP_UserBaseTableInfo", device)[column]); }
-
-	/// The text of the open message popup, or null when none is open.
-	static string Message()
-	{
-		foreach (GameObject go in Engine.Objects.ToArray())
-		{
-			if (go.name != "MessagePopupLabel" || !go.activeInHierarchy) { continue; }
-			UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
-			if (label != null) { return label.text; }
-		}
-		return null;
-	}
-
 	static bool Active(string name) { return Engine.Objects.Any(go => go.name == name && go.activeInHierarchy); }
 
 	static void Answer(string button, string expected)
 	{
 		Game.Tap("MessagePopupGUI", button);
-		Assert.True(Game.Until(() => (Message() ?? "").Contains(expected)), "no message " + expected + "; " + Message());
+		Assert.True(Game.Until(() => (Game.Message() ?? "").Contains(expected)), "no message " + expected + "; " + Game.Message());
 	}
 
 	static void Ok()
 	{
 		Game.Tap("MessagePopupGUI", "OnMessageOkClick");
 		Game.Frames(10);
-	}
-
-	static void StartRound()
-	{
-		Game.Tap("StartRankGUI", "OnStartClick");
-		Game.Tap("StartRankGUI", "OnStartClick");
-		// The first game's help holds the round until it is closed.
-		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.PopupEventScene || Game.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame));
-		if (Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.PopupEventScene) { Game.Tap("MainHelpGUI", "OnHelpCloseClick"); }
-		Assert.True(Game.Until(() => Game.Root.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame));
 	}
 
 	static long ClockSecondsAgo(int seconds) { return Game.Root.CurrentDateTime.AddSeconds(-seconds).ToBinary(); }
@@ -63,7 +30,7 @@ public class LobbyShopTests
 	[Fact]
 	public void PowerUpSpendsGoldSavesItsLevelAndLengthensTheNextRound()
 	{
-		string device = Lobby("TotalGold = 3000");
+		string device = Game.LobbyWith("TotalGold = 3000");
 		Game.Tap("StartRankGUI", "OnUpgradeClick");
 		for (int i = 0; i < 2; i++)
 		{
@@ -72,27 +39,27 @@ public class LobbyShopTests
 			Ok();
 		}
 		Assert.Equal("2", Game.Label("UpgradeLevelLabel2"));
-		Assert.Equal(1500, Column(device, "TotalGold"));
-		Assert.Equal(2, Column(device, "CreateShellUpgradeLevel"));
+		Assert.Equal(1500, Game.Column(device, "TotalGold"));
+		Assert.Equal(2, Game.Column(device, "CreateShellUpgradeLevel"));
 
 		Game.Tap("UpgradeGUI", "OnMessageUpgradeNoClick");
 		Assert.True(Game.Until(() => Game.Label("GoldCountLabel") == "1,500" && !Active("UpgradePopupObject")));
-		StartRound();
+		Game.StartRound();
 		Assert.Equal("61", Game.Label("LeftTimeLabel"));
 	}
 
 	[Fact]
 	public void PowerUpWithTooLittleGoldOffersTheGoldShopAndSpendsNothing()
 	{
-		string device = Lobby("TotalGold = 400");
+		string device = Game.LobbyWith("TotalGold = 400");
 		Game.Tap("StartRankGUI", "OnUpgradeClick");
 		Game.Tap("UpgradeGUI", "OnUpgradeClick1");
 		Answer("OnMessageYesClick", "골드가 부족해요. 골드 구매 창으로 이동하실래요?");
 		Game.Frames(30);
 		Assert.Equal(400, Game.Root.TotalGold);
 		Assert.Equal(0, Game.Data.CurrentUpgradeLevel[0]);
-		Assert.Equal(400, Column(device, "TotalGold"));
-		Assert.Equal(0, Column(device, "HintUpgradeLevel"));
+		Assert.Equal(400, Game.Column(device, "TotalGold"));
+		Assert.Equal(0, Game.Column(device, "HintUpgradeLevel"));
 
 		Game.Tap("MessagePopupGUI", "OnMessageYesClick");
 		Assert.Equal("x 5,000", Game.Label("GoldBuyLabel1"));
@@ -101,12 +68,12 @@ public class LobbyShopTests
 	[Fact]
 	public void TopLevelsShowMaxAndOfferNoMore()
 	{
-		Lobby("TotalGold = 100000, LastPangScoreUpgradeLevel = 10, WhaleLevel = 6");
+		Game.LobbyWith("TotalGold = 100000, LastPangScoreUpgradeLevel = 10, WhaleLevel = 6");
 		Game.Tap("StartRankGUI", "OnUpgradeClick");
 		Assert.Equal("MAX", Game.Label("UpgradePriceLabel7"));
 		Assert.Equal("max", GameObject.Find("UpgradeTextSprite7").GetComponent<UISprite>().spriteName);
 		Game.Tap("UpgradeGUI", "OnUpgradeClick7");
-		Assert.Null(Message());
+		Assert.Null(Game.Message());
 		Game.Tap("UpgradeGUI", "OnMessageUpgradeNoClick");
 		Game.Frames(10);
 
@@ -122,26 +89,26 @@ public class LobbyShopTests
 	[Fact]
 	public void PetBoughtWithPearlsIsChosenForTheNextRound()
 	{
-		string device = Lobby("TotalCash = 30");
+		string device = Game.LobbyWith("TotalCash = 30");
 		Game.Tap("StartMenuGUI", "OnPetshopClick");
 		Game.Tap("WhaleGUI", "OnWhaleSelect2");
 		Assert.Equal("30", Game.Label("MessagePopPriceLabel"));
 		Answer("OnMessageYesClick", "구매에 성공했어요.");
 		Ok();
 		Assert.Equal("popup_check", GameObject.Find("WhaleTextSprite2").GetComponent<UISprite>().spriteName);
-		Assert.Equal(0, Column(device, "TotalCash"));
-		Assert.Equal(1, Column(device, "KillerWhaleLevel"));
+		Assert.Equal(0, Game.Column(device, "TotalCash"));
+		Assert.Equal(1, Game.Column(device, "KillerWhaleLevel"));
 
 		Game.Tap("WhaleGUI", "OnWhaleCloseClick");
 		Game.Frames(10);
-		StartRound();
-		Assert.True(Game.Until(() => Column(device, "CurrentWhaleState") == 1, 300));
+		Game.StartRound();
+		Assert.True(Game.Until(() => Game.Column(device, "CurrentWhaleState") == 1, 300));
 	}
 
 	[Fact]
 	public void PetsWithTooLittleOfTheirCurrencySpendNothing()
 	{
-		string device = Lobby("TotalCash = 29, TotalGold = 2999");
+		string device = Game.LobbyWith("TotalCash = 29, TotalGold = 2999");
 		Game.Tap("StartMenuGUI", "OnPetshopClick");
 		Game.Tap("WhaleGUI", "OnWhaleSelect2");
 		Answer("OnMessageYesClick", "진주가 부족해요.");
@@ -162,10 +129,10 @@ public class LobbyShopTests
 	[Fact]
 	public void GoldShopTradesPearlsForGold()
 	{
-		string device = Lobby("TotalGold = 1000, TotalCash = 20");
+		string device = Game.LobbyWith("TotalGold = 1000, TotalCash = 20");
 		Game.Tap("StartMenuGUI", "OnBuyGoldClick");
 		Game.Tap("GoldBuyGUI", "OnGoldBuyClick1");
-		Assert.Contains("진주 5개를 소모하여 5,000골드로 교환하실래요?", Message());
+		Assert.Contains("진주 5개를 소모하여 5,000골드로 교환하실래요?", Game.Message());
 		Answer("OnMessageYesClick", "골드로 교환했어요.");
 		Ok();
 		Assert.True(Game.Until(() => Game.Label("GoldCountLabel") == "6,000" && Game.Label("PearlCountLabel") == "15"));
@@ -176,13 +143,13 @@ public class LobbyShopTests
 	[Fact]
 	public void ShellShopOfferedAtTheStartWithNoShellsTradesPearlsForShells()
 	{
-		string device = Lobby("TotalHeart = 0, TotalCash = 3");
+		string device = Game.LobbyWith("TotalHeart = 0, TotalCash = 3");
 		StartTapsWithNoShells();
 		Game.Tap("ShellBuyGUI", "OnShellBuyClick2");
 		Answer("OnMessageYesClick", "가리비로 교환했어요.");
 		Ok();
 		Assert.Equal("16", Game.Label("HeartCountLabel"));
-		Assert.Equal(new[] { 16, 0 }, new[] { Column(device, "TotalHeart"), Column(device, "TotalCash") });
+		Assert.Equal(new[] { 16, 0 }, new[] { Game.Column(device, "TotalHeart"), Game.Column(device, "TotalCash") });
 	}
 
 	static void StartTapsWithNoShells()
@@ -197,7 +164,7 @@ public class LobbyShopTests
 	[Fact]
 	public void ShopsWithTooFewPearlsOfferThePearlShopAndSpendNothing()
 	{
-		string device = Lobby("TotalHeart = 0, TotalCash = 2, TotalGold = 10");
+		string device = Game.LobbyWith("TotalHeart = 0, TotalCash = 2, TotalGold = 10");
 		StartTapsWithNoShells();
 		Game.Tap("ShellBuyGUI", "OnShellBuyClick2");
 		Answer("OnMessageYesClick", "진주가 부족해요. 진주 구매 창으로 이동하실래요?");
@@ -221,13 +188,13 @@ public class LobbyShopTests
 	[Fact]
 	public void GiftDrawSpendsOneRewardAndCreditsWhatItShows()
 	{
-		string device = Lobby("RewardCount = 1");
+		string device = Game.LobbyWith("RewardCount = 1");
 		Game.Tap("StartRankGUI", "OnGiftClick");
 		Game.Tap("GiftHelpGUI", "OnGiftBoxClick3");
 		Assert.True(Game.Until(() => Active("RewardSprite"), 600));
 		Assert.Equal("gift3_open", GameObject.Find("RewardSprite").GetComponent<UISprite>().spriteName);
 		Assert.False(Active("GiftBoxSprite3"));
-		Assert.True(Game.Until(() => Column(device, "RewardCount") == 0, 300));
+		Assert.True(Game.Until(() => Game.Column(device, "RewardCount") == 0, 300));
 		var row = Game.Row("AP_UserBaseTableInfo", device);
 		Assert.Equal(new[] { Game.Root.TotalGold, Game.Root.TotalHeart }, new[] { Convert.ToInt32(row["TotalGold"]), Convert.ToInt32(row["TotalHeart"]) });
 
@@ -239,7 +206,7 @@ public class LobbyShopTests
 	[Fact]
 	public void GiftPointsPastAHundredMakeARewardThatTheGiftBoxDraws()
 	{
-		Lobby("CurrentPoint = 96, TotalCash = 5");
+		Game.LobbyWith("CurrentPoint = 96, TotalCash = 5");
 		Game.Tap("StartRankGUI", "OnGiftClick");
 		Assert.False(Active("GiftBoxSprite1"));
 		Game.Tap("GiftHelpGUI", "OnHelpCloseClick");
@@ -265,12 +232,12 @@ public class LobbyShopTests
 	[Fact]
 	public void ValidCouponIsSavedAndSendsTwentyPearlsToTheMailbox()
 	{
-		string device = Lobby("TotalCash = 0");
+		string device = Game.LobbyWith("TotalCash = 0");
 		Game.Tap("StartMenuGUI", "OnOptionClick");
 		Game.Tap("OptionGUI", "OnCouponClick");
 		Commands.Run("type MessagePopupInput " + Coupon);
 		Answer("OnMessageYesClick", "쿠폰등록이 완료되었습니다. 편지함을 확인해보세요.");
-		Assert.Equal(1, Column(device, "CouponCount"));
+		Assert.Equal(1, Game.Column(device, "CouponCount"));
 		Assert.Equal(Coupon, Game.Row("AP_UserBaseTableInfo", device)["CouponValue"]);
 		var gift = Game.Query("SELECT GiftCash, Invited FROM AP_InviteFriendTableInfo WHERE UniqueName = @id", ("@id", device));
 		Assert.Equal((20, 3), (Convert.ToInt32(gift.Single()["GiftCash"]), Convert.ToInt32(gift.Single()["Invited"])));
@@ -280,7 +247,7 @@ public class LobbyShopTests
 	[Fact]
 	public void CouponNumbersAreCheckedAndEachIsTakenOnce()
 	{
-		string device = Lobby("CouponValue = @used", ("@used", Coupon));
+		string device = Game.LobbyWith("CouponValue = @used", ("@used", Coupon));
 		Game.Tap("StartMenuGUI", "OnMessageGiftClick");
 		Game.Tap("GiftFriendGUI", "OnCouponClick");
 		Commands.Run("type MessagePopupInput 555000009551");
@@ -288,14 +255,14 @@ public class LobbyShopTests
 		Commands.Run("type MessagePopupInput " + Coupon);
 		Answer("OnMessageYesClick", "이미 입력된 쿠폰번호입니다. 번호를 다시 확인해 주세요.");
 		Game.Frames(30);
-		Assert.Equal(0, Column(device, "CouponCount"));
+		Assert.Equal(0, Game.Column(device, "CouponCount"));
 		Assert.Empty(Game.Query("SELECT InviteCountID FROM AP_InviteFriendTableInfo WHERE UniqueName = @id", ("@id", device)));
 
 		Game.Execute("UPDATE AP_UserBaseTableInfo SET CouponCount = 2 WHERE UniqueName = @id", ("@id", device));
 		Game.ToLobby(device);
 		Game.Tap("StartMenuGUI", "OnOptionClick");
 		Game.Tap("OptionGUI", "OnCouponClick");
-		Assert.Contains("이미 쿠폰번호를 등록하셨어요.", Message());
+		Assert.Contains("이미 쿠폰번호를 등록하셨어요.", Game.Message());
 	}
 
 	//---------------------------------------------------------------------
@@ -305,11 +272,11 @@ public class LobbyShopTests
 	public void LevelThreeAsksForAReviewThatGivesAThousandGold()
 	{
 		// The exp bar is full: the next round's end is a level-up to 3, whatever it scores.
-		string device = Lobby("CurrentLevel = 2, CurrentExp = 400, TotalCash = 0");
-		StartRound();
+		string device = Game.LobbyWith("CurrentLevel = 2, CurrentExp = 400, TotalCash = 0");
+		Game.StartRound();
 		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.StartMenuScene, 4000));
 		// The result chain (rank change, level up, medal) is closed popup by popup up to the review.
-		Func<bool> review = () => (Message() ?? "").Contains("리뷰를 남겨 주시면 1000 골드를 선물로 드려요.");
+		Func<bool> review = () => (Game.Message() ?? "").Contains("리뷰를 남겨 주시면 1000 골드를 선물로 드려요.");
 		for (int i = 0; i < 3 && Game.Until(() => review() || Active("RankChangeCloseObject") || Active("LevelUpCloseObject") || Active("MedalCloseObject")) && !review(); i++)
 		{
 			if (Active("RankChangeCloseObject")) { Game.Tap("RankChangeGUI", "OnRankChangeCloseClick"); }
@@ -320,26 +287,26 @@ public class LobbyShopTests
 		Assert.True(review());
 		Assert.Equal(3, Game.Root.CurrentLevel);
 		// The result popup credits the round's gold to the counter as it counts up.
-		Assert.True(Game.Until(() => Game.Root.TotalGold == Column(device, "TotalGold")));
+		Assert.True(Game.Until(() => Game.Root.TotalGold == Game.Column(device, "TotalGold")));
 		int gold = Game.Root.TotalGold;
 		Answer("OnMessageYesClick", "소중한 의견 고맙습니다. 1000 골드를 선물로 드려요.");
-		Assert.Equal((gold + 1000, 1), (Column(device, "TotalGold"), Column(device, "GameReview")));
+		Assert.Equal((gold + 1000, 1), (Game.Column(device, "TotalGold"), Game.Column(device, "GameReview")));
 	}
 
 	[Fact]
 	public void PageVisitGivesThirtyPearlsOnce()
 	{
-		string device = Lobby("TotalCash = 5");
+		string device = Game.LobbyWith("TotalCash = 5");
 		for (int i = 0; i < 2; i++)
 		{
 			Game.Tap("StartRankGUI", "OnFacebookClick");
-			Assert.Contains("30 진주", Message());
+			Assert.Contains("30 진주", Game.Message());
 			Game.Tap("MessagePopupGUI", "OnMessageYesClick");
 			Game.Frames(60);
-			if (i == 0) { Assert.Contains("방문해 주셔서 감사합니다. 30 진주를 선물로 드려요.", Message()); Ok(); }
+			if (i == 0) { Assert.Contains("방문해 주셔서 감사합니다. 30 진주를 선물로 드려요.", Game.Message()); Ok(); }
 		}
-		Assert.Null(Message());
-		Assert.Equal((35, 1), (Column(device, "TotalCash"), Column(device, "FacebookLink")));
+		Assert.Null(Game.Message());
+		Assert.Equal((35, 1), (Game.Column(device, "TotalCash"), Game.Column(device, "FacebookLink")));
 		Assert.Equal(35, Game.Root.TotalCash);
 	}
 
@@ -356,13 +323,13 @@ public class LobbyShopTests
 		Assert.Equal("2", Game.Label("HeartCountLabel"));
 		Assert.True(Game.Until(() => Game.Label("HeartCountLabel") == "3"));
 		Assert.Matches("^(05:00|04:5[0-9])$", Game.Label("HeartTimeLabel"));
-		Assert.True(Game.Until(() => Column(device, "TotalHeart") == 3, 300));
+		Assert.True(Game.Until(() => Game.Column(device, "TotalHeart") == 3, 300));
 		Assert.Equal(DateTime.FromBinary(started).AddSeconds(300), DateTime.FromBinary(Convert.ToInt64(Game.Row("AP_UserBaseTableInfo", device)["LeftHeartTime"])));
 
 		Commands.Run("pause 600");
 		Assert.True(Game.Until(() => Game.Label("HeartCountLabel") == "5", 30));
 		Assert.Equal("", Game.Label("HeartTimeLabel"));
-		Assert.True(Game.Until(() => Column(device, "TotalHeart") == 5, 300));
+		Assert.True(Game.Until(() => Game.Column(device, "TotalHeart") == 5, 300));
 		Assert.Equal(0L, Convert.ToInt64(Game.Row("AP_UserBaseTableInfo", device)["LeftHeartTime"]));
 	}
 
@@ -374,6 +341,6 @@ public class LobbyShopTests
 		Game.Execute("UPDATE AP_UserBaseTableInfo SET TotalHeart = 2, LeftHeartTime = @t, HintUpgradeLevel = 10 WHERE UniqueName = @id", ("@t", ClockSecondsAgo(250)), ("@id", device));
 		Game.ToLobby(device);
 		Assert.True(Game.Until(() => Game.Label("HeartCountLabel") == "3", 30));
-		Assert.True(Game.Until(() => Column(device, "TotalHeart") == 3, 300));
+		Assert.True(Game.Until(() => Game.Column(device, "TotalHeart") == 3, 300));
 	}
 }

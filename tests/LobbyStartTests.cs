@@ -21,8 +21,6 @@ public class LobbyStartTests
 		return device;
 	}
 
-	static int Column(string device, string column) { return Convert.ToInt32(Game.Row("AP_UserBaseTableInfo", device)[column]); }
-
 	// Another player on the server who played this week, with its score row.
 	static void Rival(string name, int score, int lastWeek, int high)
 	{
@@ -132,14 +130,14 @@ public class LobbyStartTests
 		Game.Tap("MessagePopupGUI", "OnMessageYesClick");
 		Assert.True(Game.Until(() => Game.Label("MessagePopupLabel").Contains("부스터 구매가 완료")));
 		Game.Frames(10);
-		Assert.Equal(1500, Column(device, "TotalGold"));
-		Assert.Equal((int)Game.Script<UIItemSelect>("ItemSelectGUI").GameBoosterType, Column(device, "GameBoosterType"));
-		Assert.NotEqual(0, Column(device, "GameBoosterType"));
+		Assert.Equal(1500, Game.Column(device, "TotalGold"));
+		Assert.Equal((int)Game.Script<UIItemSelect>("ItemSelectGUI").GameBoosterType, Game.Column(device, "GameBoosterType"));
+		Assert.NotEqual(0, Game.Column(device, "GameBoosterType"));
 
 		Game.Tap("MessagePopupGUI", "OnMessageOkClick");
 		Game.Tap("StartRankGUI", "OnStartClick");
 		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.MainGameScene));
-		Assert.Equal(new[] { 500, 1, 0 }, new[] { Column(device, "TotalGold"), Column(device, "FreeTimeItem"), Column(device, "GameBoosterType") });
+		Assert.Equal(new[] { 500, 1, 0 }, new[] { Game.Column(device, "TotalGold"), Game.Column(device, "FreeTimeItem"), Game.Column(device, "GameBoosterType") });
 	}
 
 	[Fact]
@@ -172,7 +170,7 @@ public class LobbyStartTests
 		Game.Frames(150);
 		Assert.Equal(MainRoot.SceneEventChangeReason.StartMenuScene, Game.Root.MainSceneEventReason);
 		Assert.Equal("5", Game.Label("HeartCountLabel"));
-		Assert.Equal(new[] { 400, 5, 0 }, new[] { Column(device, "TotalGold"), Column(device, "TotalHeart"), Column(device, "PlayGameCount") });
+		Assert.Equal(new[] { 400, 5, 0 }, new[] { Game.Column(device, "TotalGold"), Game.Column(device, "TotalHeart"), Game.Column(device, "PlayGameCount") });
 	}
 
 	[Fact]
@@ -199,14 +197,14 @@ public class LobbyStartTests
 		Assert.NotNull(GameObject.Find("PearlMessagePopYesObject"));
 		Game.Frames(150);
 		Assert.Equal(MainRoot.SceneEventChangeReason.StartMenuScene, Game.Root.MainSceneEventReason);
-		Assert.Equal(0, Column(device, "PlayGameCount"));
+		Assert.Equal(0, Game.Column(device, "PlayGameCount"));
 
 		Game.Execute("UPDATE AP_UserBaseTableInfo SET LeftTodayFreepassTime = @t WHERE UniqueName = @id", ("@t", DateTime.Now.AddHours(-1).ToBinary()), ("@id", device));
 		Game.ToLobby(device);
 		Game.Tap("StartRankGUI", "OnStartClick");
 		Game.Tap("StartRankGUI", "OnStartClick");
 		Assert.True(Game.Until(() => Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.MainGameScene));
-		Assert.Equal(new[] { 0, 1 }, new[] { Column(device, "TotalHeart"), Column(device, "PlayGameCount") });
+		Assert.Equal(new[] { 0, 1 }, new[] { Game.Column(device, "TotalHeart"), Game.Column(device, "PlayGameCount") });
 	}
 
 	[Fact]

@@ -13,77 +13,15 @@ public class RoundTests
 	static MainRoot.SceneEventChangeReason Scene { get { return Game.Root.MainSceneEventReason; } }
 	static MainRoot.MainGameEventChangeReason State { get { return Game.Root.MainGameEventReason; } }
 
-	/// The lobby's start button, the item selection's start, the start query; the first game's help holds
-	/// the round in its start wait until it is closed.
-	static void StartRound()
-	{
-		Game.Tap("StartRankGUI", "OnStartClick");
-		Game.Tap("ItemSelectGUI", "OnGameStartClick");
-		Assert.True(Game.Until(() => State == MainRoot.MainGameEventChangeReason.StartGame || Engine.FindAny("MainHelpPopupObject") != null));
-		if (Engine.FindAny("MainHelpPopupObject") != null)
-		{
-			Game.Frames(90);
-			Assert.Equal(MainRoot.MainGameEventChangeReason.StartWait, State);
-			Game.Tap("MainHelpGUI", "OnHelpCloseClick");
-		}
-		Assert.True(Game.Until(() => State == MainRoot.MainGameEventChangeReason.StartGame));
-		Game.Frames(30);
-	}
-
-	/// Screen pixel of a cell's centre: column c, row r at (120 + 96c, 928 - 96r), id = c * 7 + r.
-	static Vector3 Cell(int id) { return new Vector3(120 + 96 * (id / 7), 928 - 96 * (id % 7), 0); }
-
-	/// Press on the first cell, drag over the others one frame each, release.
-	static void Draw(IList<int> cells)
-	{
-		Input.Press(Cell(cells[0]));
-		Game.Frames(1);
-		for (int i = 1; i < cells.Count; i++) { Input.Move(Cell(cells[i])); Game.Frames(1); }
-		Input.Release();
-		Game.Frames(1);
-	}
-
-	/// Three neighbouring cells of one basic kind, in drawing order.
-	static List<int> FindChain() { return Chains().First(); }
-
-	static IEnumerable<List<int>> Chains()
-	{
-		for (int a = 0; a < 42; a++)
-		{
-			int kind = Puzzle.GetPuzzleID2Position(a);
-			if (kind < 0 || kind > (int)PuzzleEnum.Puzzle_Turtle) { continue; }
-			foreach (int b in Near(a))
-			{
-				if (Puzzle.GetPuzzleID2Position(b) != kind) { continue; }
-				foreach (int c in Near(b))
-				{
-					if (c != a && Puzzle.GetPuzzleID2Position(c) == kind) { yield return new List<int> { a, b, c }; }
-				}
-			}
-		}
-	}
-
-	static IEnumerable<int> Near(int id)
-	{
-		for (int dc = -1; dc <= 1; dc++)
-		{
-			for (int dr = -1; dr <= 1; dr++)
-			{
-				int c = id / 7 + dc, r = id % 7 + dr;
-				if ((dc != 0 || dr != 0) && c >= 0 && c < 6 && r >= 0 && r < 7) { yield return c * 7 + r; }
-			}
-		}
-	}
-
 	static bool ToLobbyAfterRound() { return Game.Until(() => Scene == MainRoot.SceneEventChangeReason.StartMenuScene, 4000); }
 
 	[Fact]
 	public void ARoundPlayedWithThePointerIsSavedAndShownInTheLobby()
 	{
 		string device = Game.ToLobby();
-		StartRound();
-		List<int> chain = FindChain();
-		Draw(chain);
+		Game.StartRound();
+		List<int> chain = Game.Chains().First();
+		Game.Draw(chain);
 		Assert.Equal(30, Game.Root.CurrentScore);
 		Assert.Equal("30", Game.Label("CurrentScoreLabel"));
 		Game.Frames(30);
@@ -106,7 +44,7 @@ public class RoundTests
 	public void ThePauseMenuHoldsTheClockResumesAndQuitsWithoutSaving()
 	{
 		string device = Game.ToLobby();
-		StartRound();
+		Game.StartRound();
 		Game.Tap("MainGameGUI", "OnPauseClick");
 		Assert.Equal(MainRoot.SceneEventChangeReason.PauseGameMenuScene, Scene);
 		string paused = Game.Label("LeftTimeLabel");
@@ -119,7 +57,7 @@ public class RoundTests
 		Assert.NotEqual(paused, Game.Label("LeftTimeLabel"));
 		Assert.Null(Engine.FindAny("MainMenuPopupObject"));
 
-		Draw(FindChain());
+		Game.Draw(Game.Chains().First());
 		Game.Tap("MainGameGUI", "OnPauseClick");
 		Game.Tap("MainMenuGUI", "OnSceneClick");
 		Game.Frames(30);
@@ -134,7 +72,7 @@ public class RoundTests
 	public void RestartFromThePauseMenuOpensTheItemSelectionAndTheNextRoundStarts()
 	{
 		Game.ToLobby();
-		StartRound();
+		Game.StartRound();
 		Game.Tap("MainGameGUI", "OnPauseClick");
 		Game.Tap("MainMenuGUI", "OnRestartClick");
 		Game.Frames(30);
@@ -144,7 +82,7 @@ public class RoundTests
 		Game.Tap("ItemSelectGUI", "OnGameStartClick");
 		Assert.True(Game.Until(() => State == MainRoot.MainGameEventChangeReason.StartGame));
 		Game.Frames(30);
-		Draw(FindChain());
+		Game.Draw(Game.Chains().First());
 		Assert.Equal(30, Game.Root.CurrentScore);
 		Assert.Empty(Engine.Errors);
 	}
@@ -155,7 +93,7 @@ public class RoundTests
 		string device = Game.ToLobby();
 		Game.Execute("UPDATE AP_UserBaseTableInfo SET TotalCash = 7 WHERE UniqueName = @id", ("@id", device));
 		Game.ToLobby(device);
-		StartRound();
+		Game.StartRound();
 		Assert.True(Game.Until(() => State == MainRoot.MainGameEventChangeReason.LeadGame));
 		Assert.Equal("0", Game.Label("LeftTimeLabel"));
 		Assert.Contains("진주 5개", Game.Label("LeadGameLabel"));
@@ -166,7 +104,7 @@ public class RoundTests
 		Assert.Equal(3, Puzzle.nFeverType);
 		Game.Frames(1);
 		Assert.Equal("9", Game.Label("LeftTimeLabel"));
-		Draw(FindChain());
+		Game.Draw(Game.Chains().First());
 
 		int resumed = Engine.FrameCount;
 		Assert.True(Game.Until(() => State == MainRoot.MainGameEventChangeReason.LastPangGame));
@@ -182,27 +120,27 @@ public class RoundTests
 	public void AChainScoresItsKindAndCountWithTheComboAndSkipsOtherKindsAShortOneMisses()
 	{
 		Game.ToLobby();
-		StartRound();
+		Game.StartRound();
 		// A chain whose first cell has a neighbour of another kind: the drag passes over it.
 		int other = -1;
-		List<int> chain = Chains().First(c => (other = Near(c[0]).FirstOrDefault(n => Puzzle.GetPuzzleID2Position(n) != Puzzle.GetPuzzleID2Position(c[0]), -1)) != -1);
+		List<int> chain = Game.Chains().First(c => (other = Game.Near(c[0]).FirstOrDefault(n => Puzzle.GetPuzzleID2Position(n) != Puzzle.GetPuzzleID2Position(c[0]), -1)) != -1);
 		int first = Game.Data.GetEarnScore(Puzzle.GetPuzzleID2Position(chain[0]), 0, 3, 3, false, 0);
 		int otherKind = Puzzle.GetPuzzleID2Position(other);
-		Draw(new List<int> { chain[0], other, chain[1], chain[2] });
+		Game.Draw(new List<int> { chain[0], other, chain[1], chain[2] });
 		Assert.Equal(first, Game.Root.CurrentScore);
 		Assert.Equal(otherKind, Puzzle.GetPuzzleID2Position(other));
 
 		Game.Frames(20);
-		chain = FindChain();
+		chain = Game.Chains().First();
 		int second = Game.Data.GetEarnScore(Puzzle.GetPuzzleID2Position(chain[0]), 1, 3, 3, false, 0);
 		Assert.True(second > first);
-		Draw(chain);
+		Game.Draw(chain);
 		Assert.Equal(first + second, Game.Root.CurrentScore);
 
 		Game.Frames(20);
-		chain = FindChain();
+		chain = Game.Chains().First();
 		int kind = Puzzle.GetPuzzleID2Position(chain[0]);
-		Draw(chain.GetRange(0, 2));
+		Game.Draw(chain.GetRange(0, 2));
 		Assert.Equal(first + second, Game.Root.CurrentScore);
 		Assert.True(GameObject.Find("InGameMissSprite").GetComponent<UISprite>().enabled);
 		Assert.Equal(new[] { kind, kind }, new[] { Puzzle.GetPuzzleID2Position(chain[0]), Puzzle.GetPuzzleID2Position(chain[1]) });
@@ -215,8 +153,8 @@ public class RoundTests
 		string device = Game.ToLobby();
 		Game.Execute("UPDATE AP_UserBaseTableInfo SET CurrentExp = 160, TotalHeart = 2, TotalCash = 0 WHERE UniqueName = @id", ("@id", device));
 		Game.ToLobby(device);
-		StartRound();
-		Draw(FindChain());
+		Game.StartRound();
+		Game.Draw(Game.Chains().First());
 		Assert.True(ToLobbyAfterRound());
 		Game.Frames(150);
 
