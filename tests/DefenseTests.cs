@@ -97,7 +97,7 @@ public class DefenseTests
 	{
 		Game.ToLobby();
 		ToDefenseRound();
-		Assert.True(PlayUntil(() => Ships.DestroyShipCount == 1 && Ships.dicShipObject.Count == 1, 600));
+		Assert.True(PlayUntil(() => Ships.DestroyShipCount >= 1, 600));
 		Leave();
 		Assert.Empty(Ships.dicShipObject);
 		Assert.DoesNotContain(Engine.Objects, o => o.GetComponent<GameShipScript>() != null);

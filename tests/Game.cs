@@ -16,6 +16,8 @@ public static class Game
 		device = device ?? "test-" + Guid.NewGuid().ToString("N").Substring(0, 12);
 		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", device);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", device));
+		// The same boards and draws on every run.
+		Environment.SetEnvironmentVariable("GAME_SEED", "1");
 		Scene.EnsureServer();
 		Scene.Build();
 		return device;

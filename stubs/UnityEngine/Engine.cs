@@ -35,7 +35,7 @@ namespace StandIn
 		{
 			scene.Clear(); kept.Clear(); Errors.Clear(); LevelRequested = -1; pendingAwake.Clear(); pendingStart.Clear(); coroutines.Clear(); pendingDestroy.Clear();
 			FrameCount = 0; QuitRequested = false; Loading = false; BuildingPrefab = false;
-			Time.Reset(); Input.Reset();
+			Time.Reset(); Input.Reset(); UnityEngine.Random.Reseed();
 		}
 
 		public static void Print(string line) { Output(line); }

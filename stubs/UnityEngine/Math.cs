@@ -98,6 +98,8 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random(Seed());
+		/// A new game (the engine's reset) starts the sequence again from the setting.
+		internal static void Reseed() { rng = new System.Random(Seed()); }
 		static int Seed()
 		{
 			string s = Environment.GetEnvironmentVariable("GAME_SEED");
