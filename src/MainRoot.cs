@@ -329,8 +329,21 @@ public class MainRoot : MonoBehaviour
 		RewardCount = 0;
 	}
 	
+	/// <summary>
+	/// The platform's sign-in: the player's own row, in the format of SetFriendScoreInfo. The
+	/// player is then a game center user, whose name comes from the platform.
+	/// </summary>
 	public void SetUserInfo(string message)
 	{
+		MSWRecordSet mswRec = new MSWResultParser(message).RecordSet;
+		while(mswRec.Read())
+		{
+			userName = mswRec.Fields["name"].ToString();
+			userMDN = mswRec.Fields["mdn"].ToString();
+			userURL = mswRec.Fields["imageUrl"].ToString();
+			userMessageYn = mswRec.Fields["messageYn"].ToString();
+			bGameCenterUser = true;
+		}
 	}
 	
 	

@@ -3,14 +3,15 @@
 // local player (this device) is signed in. The platform is a phone-number messenger: its friends are the
 // phone's contacts, and here the contacts are the users in the database that have a phone number (UserMDN),
 // so the lists come from this machine's data. The platform answers the game as it would:
-//  - at sign-in, the friend list (the player and the contacts) to GameDataManager's SetFriendScoreInfo, as
-//    rows {"id", "name", "mdn", "imageUrl", "messageYn"} (the reply format MSWResultParser reads); every
-//    contact accepts game messages ("Y");
+//  - at sign-in, the player's own row to MainRoot's SetUserInfo and the friend list (the player and the
+//    contacts) to GameDataManager's SetFriendScoreInfo, as rows {"id", "name", "mdn", "imageUrl",
+//    "messageYn"} (the reply format MSWResultParser reads); every contact accepts game messages ("Y");
 //  - the same contacts as the invite list, put into UserFriendTableScript.dicInviteFriendTableList (the
 //    game's SetFriendState, where friend states would enter, is empty);
 //  - an invitation (SetInviteFriend) with ConnectGUI's SetFriendInviteQuery: true once per friend, false when
 //    that friend was already invited since sign-in;
-//  - a shell message (SetSendHeartMessage) with SetSendFriendMessageQuery(true): the game's query runs; a
+//  - a shell message (SetSendHeartMessage) with SetSendFriendMessageQuery(true): the game's query runs; false
+//    while the game's cooldown row for that friend (the sender's row, Invited 0) is still there; a
 //    boast (SetSendProudMessage) with SetSendFriendMessageQuery(false): sent, no query behind it.
 // Nothing is sent anywhere; each answer is printed with the activity call that asked for it.
 using System;
@@ -52,6 +53,7 @@ namespace StandIn
 				}
 			}
 			Engine.Print("Platform sign-in " + me + ", " + (friends.Count - 1) + " friends");
+			GameObject.Find("MainRoot").SendMessage("SetUserInfo", JsonConvert.SerializeObject(friends.GetRange(0, 1)));
 			GameObject data = GameObject.Find("GameDataManager");
 			data.SendMessage("SetFriendScoreInfo", JsonConvert.SerializeObject(friends));
 			JsonConvert.PopulateObject(JsonConvert.SerializeObject(new Dictionary<string, object> { { "dicInviteFriendTableList", invites } }), data.GetComponent("UserFriendTableScript"));
@@ -64,7 +66,7 @@ namespace StandIn
 			switch (method)
 			{
 				case "SetInviteFriend": Reply("SetFriendInviteQuery", invited.Add(friend)); break;
-				case "SetSendHeartMessage": Reply("SetSendFriendMessageQuery", true); break;
+				case "SetSendHeartMessage": Reply("SetSendFriendMessageQuery", !Messaged(friend)); break;
 				case "SetSendProudMessage": Reply("SetSendFriendMessageQuery", false); break;
 			}
 		}
@@ -73,6 +75,19 @@ namespace StandIn
 		{
 			Engine.Print("Platform answers " + method + "(" + value + ")");
 			GameObject.Find("ConnectGUI").SendMessage(method, value);
+		}
+
+		// The game's cooldown row: the sender's own copy of a shell message, deleted when the cooldown ends.
+		static bool Messaged(string friend)
+		{
+			using (MySqlConnection c = new MySqlConnection(Environment.GetEnvironmentVariable("GAME_DB") ?? DefaultDb))
+			{
+				c.Open();
+				MySqlCommand cmd = new MySqlCommand("SELECT COUNT(*) FROM AP_InviteFriendTableInfo WHERE UniqueName = @me AND SendUniqueName = @friend AND Invited = 0", c);
+				cmd.Parameters.AddWithValue("@me", SystemInfo.deviceUniqueIdentifier);
+				cmd.Parameters.AddWithValue("@friend", friend);
+				return Convert.ToInt32(cmd.ExecuteScalar()) > 0;
+			}
 		}
 
 		static Dictionary<string, string> Friend(string id, string name, string mdn, string image)

@@ -67,23 +67,60 @@ public class FriendsMailTests : IDisposable
 	}
 
 	[Fact]
-	public void AShellCannotBeSentAndMessagesCannotBeTurnedOffWithoutAGameCenterUser()
+	public void AShellSentFromTheRankingReachesTheFriendsMailboxAndASecondWithinTheCooldownIsRefused()
 	{
 		string friend = Friend("Mina", total: 1);
-		string device = Game.ToLobby();
+		string sender = Friend("Jun");
+		Game.ToLobby(sender);
 		Game.Tap("StartRankGUI", "OnFriendRankClick");
 		GameObject friendRow = Row("RankRow", r => r.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == friend);
-		GameObject myRow = Row("RankRow", r => r.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == device);
-		Assert.Equal("Y", friendRow.GetComponent<UIUserRank>().UserScoreInfo.userMessageYn);
-		Assert.Null(Child<Transform>(friendRow, "UserShellObject"));
+		Assert.Equal("shell_give", Child<UISprite>(friendRow, "UserShellSprite").spriteName);
 
 		Press(friendRow);
-		Press(myRow);
+		Assert.Equal("Jun님이 [버블 아쿠아팝] 가리비를 선물했어요", Text("InviteMessageLabel"));
+		Game.Tap("MessagePopupGUI", "OnMessageInviteYesClick");
+		Assert.True(Game.Until(() => MessageShown("친구에게 가리비 1개를 선물했어요.")));
+		Game.Tap("MessagePopupGUI", "OnMessageOkClick");
 		Game.Frames(30);
-		Assert.Null(Engine.FindAny("InviteMessagePopupObject"));
-		Assert.Empty(Game.Query("SELECT InviteCountID FROM AP_InviteFriendTableInfo WHERE UniqueName = @id OR SendUniqueName = @id", ("@id", device)));
-		Assert.Equal(string.Empty, Game.Root.userMessageYn);
-		Assert.DoesNotContain(printed, line => line.Contains("ReceiveGameMessage") || line.Contains("SetSendHeartMessage"));
+		Press(friendRow);
+		Game.Tap("MessagePopupGUI", "OnMessageInviteYesClick");
+		Assert.True(Game.Until(() => MessageShown("친구에게 메세지 전송을 할 수 없어요.")));
+		Assert.Single(Game.Query("SELECT InviteCountID FROM AP_InviteFriendTableInfo WHERE UniqueName = @to AND SendUniqueName = @from AND Invited = 1", ("@to", friend), ("@from", sender)));
+
+		Game.ToLobby(friend);
+		Assert.Equal("1", Game.Label("MailMessageLabel"));
+		Game.Tap("StartMenuGUI", "OnMailBoxClick");
+		Assert.Equal("Jun님이 선물한 가리비가 도착했어요.", Game.Label("heartMessageLabel"));
+	}
+
+	[Fact]
+	public void AnExpiredCooldownRowIsDeletedWhenTheRankingShowsTheFriend()
+	{
+		string friend = Friend("Mina", total: 1);
+		string sender = Friend("Jun");
+		Game.Execute("INSERT INTO AP_InviteFriendTableInfo (UniqueName, SendUniqueName, LeftInviteTime, Invited) VALUES (@from, @to, @time, 0)",
+			("@from", sender), ("@to", friend), ("@time", DateTime.Now.AddMinutes(-61).ToBinary().ToString()));
+		Game.ToLobby(sender);
+		Game.Tap("StartRankGUI", "OnFriendRankClick");
+		GameObject friendRow = Row("RankRow", r => r.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == friend);
+		Assert.Equal("shell_give", Child<UISprite>(friendRow, "UserShellSprite").spriteName);
+		Assert.True(Game.Until(() => Game.Query("SELECT InviteCountID FROM AP_InviteFriendTableInfo WHERE UniqueName = @id", ("@id", sender)).Count == 0));
+	}
+
+	[Fact]
+	public void ThePlayersOwnRankRowTurnsGameMessagesOffAndOn()
+	{
+		Friend("Mina", total: 1);
+		string device = Game.ToLobby();
+		Game.Tap("StartRankGUI", "OnFriendRankClick");
+		GameObject myRow = Row("RankRow", r => r.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == device);
+
+		Press(myRow);
+		Assert.Equal("N", Game.Root.userMessageYn);
+		Assert.Contains("Android com.unity3d.player.UnityPlayer.currentActivity.SetDisableReceiveGameMessage()", printed);
+		Press(myRow);
+		Assert.Equal("Y", Game.Root.userMessageYn);
+		Assert.Contains("Android com.unity3d.player.UnityPlayer.currentActivity.SetEnableReceiveGameMessage()", printed);
 	}
 
 	[Fact]

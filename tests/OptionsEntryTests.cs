@@ -54,9 +54,10 @@ public class OptionsEntryTests
 	[Fact]
 	public void LogoutGoesToThePhone()
 	{
-		QuietLobby();
+		string device = QuietLobby();
 		Game.Tap("StartMenuGUI", "OnOptionClick");
-		Assert.False(GameObject.Find("OptionLogoutObject").collider.enabled);
+		Assert.True(GameObject.Find("OptionLogoutObject").collider.enabled);
+		Assert.Equal(device, Game.Label("PlayerIDLabel"));
 		Assert.Contains(Printed(() => Game.Tap("OptionGUI", "OnLogoutClick")), l => l.EndsWith("currentActivity.StartDisableGameCenter()"));
 	}
 
