@@ -225,6 +225,7 @@ public class GameGUIManager : MonoBehaviour
 			SetGameScene();
 			break;
 		case MainRoot.SceneEventChangeReason.EndGameScene :
+			EveryplayControll.StopRecording();
 			UIMainGameScript.DestroyMainGamePage();
 			RemoveMainGamePage();
 			OpenQueryPopup( UIConnect.ConnectFlag.EndGame );
@@ -245,6 +246,7 @@ public class GameGUIManager : MonoBehaviour
 		// as at its normal end (UIMainGame), without a result.
 		if( PrevReason == MainRoot.SceneEventChangeReason.PauseGameMenuScene )
 		{
+			EveryplayControll.NowStopRecording();
 			MainRootScript.OnActiveMainGameEventChanged( MainRoot.MainGameEventChangeReason.None );
 			RemoveMainGamePage();
 		}
@@ -294,6 +296,8 @@ public class GameGUIManager : MonoBehaviour
 		RemoveMainGamePage();
 		MainGamePageObject = Instantiate( MainGamePagePrefab ) as GameObject;
 		UIMainGameScript.SetMainGamePage();
+		// The round is recorded for the result popup's play and share buttons.
+		EveryplayControll.StartRecording();
 	}
 
 	void RemoveMainGamePage ()
@@ -317,7 +321,7 @@ public class GameGUIManager : MonoBehaviour
 	}
 
 	//---------------------------------------------------------------------
-	// Entering the lobby: terms, story, notices, attendance.
+	// Entering the lobby: terms, story, the first name, notices, attendance.
 	//---------------------------------------------------------------------
 	void OpenEntryPopups ()
 	{
@@ -346,6 +350,11 @@ public class GameGUIManager : MonoBehaviour
 		{
 			EntryPopupList.Add( PopupPage.Condition );
 			EntryPopupList.Add( PopupPage.Story );
+		}
+		// A player without a name is asked for one first (UIProfile's first submit: no close button).
+		if( MainRootScript.userName.Length == 0 )
+		{
+			EntryPopupList.Add( PopupPage.Profile );
 		}
 		int Today = MainRootScript.CurrentDateTime.Day;
 		bool bText = MainRootScript.strNoticeInfo.Length > 0 && DataManagerScript.NoticeDay != Today;
@@ -383,6 +392,10 @@ public class GameGUIManager : MonoBehaviour
 		case PopupPage.Story :
 			OpenPopupObject( PopupPage.Story, StoryPopupPrefab );
 			UIStoryScript.SetStoryPage();
+			break;
+		case PopupPage.Profile :
+			OpenPopupObject( PopupPage.Profile, ProfilePopupPrefab );
+			UIProfileScript.SetProfilePage();
 			break;
 		case PopupPage.Notice :
 			OpenPopupObject( PopupPage.Notice, NoticePopupPrefab );
@@ -468,6 +481,11 @@ public class GameGUIManager : MonoBehaviour
 		SetResultCollider();
 		OpenPopupObject( PopupPage.LevelUp, LevelUpPopupPrefab );
 		UILevelUpScript.SetLevelUpPage();
+		// The level-up fills the shells.
+		if( bLobby )
+		{
+			UIStartRankScript.SetHeartSprite();
+		}
 	}
 
 	//---------------------------------------------------------------------
@@ -560,15 +578,17 @@ public class GameGUIManager : MonoBehaviour
 			break;
 		case PopupPage.Condition :
 		case PopupPage.Story :
+		case PopupPage.Profile :
 		case PopupPage.Notice :
 		case PopupPage.Attendance :
 			NextEntryPopup();
 			break;
 		case PopupPage.Reward :
-			// The gift gauge takes off the reward just drawn.
+			// The gift gauge takes off the reward just drawn; shells it gave are counted.
 			if( bLobby )
 			{
 				UIStartRankScript.StartGiftPoint();
+				UIStartRankScript.SetHeartSprite();
 			}
 			break;
 		}
@@ -794,6 +814,7 @@ public class GameGUIManager : MonoBehaviour
 	public void OpenUIProfilePopup ()
 	{
 		bProfilePopup = true;
+		UIProfileScript.bFirstSubmit = false;
 		OpenPopupObject( PopupPage.Profile, ProfilePopupPrefab );
 		UIProfileScript.SetProfilePage();
 	}

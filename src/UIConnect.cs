@@ -433,7 +433,7 @@ public class UIConnect : MonoBehaviour {
                     UIWhaleScript.SetWhaleSelect();
 
                     string paramMessage = string.Empty;
-                    if (DataManagerScript.CurrentWhaleLevel[DataManagerScript.CurrentWhaleState] <= 1)
+                    if (DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState] <= 1)
                         paramMessage = "구매에 성공했어요.";
                     else
                         paramMessage = "레벨업에 성공했어요.";

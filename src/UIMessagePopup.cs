@@ -369,6 +369,11 @@ public class UIMessagePopup : MonoBehaviour {
 		MessagePopNoObject.collider.enabled = false;
 		MessagePopYesObject.collider.enabled = false;
 		
+		// A locked slot that was not bought is no longer the one the inventory equips into.
+		if(enPopupType == PopupType.PURCHASE_CAVIARSLOT){
+			UIInvenScript.ItemSelectSlotID = -1;
+		}
+		
 		TweenScale ResultTween = TweenScale.Begin(MessagePopupObject, 0.15f, new Vector3(0.0f, 0.0f, 1.0f));
 		ResultTween.method = UITweener.Method.EaseOut;
 		ResultTween.eventReceiver = transform.gameObject;

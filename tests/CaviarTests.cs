@@ -168,6 +168,20 @@ public class CaviarTests
 	}
 
 	[Fact]
+	public void ALockedEquipSlotDeclinedIsNotWhereTheInventoryEquips()
+	{
+		string device = Game.LobbyWith("TotalCash = 30, CaviarSlotID = '0', CaviarID = '8', CaviarLevel = '0'");
+		Game.Tap("StartRankGUI", "OnCaviarSlotClick2");
+		CloseMessage("OnMessageNoClick");
+
+		Game.Tap("StartMenuGUI", "OnGameInfoClick");
+		TapCell(0);
+		Game.Tap("InvenGUI", "OnCaviarSelectClick");
+		Assert.True(Game.Until(() => User(device, "EquippedCaviar") == "0,-1,-1"));
+		Assert.Equal(("30", "1"), (User(device, "TotalCash"), User(device, "CaviarSlotCount")));
+	}
+
+	[Fact]
 	public void AFullInventoryRefusesADrawAndTooFewPearlsBuyNoSlot()
 	{
 		string device = Game.LobbyWith("TotalGold = @g, TotalCash = @c, CurrentSlotCount = 1, CaviarSlotID = '0', CaviarID = '1', CaviarLevel = '0'", ("@g", 5000), ("@c", 4));

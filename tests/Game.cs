@@ -51,6 +51,17 @@ public static class Game
 		if (r != "ok") { throw new InvalidOperationException(r); }
 	}
 
+	/// The lines the engine prints while the action runs.
+	public static List<string> Printed(Action action)
+	{
+		List<string> lines = new List<string>();
+		Action<string> output = Engine.Output;
+		Engine.Output = line => { lines.Add(line); output(line); };
+		try { action(); }
+		finally { Engine.Output = output; }
+		return lines;
+	}
+
 	public static string Label(string objectName) { return GameObject.Find(objectName).GetComponent<UILabel>().text; }
 
 	/// A new device's user row set as given (values as parameters), then a fresh start to the lobby with it.

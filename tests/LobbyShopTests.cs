@@ -87,10 +87,14 @@ public class LobbyShopTests
 	// Pets.
 	//---------------------------------------------------------------------
 	[Fact]
-	public void PetBoughtWithPearlsIsChosenForTheNextRound()
+	public void PetLevelledWithGoldThenOneBoughtWithPearlsIsChosenForTheNextRound()
 	{
-		string device = Game.LobbyWith("TotalCash = 30");
+		string device = Game.LobbyWith("TotalCash = 30, TotalGold = 100000");
 		Game.Tap("StartMenuGUI", "OnPetshopClick");
+		Game.Tap("WhaleGUI", "OnWhaleClick1");
+		Answer("OnMessageYesClick", "레벨업에 성공했어요.");
+		Ok();
+		Assert.Equal(2, Game.Column(device, "WhaleLevel"));
 		Game.Tap("WhaleGUI", "OnWhaleSelect2");
 		Assert.Equal("30", Game.Label("MessagePopPriceLabel"));
 		Answer("OnMessageYesClick", "구매에 성공했어요.");
@@ -201,6 +205,8 @@ public class LobbyShopTests
 		Game.Tap("RewardGUI", "OnRewardCloseClick");
 		Assert.True(Game.Until(() => Game.Label("GiftRewardCountLabel") == "0"));
 		Assert.False(Active("RewardSprite"));
+		// This seed draws shells: the lobby's counter shows them.
+		Assert.Equal(Game.Column(device, "TotalHeart").ToString(), Game.Label("HeartCountLabel"));
 	}
 
 	[Fact]

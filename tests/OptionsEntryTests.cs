@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -18,7 +19,7 @@ public class OptionsEntryTests
 		Assert.Equal(0f, Game.Root.audioSource.volume);
 		Assert.Contains("<BGM>0</BGM>", Game.Options);
 		Assert.Contains("<FX>0</FX>", Game.Options);
-		Assert.DoesNotContain(Printed(() => Game.Tap("OptionGUI", "OnPopupClose")), l => l.Contains("UIButtonClip"));
+		Assert.DoesNotContain(Game.Printed(() => Game.Tap("OptionGUI", "OnPopupClose")), l => l.Contains("UIButtonClip"));
 
 		Game.ToLobby(device);
 		Assert.False(Game.Data.BGM_Play);
@@ -45,7 +46,7 @@ public class OptionsEntryTests
 		Game.Tap("MainHelpGUI", "OnPrevClick");
 		Assert.Equal("tuto01", Sprite("MainHelpSprite"));
 
-		List<string> printed = Printed(() => { Game.Tap("MainHelpGUI", "OnHelpCloseClick"); Game.Frames(10); });
+		List<string> printed = Game.Printed(() => { Game.Tap("MainHelpGUI", "OnHelpCloseClick"); Game.Frames(10); });
 		Assert.Null(Engine.FindAny("MainHelpPopupObject"));
 		Assert.Equal(MainRoot.SceneEventChangeReason.StartMenuScene, Game.Root.MainSceneEventReason);
 		Assert.DoesNotContain(printed, l => l.Contains("LobbyClip"));
@@ -58,7 +59,7 @@ public class OptionsEntryTests
 		Game.Tap("StartMenuGUI", "OnOptionClick");
 		Assert.True(GameObject.Find("OptionLogoutObject").collider.enabled);
 		Assert.Equal(device, Game.Label("PlayerIDLabel"));
-		Assert.Contains(Printed(() => Game.Tap("OptionGUI", "OnLogoutClick")), l => l.EndsWith("currentActivity.StartDisableGameCenter()"));
+		Assert.Contains(Game.Printed(() => Game.Tap("OptionGUI", "OnLogoutClick")), l => l.EndsWith("currentActivity.StartDisableGameCenter()"));
 	}
 
 	[Fact]
@@ -92,7 +93,7 @@ public class OptionsEntryTests
 		Game.Frames(60);
 		Assert.Null(Engine.FindAny("ConnectLabel"));
 		Assert.NotNull(Engine.FindAny("ProfilePopupObject"));
-		Assert.Equal("", Game.Row("AP_ScoreTableInfo", device)["userImageUrl"]);
+		Assert.Equal("Diver", Game.Row("AP_ScoreTableInfo", device)["userNickName"]);
 	}
 
 	[Fact]
@@ -113,6 +114,23 @@ public class OptionsEntryTests
 		Game.ToLobby(device);
 		Assert.Null(Engine.FindAny("ConditionPopupObject"));
 		Assert.Null(Engine.FindAny("StoryTextSprite1"));
+	}
+
+	[Fact]
+	public void AfterTheStoryANewDeviceMustGiveItsNameOnceAndItsRankRowShowsIt()
+	{
+		string device = TermsAndStory();
+		Assert.False(Engine.FindAny("ProfilePopCloseObject").activeSelf);
+		GiveName("Diver");
+		Assert.Null(Engine.FindAny("ProfilePopupObject"));
+		Assert.Null(Game.Message());
+		Assert.Equal("Diver", Game.Row("AP_UserBaseTableInfo", device)["userName"]);
+		Assert.Equal("Diver", Game.Row("AP_ScoreTableInfo", device)["userNickName"]);
+
+		Game.ToLobby(device);
+		Assert.Null(Engine.FindAny("ProfilePopupObject"));
+		GameObject myRow = Engine.Objects.First(go => go.name == "RankRow" && go.activeInHierarchy && go.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == device);
+		Assert.Equal("Diver", myRow.GetComponentsInChildren<UILabel>().First(l => l.name == "UserNameLabel").text);
 	}
 
 	[Fact]
@@ -195,7 +213,7 @@ public class OptionsEntryTests
 			string device = Game.ToLobby();
 			Assert.Equal("[554B7F]새로운 버전이 있습니다. 업데이트 후 이용해 주세요.[-]", Game.Label("MessagePopupLabel"));
 			Assert.Null(Engine.FindAny("ConditionPopupObject"));
-			Assert.Contains(Printed(() => Game.Tap("MessagePopupGUI", "OnMessageOkClick")), l => l.EndsWith("currentActivity.SetExitGame()"));
+			Assert.Contains(Game.Printed(() => Game.Tap("MessagePopupGUI", "OnMessageOkClick")), l => l.EndsWith("currentActivity.SetExitGame()"));
 
 			Game.Execute("UPDATE AP_GameBaseTableInfo SET GoogleGameVersion = 0, Inspect = 1 WHERE GameID = 1");
 			Game.ToLobby(device);
@@ -213,15 +231,22 @@ public class OptionsEntryTests
 	public void EscapeInTheLobbyAsksAndYesQuits()
 	{
 		QuietLobby();
-		List<string> printed = Printed(() => Commands.Run("key Escape"));
+		List<string> printed = Game.Printed(() => Commands.Run("key Escape"));
 		Assert.Contains(printed, l => l.EndsWith("currentActivity.FenretoExitGame()"));
 		Assert.Equal("[554B7F]게임을 종료 하시겠습니까?[-]", Game.Label("MessagePopupLabel"));
 		Game.Tap("MessagePopupGUI", "OnMessageYesClick");
 		Assert.True(Engine.QuitRequested);
 	}
 
-	// A first start with the terms accepted and the story read to its end.
+	// A first start with the terms accepted, the story read to its end and a name given.
 	static string QuietLobby()
+	{
+		string device = TermsAndStory();
+		GiveName("Diver");
+		return device;
+	}
+
+	static string TermsAndStory()
 	{
 		string device = Game.ToLobby();
 		Game.Tap("ConditionGUI", "OnConditionClick");
@@ -236,19 +261,16 @@ public class OptionsEntryTests
 		return device;
 	}
 
+	static void GiveName(string name)
+	{
+		Commands.Run("type ProfilePopupInput " + name);
+		Game.Tap("ProfileGUI", "OnProfileOkClick");
+		Game.Frames(60);
+	}
+
 	static string Sprite(string objectName) { return GameObject.Find(objectName).GetComponent<UISprite>().spriteName; }
 
 	// The lines the stand-ins print (phone calls, Application.Quit, sounds) while the action runs.
-	static List<string> Printed(Action action)
-	{
-		List<string> lines = new List<string>();
-		Action<string> output = Engine.Output;
-		Engine.Output = line => { lines.Add(line); output(line); };
-		try { action(); }
-		finally { Engine.Output = output; }
-		return lines;
-	}
-
 	static Dictionary<string, object> BaseRow() { return Game.Query("SELECT * FROM AP_GameBaseTableInfo WHERE GameID = 1")[0]; }
 
 	static void RestoreBaseRow(Dictionary<string, object> row)

@@ -19,7 +19,8 @@ public class RoundTests
 	public void ARoundPlayedWithThePointerIsSavedAndShownInTheLobby()
 	{
 		string device = Game.ToLobby();
-		Game.StartRound();
+		// The round is recorded from its start to a little after its end.
+		Assert.Contains("Everyplay StartRecording (not supported)", Game.Printed(Game.StartRound));
 		List<int> chain = Game.Chains().First();
 		Game.Draw(chain);
 		Assert.Equal(30, Game.Root.CurrentScore);
@@ -27,8 +28,7 @@ public class RoundTests
 		Game.Frames(30);
 		Assert.All(chain, id => Assert.InRange(Puzzle.GetPuzzleID2Position(id), 0, (int)PuzzleEnum.Puzzle_DoubleScore));
 
-		Assert.True(ToLobbyAfterRound());
-		Game.Frames(150);
+		Assert.Contains("Everyplay StopRecording", Game.Printed(() => { Assert.True(ToLobbyAfterRound()); Game.Frames(150); }));
 		int score = Game.Data.GetCurrentScore();
 		Assert.True(score >= 30);
 		var user = Game.Row("AP_UserBaseTableInfo", device);
@@ -166,6 +166,7 @@ public class RoundTests
 		Assert.Null(Engine.FindAny("LevelUpUserLabel"));
 		Assert.Equal("2", Game.Label("CurrentLevelLabel"));
 		Assert.Equal(1, Game.Root.TotalCash);
+		Assert.Equal(("5", ""), (Game.Label("HeartCountLabel"), Game.Label("HeartTimeLabel")));
 		Assert.Empty(Engine.Errors);
 	}
 }
