@@ -190,8 +190,8 @@ public static class Scene
 		}
 	}
 
-	/// Starts the game's server stand-in (stubs/GameServer) unless something answers on its port, and points
-	/// the game's HTTP at it through the standard proxy setting. MariaDB must be up (db/setup.sh).
+	/// Starts the game's server stand-in (stubs/GameServer) unless something answers on its port, waits for its
+	/// "listening" line, and points the game's HTTP at it through the standard proxy setting. MariaDB must be up (db/setup.sh).
 	public static Process EnsureServer()
 	{
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "8123";
@@ -200,9 +200,11 @@ public static class Scene
 		string dll = Path.Combine(Root, "stubs", "GameServer", "bin", "Debug", "net10.0", "GameServer.dll");
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
 		Process server = Process.Start(info);
-		server.OutputDataReceived += (o, e) => { };
+		// Wait for the server's own line: a connect while its listener starts can break the start.
+		System.Threading.ManualResetEventSlim listening = new System.Threading.ManualResetEventSlim();
+		server.OutputDataReceived += (o, e) => { if (e.Data != null && e.Data.StartsWith("GameServer listening")) { listening.Set(); } };
 		server.BeginOutputReadLine();
-		for (int i = 0; i < 100 && !Answers(int.Parse(port)); i++) { System.Threading.Thread.Sleep(100); }
+		listening.Wait(10000);
 		AppDomain.CurrentDomain.ProcessExit += (o, e) => { try { server.Kill(); } catch (InvalidOperationException) { } };
 		return server;
 	}
