@@ -196,6 +196,7 @@ public class OptionsEntryTests
 			Assert.Equal("[554B7F]새로운 버전이 있습니다. 업데이트 후 이용해 주세요.[-]", Game.Label("MessagePopupLabel"));
 			Assert.Null(Engine.FindAny("ConditionPopupObject"));
 			Assert.Contains(Printed(() => Game.Tap("MessagePopupGUI", "OnMessageOkClick")), l => l.EndsWith("currentActivity.SetExitGame()"));
+			Assert.True(Engine.QuitRequested);
 
 			Game.Execute("UPDATE AP_GameBaseTableInfo SET GoogleGameVersion = 0, Inspect = 1 WHERE GameID = 1");
 			Game.ToLobby(device);

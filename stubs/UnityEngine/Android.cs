@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Android JNI bridge (AndroidJavaClass/AndroidJavaObject/AndroidJNI): there is
 // no phone here, so every call prints the Java method and its arguments and does nothing else (a purchase
 // request is also answered by the store stand-in, stubs/Store.cs, and a friend platform request by
-// stubs/Platform.cs).
+// stubs/Platform.cs; SetExitGame, which closes the app on the phone, also ends the game as Application.Quit does).
 using System;
 using System.Linq;
 
@@ -16,6 +16,7 @@ namespace UnityEngine
 			StandIn.Engine.Print("Android " + javaName + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : a.ToString())) + ")");
 			StandIn.Store.Answer(methodName, args);
 			StandIn.Platform.Answer(methodName, args);
+			if (methodName == "SetExitGame") { StandIn.Engine.QuitRequested = true; }
 		}
 		public T Call<T>(string methodName, params object[] args)
 		{
