@@ -16,7 +16,7 @@ public static class Commands
 		{
 			case "frames": Frames(int.Parse(w[1])); return "ok " + Engine.FrameCount;
 			case "call": return Call(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
-			case "type": GameObject.Find(w[1]).GetComponent<UIInput>().Type(string.Join(" ", w.Skip(2))); return "ok";
+			case "type": Find(w[1]).GetComponent<UIInput>().Type(string.Join(" ", w.Skip(2))); return "ok";
 			case "press": Input.Press(Point(w)); Scene.Frame(); return "ok";
 			case "move": Input.Move(Point(w)); Scene.Frame(); return "ok";
 			case "release": Input.Release(); Scene.Frame(); return "ok";
@@ -31,10 +31,23 @@ public static class Commands
 
 	static Vector3 Point(string[] w) { return new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0f); }
 
-	/// What an NGUI button message does: the method by name on that object's scripts.
+	/// The billing's answers to a purchase (the store's paid callbacks): not taps, so no command delivers them.
+	static readonly string[] Billing = { "PurchaseComplete", "ConsumeComplete", "SetPurchaseitem" };
+
+	/// An active object by name, or NAME#k: the k-th active object of that name (from 1) in the order show lists them.
+	static GameObject Find(string name)
+	{
+		int k = name.LastIndexOf('#');
+		if (k < 0) { return GameObject.Find(name); }
+		return Engine.Objects.Where(g => g.name == name.Substring(0, k) && g.activeInHierarchy).ElementAtOrDefault(int.Parse(name.Substring(k + 1)) - 1);
+	}
+
+	/// What an NGUI button message does: the method by name on that object's scripts; what it destroys is gone
+	/// before the next frame, as a tap's is at the end of its own frame.
 	public static string Call(string objectName, string method, string arg)
 	{
-		GameObject go = GameObject.Find(objectName);
+		if (Billing.Contains(method)) { return method + " is the billing's answer, not a tap"; }
+		GameObject go = Find(objectName);
 		if (go == null) { return "no active object " + objectName; }
 		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 		{
@@ -44,6 +57,7 @@ public static class Commands
 			object[] args = ps.Length == 0 ? null : new[] { Convert(arg, ps[0].ParameterType) };
 			object r = m.Invoke(mb, args);
 			if (r is System.Collections.IEnumerator routine) { mb.StartCoroutine(routine); }
+			Engine.FlushDestroy();
 			Scene.Frame();
 			return "ok";
 		}

@@ -1,5 +1,5 @@
 // The start: builds the game's scene, starts the server stand-in, then reads typed commands, one a line:
-//   frames N | call OBJECT METHOD [ARG] | type OBJECT TEXT | press X Y | move X Y | release | key Escape | pause S | show | quit
+//   frames N | call OBJECT[#k] METHOD [ARG] | type OBJECT[#k] TEXT | press X Y | move X Y | release | key Escape | pause S | show | quit
 using System;
 using System.Globalization;
 using System.Reflection;

@@ -175,7 +175,7 @@ public class FriendsMailTests : IDisposable
 		Assert.NotNull(GameObject.Find("GiftPopupObject"));
 		Assert.Empty(Game.Query("SELECT InviteCountID FROM AP_InviteFriendTableInfo WHERE SendUniqueName = @id", ("@id", device)));
 
-		Game.Tap("GiftPearlGUI", "SetPurchaseitem", "0901232261");
+		Game.Script<UIGiftPearl>("GiftPearlGUI").SetPurchaseitem("0901232261");
 		Assert.True(Game.Until(() => MessageShown("Mina님에게 진주 목걸이를 선물 했어요.")));
 		var gift = Game.Query("SELECT UniqueName, CashCount, Invited FROM AP_InviteFriendTableInfo WHERE SendUniqueName = @id", ("@id", device)).Single();
 		Assert.Equal((friend, 5, 2), ((string)gift["UniqueName"], Convert.ToInt32(gift["CashCount"]), Convert.ToInt32(gift["Invited"])));

@@ -243,7 +243,8 @@ namespace StandIn
 			if (!ReferenceEquals(obj, null) && !pendingDestroy.Contains(obj)) { pendingDestroy.Add(obj); }
 		}
 
-		static void FlushDestroy()
+		/// Destroys what is pending now (the frame's end does it too; the start calls it after a typed command).
+		public static void FlushDestroy()
 		{
 			foreach (Object obj in pendingDestroy.ToArray())
 			{
