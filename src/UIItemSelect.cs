@@ -406,10 +406,14 @@ public class UIItemSelect : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Drops the page references only. GameItemSlot and GameBoosterType stay as they are: the
-	/// game and its result screen read them after the page is gone.
+	/// Closes the popup (scaled away, as its close button leaves it) and drops the page references.
+	/// GameItemSlot and GameBoosterType stay as they are: the game and its result screen read them
+	/// after the page is gone.
 	/// </summary>
 	public void DestroyItemSelectPage(){
+		if(ItemSelectPopupObject != null){
+			ItemSelectPopupObject.transform.localScale = new Vector3(0, 0, 1.0f);
+		}
 		ItemSelectPopupObject = null;
 		for(int i = 0; i < 7; i++){
 			ItemSprite[i] = null;

@@ -37,6 +37,8 @@ public class RoundTests
 		Assert.Equal(new object[] { score, score, 1 }, new object[] { best["HighScore"], best["TotalScore"], best["userLevel"] });
 		Assert.Equal("40", Game.Label("AddExpLabel"));
 		Assert.Equal(score.ToString("N0"), Game.Label("TotalScoreLabel"));
+		// The round's start closed the item selection; back in the lobby it stays closed.
+		Assert.Equal(0f, Engine.FindAny("ItemSelectPopupObject").transform.localScale.x);
 		Assert.Empty(Engine.Errors);
 	}
 
