@@ -39,7 +39,7 @@ public static class Commands
 	{
 		int k = name.LastIndexOf('#');
 		if (k < 0) { return GameObject.Find(name); }
-		return Engine.Objects.Where(g => g.name == name.Substring(0, k) && g.activeInHierarchy).ElementAtOrDefault(int.Parse(name.Substring(k + 1)) - 1);
+		return Engine.Objects.Where(g => g.name == name.Substring(0, k) && g.activeInHierarchy && !Shrunk(g.transform)).ElementAtOrDefault(int.Parse(name.Substring(k + 1)) - 1);
 	}
 
 	/// What an NGUI button message does: the method by name on that object's scripts; what it destroys is gone
