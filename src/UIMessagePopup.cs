@@ -546,6 +546,7 @@ public class UIMessagePopup : MonoBehaviour {
 					GUIManagerScript.OpenMessagePopup(PopupType.MOVE_CASHSHOP, PopupStyle.POPUP_YESNO, 0, 0, "진주가 부족해요. 진주 구매 창으로 이동하실래요?");
 					MessagePopCollider.collider.enabled = true;
 					IsMove = false;
+					UIInvenScript.ItemSelectSlotID = -1;
 				}
 				else
 				{
@@ -557,6 +558,7 @@ public class UIMessagePopup : MonoBehaviour {
 					GUIManagerScript.OpenMessagePopup(PopupType.MOVE_CASHSHOP, PopupStyle.POPUP_YESNO, 0, 0, "진주가 부족해요. 진주 구매 창으로 이동하실래요?");
 					MessagePopCollider.collider.enabled = true;
 					IsMove = false;
+					UIInvenScript.ItemSelectSlotID = -1;
 				}else{
 					GUIManagerScript.OpenQueryPopup(UIConnect.ConnectFlag.BuyCaviarSlot);	
 				}

@@ -182,6 +182,22 @@ public class CaviarTests
 	}
 
 	[Fact]
+	public void ALockedEquipSlotWithTooFewPearlsIsNotWhereTheInventoryEquips()
+	{
+		string device = Game.LobbyWith("TotalCash = 5, CaviarSlotID = '0', CaviarID = '8', CaviarLevel = '0'");
+		Game.Tap("StartRankGUI", "OnCaviarSlotClick2");
+		Game.Tap("MessagePopupGUI", "OnMessageYesClick");
+		Assert.Equal("[554B7F]진주가 부족해요. 진주 구매 창으로 이동하실래요?[-]", Game.Message());
+		CloseMessage("OnMessageNoClick");
+
+		Game.Tap("StartMenuGUI", "OnGameInfoClick");
+		TapCell(0);
+		Game.Tap("InvenGUI", "OnCaviarSelectClick");
+		Assert.True(Game.Until(() => User(device, "EquippedCaviar") == "0,-1,-1"));
+		Assert.Equal(("5", "1"), (User(device, "TotalCash"), User(device, "CaviarSlotCount")));
+	}
+
+	[Fact]
 	public void AFullInventoryRefusesADrawAndTooFewPearlsBuyNoSlot()
 	{
 		string device = Game.LobbyWith("TotalGold = @g, TotalCash = @c, CurrentSlotCount = 1, CaviarSlotID = '0', CaviarID = '1', CaviarLevel = '0'", ("@g", 5000), ("@c", 4));
