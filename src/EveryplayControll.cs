@@ -33,7 +33,7 @@ public class EveryplayControll : MonoBehaviour
 		Everyplay.Initialize();
 	}
 	
-	void Destroy() 
+	void OnDestroy() 
 	{
 		// Unregister callbacks
 		Everyplay.RecordingStarted -= RecordingStarted;

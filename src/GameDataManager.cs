@@ -463,9 +463,8 @@ public class GameDataManager : MonoBehaviour
         // item ( Score Plus )
         if( UIItemSelectScript.GameBoosterType == UIItemSelect.BoosterType.ScorePlus )
         {
-            // This assignment replaces the level and caviar bonus already added above with a flat
-            // 10% of the raw score.
-            ScoreBonus = TempScore * 0.1f;
+            // A further 10% of the raw score, on top of the level and caviar bonus above.
+            ScoreBonus += TempScore * 0.1f;
         }
 
        
@@ -660,7 +659,7 @@ public class GameDataManager : MonoBehaviour
     }
     public float GetNextAddFeverTimeSec()
     {
-        if (CurrentUpgradeLevel[3] + 1 > 10)
+        if (CurrentUpgradeLevel[4] + 1 > 10)
         {
             return 0;
         }

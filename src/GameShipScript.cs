@@ -880,8 +880,8 @@ public class GameShipScript : MonoBehaviour
         if (bBoss == true)
         {
             // Bosses do not travel (bMove is false), so this value only feeds SetSlow and
-            // BossSpeed.
-            ShipSpeed = Time.smoothDeltaTime;
+            // BossSpeed: the boss clock's seconds per second.
+            ShipSpeed = 1.0f;
         }
         if (fAddValue > 0)
         {

@@ -112,8 +112,8 @@ public class MainRoot : MonoBehaviour
 	
 	/// <summary>
 	/// These int fields are initialised to raw 0 rather than through their properties. Reading one
-	/// before it has been set gives back nKeyCode, not 0. Release covers most of them, but medals,
-	/// points, slot counts and ClearShipLevel are not reset there.
+	/// before it has been set gives back nKeyCode, not 0, so Release sets each of them through its
+	/// property.
 	/// </summary>
 	int 	nCurrentSlotCount = 0;	// 프리미엄 소환카운트
 	int 	nCaviarSlotCount = 0;	// 캐비어 슬롯카운트
@@ -327,6 +327,13 @@ public class MainRoot : MonoBehaviour
 		MaxSendPoint = 0;
 		MaxBoastPoint = 0;
 		RewardCount = 0;
+		GoldMedal = 0;
+		SilverMedal = 0;
+		BronzeMedal = 0;
+		CurrentPoint = 0;
+		CurrentSlotCount = 0;
+		CaviarSlotCount = 0;
+		ClearShipLevel = 0;
 	}
 	
 	/// <summary>

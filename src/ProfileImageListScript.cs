@@ -119,7 +119,7 @@ public class ProfileImageListScript : MonoBehaviour
 		if(wwwRequest.isDone)
 		{
 			dicUserImageTableList[path].ImageTexture = wwwRequest.texture;
-			GalleryImageTexture = wwwRequest.texture;
+			GalleryImageTexture = dicUserImageTableList[path].ImageTexture;
 			
 			// After loading, both the profile screen and the score table are pushed the new
 			// picture.

@@ -389,15 +389,14 @@ public class PuzzleItemEffectScript : MonoBehaviour
 	{
 		gameObject.GetComponent<UITweener>().RemoveOnFinished(new EventDelegate(OnUpdateTimeEffect));
 		
-		// The time item is destroyed only when the ship is already slowed; otherwise the object
-		// stays where it landed.
+		// The time item slows the ship only when it is marked slow; it is destroyed where it landed
+		// either way.
 		if(ShipScript.bShipSlow == true)
 		{
 			ShipScript.bShipSlow = false;
 			ShipScript.SlowShip(0.5f, true);
-			
-			OnPositionMovingDestroy();
 		}
+		OnPositionMovingDestroy();
 	}
 	
 	public void OnUpdateEffect()

@@ -188,6 +188,8 @@ public class ShipDataScript : MonoBehaviour {
 			}
 		}
 
+		// One flag per pattern entry of the first stage, where the next round starts.
+		CurrentCreateShip = new bool[ShipPatternDesign[CurrentShipStage].PatternShip.Length];
 		for (int i = 0; i < CurrentCreateShip.Length; i++)
 		{
 			CurrentCreateShip[i] = false;

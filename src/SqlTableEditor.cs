@@ -327,7 +327,7 @@ public class SqlTableEditor : MonoBehaviour
         yield return WWWRequest;
 		if( WWWRequest.isDone )
 		{
-			if( WWWRequest.error != null ){ yield break; }
+			if( WWWRequest.error != null ){ UIConnectScript.SetSendFriendMessageQuery(false); yield break; }
 
 			UIConnectScript.isCalculating = false;
             MSWResultParser Parser = new MSWResultParser( WWWRequest.text );

@@ -2125,7 +2125,7 @@ public class UIConnect : MonoBehaviour {
         strStatement += " /**/";
         strStateItem += ", AP_UserBaseTableInfo.CaviarLevel='" + MainRootScript.CaviarLevel + "'";        
         strStatement += strStateItem;
-        strStatement += " WHERE AP_UserBaseTableInfo.UniqueName='" + MainRootScript.UniqueName.ToString() + "'";
+        strStatement += " WHERE AP_UserBaseTableInfo.UniqueName='" + strUniqueName + "'";
         SqlTableScript.UpdateQueryString(strStatement);
     }
 
@@ -2136,7 +2136,7 @@ public class UIConnect : MonoBehaviour {
 
         strStateItem += "AP_UserBaseTableInfo.EquippedCaviar='" + MainRootScript.EquippedCaviar.ToString() + "'";
         strStatement += strStateItem;
-        strStatement += " WHERE AP_UserBaseTableInfo.UniqueName='" + MainRootScript.UniqueName.ToString() + "'";
+        strStatement += " WHERE AP_UserBaseTableInfo.UniqueName='" + EscapeSqlValue(MainRootScript.UniqueName.ToString()) + "'";
         SqlTableScript.UpdateQueryString(strStatement);
     }
 

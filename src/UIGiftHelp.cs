@@ -101,34 +101,39 @@ public class UIGiftHelp : MonoBehaviour
 
 	/// <summary>
 	/// The five handlers are bound by name in SetGiftHelpPopupPage ("OnGiftBoxClick" plus 1 to 5),
-	/// so renaming them breaks the binding.
+	/// so renaming them breaks the binding. Only the first box tapped is drawn.
 	/// </summary>
 	public void OnGiftBoxClick1()
 	{
+		if (this.SelectGiftBox != -1) { return; }
 		this.SelectGiftBox = 0;
 		this.FadeOutGiftBox();
 	}
 
 	public void OnGiftBoxClick2()
 	{
+		if (this.SelectGiftBox != -1) { return; }
 		this.SelectGiftBox = 1;
 		this.FadeOutGiftBox();
 	}
 
 	public void OnGiftBoxClick3()
 	{
+		if (this.SelectGiftBox != -1) { return; }
 		this.SelectGiftBox = 2;
 		this.FadeOutGiftBox();
 	}
 
 	public void OnGiftBoxClick4()
 	{
+		if (this.SelectGiftBox != -1) { return; }
 		this.SelectGiftBox = 3;
 		this.FadeOutGiftBox();
 	}
 
 	public void OnGiftBoxClick5()
 	{
+		if (this.SelectGiftBox != -1) { return; }
 		this.SelectGiftBox = 4;
 		this.FadeOutGiftBox();
 	}

@@ -249,7 +249,7 @@ public class UIInven : MonoBehaviour
 	public void OnGachaCaviarMove()
 	{
 		// The handler unhooks itself so the next draw does not chain this move twice.
-		GachaResultSprite.gameObject.GetComponent<UITweener>().RemoveOnFinished(new EventDelegate(OnGachaCaviarMove));
+		GachaResultSprite.gameObject.GetComponent<TweenPosition>().RemoveOnFinished(new EventDelegate(OnGachaCaviarMove));
 		TweenPosition tween = TweenPosition.Begin(GachaResultSprite.gameObject, 1.35f, new Vector3(0f, 20f, 0f));
 		tween.method = UITweener.Method.EaseOut;
 		TweenScale tween2 = TweenScale.Begin(GachaResultSprite.gameObject, 1.35f, new Vector3(1f, 1f, 0f));

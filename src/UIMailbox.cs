@@ -155,8 +155,10 @@ public class UIMailbox : MonoBehaviour
         string RemoteScriptUrl = "http://www.gameserver.example/xe/APGame/v10/selectupdatequerywrapper.php";
 
         WWWForm PostForm = new WWWForm();
+        // This claim's message: another claim may set InviteID before the reply comes.
+        long nInviteID = InviteID;
 
-        string query = string.Format("DELETE FROM AP_InviteFriendTableInfo WHERE InviteCountID={0}", InviteID);
+        string query = string.Format("DELETE FROM AP_InviteFriendTableInfo WHERE InviteCountID={0}", nInviteID);
 
         PostForm.AddField("mswtype", "singlequery");
         PostForm.AddField("mswdatabase", "compass2012");
@@ -169,11 +171,11 @@ public class UIMailbox : MonoBehaviour
         if (wwwRequest.isDone)
         {
 
-            if (HeartMessageTableScript.dicMailboxTableList.ContainsKey(InviteID))
+            if (HeartMessageTableScript.dicMailboxTableList.ContainsKey(nInviteID))
             {
-                HeartMessageTableScript.dicMailboxTableList[InviteID].Release();
+                HeartMessageTableScript.dicMailboxTableList[nInviteID].Release();
 
-                HeartMessageTableScript.dicMailboxTableList.Remove(InviteID);
+                HeartMessageTableScript.dicMailboxTableList.Remove(nInviteID);
             }
 
             SetHeartMessageRelease();

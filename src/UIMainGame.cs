@@ -1019,12 +1019,11 @@ public class UIMainGame : MonoBehaviour
                 {
                     if(bBossTime == true )
                     {
-                        // In boss time the clock drops by fBossSpeed every frame, not per second.
-                        // How fast it drains therefore depends on frame rate.
+                        // In boss time the clock drops by fBossSpeed every second.
                         if(fWaitElaspeTime == 0)
                         {
                             // 보스 시간 감소.
-                            fMainGameTimer -= fBossSpeed;
+                            fMainGameTimer -= fBossSpeed * Time.smoothDeltaTime;
                         }
 
                         // fDeafultGameTime is set by BossTimeGauge for boss fights, so the bar
@@ -2040,7 +2039,8 @@ public class UIMainGame : MonoBehaviour
             }
             else
             {
-                if( PetPos.x >= 1000 )
+                // Off screen to the right, or to the left after a return pass.
+                if( PetPos.x >= 1000 || PetPos.x <= -1000 )
                 {
                     bWhaleMoving = false;
                     LastSharkSprite.enabled = false;

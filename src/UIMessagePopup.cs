@@ -487,7 +487,8 @@ public class UIMessagePopup : MonoBehaviour {
 			int valueT = 0;
 			string strCheckVal = string.Empty;
 			strCheckVal = MessagePopupInput.GetComponentInChildren<UIInput>().text;
-			if(strCheckVal.Length > 11){
+			// Digits 0-3 and 8-11 are added up, so a number with other characters there does not match.
+			if(strCheckVal.Length > 11 && System.Text.RegularExpressions.Regex.IsMatch(strCheckVal, "^[0-9]{4}.{4}[0-9]{4}")){
 				for(int i = 0; i < 4; i++){
 					valueO += System.Convert.ToInt32(strCheckVal[i].ToString());
 				}

@@ -132,6 +132,7 @@ public class UIProudFriend : MonoBehaviour {
 						ImageFriendClone.transform.localPosition = pos;
 						UIUserRank scriptProudFriend = ImageFriendClone.GetComponent<UIUserRank>();
 						scriptProudFriend.bProudFriend = true;
+						scriptProudFriend.nProudType = ProudType;
 						// The friend table entry is pointed at the new row's UIUserRank; the user
 						// account ID must be a key in dicFriendTableList.
 						ScoreTableScript.dicFriendTableList[TotalProudFriendList[i].FriendTable.userAccountID].UIUserRankScript = scriptProudFriend;
@@ -189,6 +190,7 @@ public class UIProudFriend : MonoBehaviour {
 						ImageFriendClone.transform.localPosition = pos;
 						UIUserRank scriptProudFriend = ImageFriendClone.GetComponent<UIUserRank>();
 						scriptProudFriend.bProudFriend = true;
+						scriptProudFriend.nProudType = ProudType;
 						ScoreTableScript.dicFriendTableList[TotalProudFriendList[i].FriendTable.userAccountID].UIUserRankScript = scriptProudFriend;
 						scriptProudFriend.UserScoreInfo = TotalProudFriendList[i].FriendTable;
 						CurrentProudFriendList.Add(i,ImageFriendClone);
@@ -287,8 +289,7 @@ public class UIProudFriend : MonoBehaviour {
 				
 				UIUserRank scriptProudFriend = ImageFriendClone.GetComponent<UIUserRank>();
 				scriptProudFriend.bProudFriend = true;
-				// Only this first batch receives nProudType; rows added later by scrolling keep
-				// the prefab default.
+				// Every row, in this first batch or added by scrolling, gets the popup's brag type.
 				scriptProudFriend.nProudType = ProudType;
 				ScoreTableScript.dicFriendTableList[TotalProudFriendList[i].FriendTable.userAccountID].UIUserRankScript = scriptProudFriend;
 				

@@ -168,9 +168,8 @@ public class UIStartMenu : MonoBehaviour {
 			}
 		}
 		
-		// GetKey is true on every frame the key is held, so the exit popup open call repeats for
-		// the whole press.
-		if( Input.GetKey(KeyCode.Escape)){	
+		// Once a press: GetKeyDown is true only on the frame the key goes down.
+		if( Input.GetKeyDown(KeyCode.Escape)){	
 			GUIManagerScript.OpenMessagePopup(UIMessagePopup.PopupType.EXIT_GAME, UIMessagePopup.PopupStyle.POPUP_YESNO, 0, 0, "게임을 종료 하시겠습니까?");
 		}
 	}

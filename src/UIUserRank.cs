@@ -526,6 +526,12 @@ public class UIUserRank : MonoBehaviour {
 	public void QueryLeftInviteTime( )
 	{		
 		UserScoreInfo.Invited = false;
+		// A row whose shell widgets Start hid has no sprites to redraw; the expired row still goes.
+		if( UserShellSprite == null || ShellSprite == null )
+		{
+			StartCoroutine( SetUserSendMessageQuery() );
+			return;
+		}
 		if( UserScoreInfo.userMessageYn == "N" )
 		{			
 			UserShellSprite.spriteName = "shell_block";

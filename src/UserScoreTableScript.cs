@@ -73,7 +73,7 @@ public class UserScoreTableScript : MonoBehaviour
 	public string SendMessageFriendMdn = string.Empty;
 
 	[HideInInspector]
-	public RealUpgradeLevelData[] UgradeList = new RealUpgradeLevelData[6];
+	public RealUpgradeLevelData[] UgradeList = new RealUpgradeLevelData[7];
 
 	[HideInInspector]
 	public RealWhaleLevelData[] WhaleList = new RealWhaleLevelData[5];
