@@ -17,6 +17,9 @@ public class CaviarTests
 
 	static bool WaitMessage(string text) { return Game.Until(() => Game.Message() == "[554B7F]" + text + "[-]"); }
 
+	/// A device whose name holds a quote, as a player's name may.
+	static string Quoted() { return "test-o'" + Guid.NewGuid().ToString("N").Substring(0, 10); }
+
 	/// A tap on the inventory's k-th cell: its NGUI button message.
 	static void TapCell(int k)
 	{
@@ -106,7 +109,7 @@ public class CaviarTests
 	public void SellingPaysThePriceByLevelAndRemovesItButAnEquippedOneStays()
 	{
 		// Slot 0: caviar 4, equipped. Slot 3: caviar 7 (price 1500) at level 3.
-		string device = Game.LobbyWith("TotalGold = @g, CaviarSlotID = '0,3', CaviarID = '4,7', CaviarLevel = '0,3', EquippedCaviar = '0,-1,-1'", ("@g", 1000));
+		string device = Game.LobbyAs(Quoted(), "TotalGold = @g, CaviarSlotID = '0,3', CaviarID = '4,7', CaviarLevel = '0,3', EquippedCaviar = '0,-1,-1'", ("@g", 1000));
 		Game.Tap("StartMenuGUI", "OnGameInfoClick");
 
 		TapCell(0);
@@ -125,7 +128,7 @@ public class CaviarTests
 	[Fact]
 	public void AnEquipSlotTappedInTheLobbyTakesTheCaviarChosenInTheInventoryAndGivesItBack()
 	{
-		string device = Game.LobbyWith("CaviarSlotID = '0', CaviarID = '2', CaviarLevel = '0', CaviarSlotCount = 2");
+		string device = Game.LobbyAs(Quoted(), "CaviarSlotID = '0', CaviarID = '2', CaviarLevel = '0', CaviarSlotCount = 2");
 
 		Game.Tap("StartRankGUI", "OnCaviarSlotClick2");
 		TapCell(0);
@@ -219,11 +222,13 @@ public class CaviarTests
 	}
 
 	[Fact]
-	public void AnEquippedScoreCaviarAddsItsPercentToTheNextRoundsScore()
+	public void AnEquippedScoreCaviarAndTheScoreBoosterAddTheirPercentsToTheNextRoundsScore()
 	{
-		// Caviar 8 at level 0: score +3%. The help page was seen before (the phone's options).
+		// Caviar 8 at level 0: score +3%; the Score Plus booster bought before: +10%. The help page was
+		// seen before (the phone's options).
 		string device = Game.ToLobby();
-		Game.Execute("UPDATE AP_UserBaseTableInfo SET CaviarSlotID = '0', CaviarID = '8', CaviarLevel = '0', EquippedCaviar = '0,-1,-1' WHERE UniqueName = @id", ("@id", device));
+		Game.Execute("UPDATE AP_UserBaseTableInfo SET CaviarSlotID = '0', CaviarID = '8', CaviarLevel = '0', EquippedCaviar = '0,-1,-1', GameBoosterType = @b WHERE UniqueName = @id",
+			("@b", (int)UIItemSelect.BoosterType.ScorePlus), ("@id", device));
 		File.WriteAllText(Path.Combine(Application.persistentDataPath, "Compass_APdataScript.xml"), Game.Options.Replace("<HELP>1</HELP>", "<HELP>0</HELP>"));
 		Game.ToLobby(device);
 
@@ -244,6 +249,6 @@ public class CaviarTests
 
 		double raw = Game.Root.CurrentScore;
 		Assert.True(raw > 0);
-		Assert.Equal((int)(raw * (1 + Game.Data.CurrentBonusPercent() + 0.03)), int.Parse(User(device, "TotalScore")));
+		Assert.Equal((int)(raw * (1 + Game.Data.CurrentBonusPercent() + 0.03 + 0.1)), int.Parse(User(device, "TotalScore")));
 	}
 }

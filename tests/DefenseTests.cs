@@ -96,6 +96,9 @@ public class DefenseTests
 	public void LeavingADefenseRoundClearsItsShipsTheNextStartsAtTheFirstStageAndTheStartButtonChoosesThePuzzleRound()
 	{
 		Game.ToLobby();
+		// The second stage sends a second ship later: its spawn flags outnumber the first stage's.
+		PatternData second = Ships.ShipPatternDesign[1];
+		second.PatternShip = new[] { second.PatternShip[0], new PatternType { PatternShipID = 1, CreateDelay = 60 } };
 		ToDefenseRound();
 		Assert.True(PlayUntil(() => Ships.DestroyShipCount >= 1, 600));
 		Leave();

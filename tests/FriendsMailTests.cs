@@ -76,6 +76,18 @@ public class FriendsMailTests : IDisposable
 		GameObject friendRow = Row("RankRow", r => r.GetComponent<UIUserRank>().UserScoreInfo.userAccountID == friend);
 		Assert.Equal("shell_give", Child<UISprite>(friendRow, "UserShellSprite").spriteName);
 
+		// The server refusing the message ends in the game's send-failed message, not a busy popup.
+		Game.Execute("CREATE OR REPLACE TRIGGER refuse_message BEFORE INSERT ON AP_InviteFriendTableInfo FOR EACH ROW SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'refused'");
+		try
+		{
+			Press(friendRow);
+			Game.Tap("MessagePopupGUI", "OnMessageInviteYesClick");
+			Assert.True(Game.Until(() => MessageShown("친구에게 메세지 전송을 할 수 없어요."), 300));
+		}
+		finally { Game.Execute("DROP TRIGGER IF EXISTS refuse_message"); }
+		Game.Tap("MessagePopupGUI", "OnMessageOkClick");
+		Game.Frames(30);
+
 		Press(friendRow);
 		Assert.Equal("Jun님이 [버블 아쿠아팝] 가리비를 선물했어요", Text("InviteMessageLabel"));
 		Game.Tap("MessagePopupGUI", "OnMessageInviteYesClick");
@@ -182,21 +194,25 @@ public class FriendsMailTests : IDisposable
 	}
 
 	[Fact]
-	public void TakingAFriendsShellFromTheMailboxAddsAHeartAndRemovesTheMessage()
+	public void TakingFriendsShellsFromTheMailboxAddsAHeartEachAndRemovesTheirMessagesEvenTakenAtOnce()
 	{
-		string friend = Friend("Mina");
 		string device = NewDevice();
-		Mail(device, friend, invited: 1);
+		Mail(device, Friend("Mina"), invited: 1);
+		Mail(device, Friend("Jun"), invited: 1);
 		Game.ToLobby(device);
-		Assert.Equal("1", Game.Label("MailMessageLabel"));
+		Assert.Equal("2", Game.Label("MailMessageLabel"));
 		Game.Tap("StartMenuGUI", "OnMailBoxClick");
-		Assert.Equal("Mina님이 선물한 가리비가 도착했어요.", Game.Label("heartMessageLabel"));
+		List<GameObject> rows = Engine.Objects.Where(go => go.name == "HeartMessage" && go.activeInHierarchy).ToList();
+		Assert.Equal(new[] { "Jun님이 선물한 가리비가 도착했어요.", "Mina님이 선물한 가리비가 도착했어요." }, rows.Select(r => Child<UILabel>(r, "heartMessageLabel").text).OrderBy(t => t));
 
-		Game.Tap("HeartMessage", "OnMailboxAddHeart");
+		// Both taps before either reply comes.
+		foreach (GameObject row in rows) { row.GetComponent<MailboxAddHeart>().OnMailboxAddHeart(); }
 		Assert.True(Game.Until(() => MessageShown("편지함에서 가리비 1개를 받았어요.")));
-		Assert.Equal("6", Game.Label("HeartCountLabel"));
-		Assert.Equal(6, Hearts(device).hearts);
+		Game.Frames(30);
+		Assert.Equal("7", Game.Label("HeartCountLabel"));
+		Assert.Equal(7, Hearts(device).hearts);
 		Assert.Empty(Game.Query("SELECT InviteCountID FROM AP_InviteFriendTableInfo WHERE UniqueName = @id", ("@id", device)));
+		Assert.Null(Engine.FindAny("HeartMessage"));
 	}
 
 	[Fact]

@@ -65,9 +65,12 @@ public static class Game
 	public static string Label(string objectName) { return GameObject.Find(objectName).GetComponent<UILabel>().text; }
 
 	/// A new device's user row set as given (values as parameters), then a fresh start to the lobby with it.
-	public static string LobbyWith(string set, params (string, object)[] args)
+	public static string LobbyWith(string set, params (string, object)[] args) { return LobbyAs(null, set, args); }
+
+	/// The same for a device of the given name.
+	public static string LobbyAs(string device, string set, params (string, object)[] args)
 	{
-		string device = ToLobby();
+		device = ToLobby(device);
 		Execute("UPDATE AP_UserBaseTableInfo SET " + set + " WHERE UniqueName = @id", args.Append(("@id", (object)device)).ToArray());
 		ToLobby(device);
 		return device;

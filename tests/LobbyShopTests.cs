@@ -68,12 +68,18 @@ public class LobbyShopTests
 	[Fact]
 	public void TopLevelsShowMaxAndOfferNoMore()
 	{
-		Game.LobbyWith("TotalGold = 100000, LastPangScoreUpgradeLevel = 10, WhaleLevel = 6");
+		Game.LobbyWith("TotalGold = 100000, LastPangScoreUpgradeLevel = 10, FeverTimeUpgradeLevel = 10, WhaleLevel = 6");
 		Game.Tap("StartRankGUI", "OnUpgradeClick");
 		Assert.Equal("MAX", Game.Label("UpgradePriceLabel7"));
 		Assert.Equal("max", GameObject.Find("UpgradeTextSprite7").GetComponent<UISprite>().spriteName);
 		Game.Tap("UpgradeGUI", "OnUpgradeClick7");
 		Assert.Null(Game.Message());
+		// The slot before it at the top does not cap the fever time's next level.
+		Assert.Equal("MAX", Game.Label("UpgradePriceLabel4"));
+		Game.Tap("UpgradeGUI", "OnUpgradeClick5");
+		Assert.Contains("다음 [009600]0.5[-]초 증가", Game.Message());
+		Game.Tap("MessagePopupGUI", "OnMessageNoClick");
+		Game.Frames(10);
 		Game.Tap("UpgradeGUI", "OnMessageUpgradeNoClick");
 		Game.Frames(10);
 
@@ -195,6 +201,8 @@ public class LobbyShopTests
 		string device = Game.LobbyWith("RewardCount = 1");
 		Game.Tap("StartRankGUI", "OnGiftClick");
 		Game.Tap("GiftHelpGUI", "OnGiftBoxClick3");
+		// A second box tapped while the first shakes is not drawn.
+		Game.Tap("GiftHelpGUI", "OnGiftBoxClick1");
 		Assert.True(Game.Until(() => Active("RewardSprite"), 600));
 		Assert.Equal("gift3_open", GameObject.Find("RewardSprite").GetComponent<UISprite>().spriteName);
 		Assert.False(Active("GiftBoxSprite3"));
@@ -257,6 +265,8 @@ public class LobbyShopTests
 		Game.Tap("StartMenuGUI", "OnMessageGiftClick");
 		Game.Tap("GiftFriendGUI", "OnCouponClick");
 		Commands.Run("type MessagePopupInput 555000009551");
+		Answer("OnMessageYesClick", "쿠폰번호가 일치하지 않습니다. 번호를 다시 확인해 주세요.");
+		Commands.Run("type MessagePopupInput 5550ABCD955X");
 		Answer("OnMessageYesClick", "쿠폰번호가 일치하지 않습니다. 번호를 다시 확인해 주세요.");
 		Commands.Run("type MessagePopupInput " + Coupon);
 		Answer("OnMessageYesClick", "이미 입력된 쿠폰번호입니다. 번호를 다시 확인해 주세요.");

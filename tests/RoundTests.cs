@@ -13,6 +13,8 @@ public class RoundTests
 	static MainRoot.SceneEventChangeReason Scene { get { return Game.Root.MainSceneEventReason; } }
 	static MainRoot.MainGameEventChangeReason State { get { return Game.Root.MainGameEventReason; } }
 
+	static int TimeEffects() { return Engine.Objects.Count(o => o.activeInHierarchy && o.GetComponent<PuzzleItemEffectScript>()?.SetTime == true); }
+
 	static bool ToLobbyAfterRound() { return Game.Until(() => Scene == MainRoot.SceneEventChangeReason.StartMenuScene, 4000); }
 
 	[Fact]
@@ -115,6 +117,22 @@ public class RoundTests
 		Assert.True(ToLobbyAfterRound());
 		Game.Frames(150);
 		Assert.True(Convert.ToInt32(Game.Row("AP_ScoreTableInfo", device)["HighScore"]) > 0);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TimeTilesInAChainAddFiveSecondsEachAndTheirEffectsGoWhereTheyLand()
+	{
+		Game.ToLobby();
+		Game.StartRound();
+		List<int> chain = Game.Chains().First();
+		foreach (int id in chain.Take(2)) { Puzzle.dicPuzzleObject[id].GetComponent<GamePuzzleScript>().SetTimeItem(); }
+		int left = int.Parse(Game.Label("LeftTimeLabel"));
+		Game.Draw(chain);
+		Assert.Equal(left + 10, int.Parse(Game.Label("LeftTimeLabel")));
+		Assert.Equal(2, TimeEffects());
+		Game.Frames(60);
+		Assert.Equal(0, TimeEffects());
 		Assert.Empty(Engine.Errors);
 	}
 

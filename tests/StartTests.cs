@@ -50,5 +50,8 @@ public class StartTests
 	{
 		Game.Start();
 		Assert.True(Game.Until(() => StandIn.Engine.FindAny("MainRoot") != null && Game.Root.MainSceneEventReason == MainRoot.SceneEventChangeReason.ConnectDatabaseScene));
+		// Before the user row comes, every counter reads 0.
+		MainRoot root = Game.Root;
+		Assert.Equal(new int[7], new[] { root.GoldMedal, root.SilverMedal, root.BronzeMedal, root.CurrentPoint, root.CurrentSlotCount, root.CaviarSlotCount, root.ClearShipLevel });
 	}
 }
