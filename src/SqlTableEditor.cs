@@ -166,8 +166,7 @@ public class SqlTableEditor : MonoBehaviour
     #region Unity MonoBehaviour Variables
     void     Awake( ){
         //Main Root Game Object Script Access!
-        GameObject MainRootObject = GameObject.Find("MainRoot");
-        MainRootScript = MainRootObject.GetComponent<MainRoot>();
+        MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 
         //Data Manager Script Access!
         GameObject DataManagerObject = GameObject.Find("GameDataManager");
@@ -176,32 +175,25 @@ public class SqlTableEditor : MonoBehaviour
         HeartMessageTableScript = DataManagerObject.GetComponent<UserHeartMessageTableScript>();
 
         //Item Data Manager Script Access!
-        GameObject ItemDataSettingsObject = GameObject.Find("ItemDataSettings");
-        ItemDataScript = ItemDataSettingsObject.GetComponent<GameItemDataSettings>();
+        ItemDataScript = GameObject.Find("ItemDataSettings").GetComponent<GameItemDataSettings>();
 
         //Game Puzzle Manager Script Access!
-        GameObject PuzzleManagerObject = GameObject.Find("PuzzleManager");
-        PuzzleManagerScript = PuzzleManagerObject.GetComponent<PuzzleManager>();
+        PuzzleManagerScript = GameObject.Find("PuzzleManager").GetComponent<PuzzleManager>();
 
         //UIStartRankScript Script Access!
-        GameObject UIStartRank = GameObject.Find("StartRankGUI");
-        UIStartRankScript = UIStartRank.GetComponent<global::UIStartRank>();
+        UIStartRankScript = GameObject.Find("StartRankGUI").GetComponent<UIStartRank>();
 
         //UIStartMenuScript Script Access!
-        GameObject UIStartMenu = GameObject.Find("StartMenuGUI");
-        UIStartMenuScript = UIStartMenu.GetComponent<global::UIStartMenu>();
+        UIStartMenuScript = GameObject.Find("StartMenuGUI").GetComponent<UIStartMenu>();
 
         //UIInvenScript Script Access!
-        GameObject UIInvenObject = GameObject.Find("InvenGUI");
-        UIInvenScript = UIInvenObject.GetComponent<UIInven>();
+        UIInvenScript = GameObject.Find("InvenGUI").GetComponent<UIInven>();
 
         //UIConnectScript Script Access!
-        GameObject UIConnect = GameObject.Find("ConnectGUI");
-        UIConnectScript = UIConnect.GetComponent<global::UIConnect>();
+        UIConnectScript = GameObject.Find("ConnectGUI").GetComponent<UIConnect>();
 
         //CaviarDataSettings Script Access
-        GameObject CaviarDataSettings = GameObject.Find("CaviarDataSettings");
-        CaviarScript = CaviarDataSettings.GetComponent<CaviarDataScript>();
+        CaviarScript = GameObject.Find("CaviarDataSettings").GetComponent<CaviarDataScript>();
       }
     #endregion
 
@@ -471,7 +463,7 @@ public class SqlTableEditor : MonoBehaviour
                 ItemDataScript.ItemDataList[(int)GameItemDataSettings.ItemList.ITEM_WHISTLE].ItemCount                    = nValue;
                 
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.GameBoosterType.ToString()].ToString() );
-                DataManagerScript.GameBoosterType                                                                 = ( int )( nValue );
+                DataManagerScript.GameBoosterType                                                                 = nValue;
 
                 nValue                              = Convert.ToInt32(     ReadData.Fields[SqlTableEditor.AP_UserBaseTableInfo.GoldMedal.ToString()].ToString() );
                 MainRootScript.GoldMedal            = nValue;
@@ -919,7 +911,7 @@ public class SqlTableEditor : MonoBehaviour
               
         System.DateTime selectDate = MainRootScript.CurrentDateTime.Date;
         int nDayofWeek = (int)selectDate.DayOfWeek;
-        int nSubDay = 4 - nDayofWeek;///목요일 기준.
+        int nSubDay = (int)DayOfWeek.Thursday - nDayofWeek;///목요일 기준.
         if (nSubDay <= 0) { nSubDay += 7; }
         System.DateTime endTimeWeek = selectDate.AddDays(nSubDay);
         System.DateTime strTimeWeek = endTimeWeek.AddDays(-7);
@@ -1049,7 +1041,7 @@ public class SqlTableEditor : MonoBehaviour
         //GetThisWeekScore
         System.DateTime selectDate = MainRootScript.CurrentDateTime.Date;
         int nDayofWeek = (int)selectDate.DayOfWeek;
-        int nSubDay = 4 - nDayofWeek;///목요일 기준.
+        int nSubDay = (int)DayOfWeek.Thursday - nDayofWeek;///목요일 기준.
         if (nSubDay <= 0) { nSubDay += 7; }
         System.DateTime endTimeWeek = selectDate.AddDays(nSubDay);
         System.DateTime strTimeWeek = endTimeWeek.AddDays(-7);
@@ -1084,7 +1076,7 @@ public class SqlTableEditor : MonoBehaviour
         //GetThisWeekScore
         System.DateTime selectDate = MainRootScript.CurrentDateTime.Date;
         int nDayofWeek = (int)selectDate.DayOfWeek;
-        int nSubDay = 4 - nDayofWeek;///목요일 기준.
+        int nSubDay = (int)DayOfWeek.Thursday - nDayofWeek;///목요일 기준.
         if (nSubDay <= 0) { nSubDay += 7; }
         System.DateTime endTimeWeek = selectDate.AddDays(nSubDay);
         System.DateTime strTimeWeek = endTimeWeek.AddDays(-7);
