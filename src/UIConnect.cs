@@ -152,11 +152,9 @@ public class UIConnect : MonoBehaviour {
         MainRootScript = MainRootObject.GetComponent<MainRoot>();
         SqlTableScript = MainRootObject.GetComponent<SqlTableEditor>();
 
-        GameObject GameGUIObject = GameObject.Find("LinePangGUIManager");
-        GUIManagerScript = GameGUIObject.GetComponent<GameGUIManager>();
+        GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
 
-        GameObject FenretoMobilePlatformObject = GameObject.Find("FenretoMobilePlatform");        
-        fenretoPlatform = FenretoMobilePlatformObject.GetComponent<FenretoMobilePlatform>();
+        fenretoPlatform = GameObject.Find("FenretoMobilePlatform").GetComponent<FenretoMobilePlatform>();
 
         GameObject GameDataManagerObject = GameObject.Find("GameDataManager");
         DataManagerScript = GameDataManagerObject.GetComponent<GameDataManager>();
@@ -165,56 +163,39 @@ public class UIConnect : MonoBehaviour {
         PriceTableDataScript = GameDataManagerObject.GetComponent<PriceTableScript>();
         HeartMessageTableScript = GameDataManagerObject.GetComponent<UserHeartMessageTableScript>();
 
-        GameObject ItemDataObject = GameObject.Find("ItemDataSettings");
-        ItemDataScript = ItemDataObject.GetComponent<GameItemDataSettings>();
+        ItemDataScript = GameObject.Find("ItemDataSettings").GetComponent<GameItemDataSettings>();
 
-        GameObject CaviarDataObject = GameObject.Find("CaviarDataSettings");
-        CaviarScript = CaviarDataObject.GetComponent<CaviarDataScript>();
+        CaviarScript = GameObject.Find("CaviarDataSettings").GetComponent<CaviarDataScript>();
 
-        GameObject ShipDataObject = GameObject.Find("ShipDataSettings");
-        ShipScript = ShipDataObject.GetComponent<ShipDataScript>();
+        ShipScript = GameObject.Find("ShipDataSettings").GetComponent<ShipDataScript>();
 
-        GameObject StartRankObject = GameObject.Find("StartRankGUI");
-        UIStartRankScript = StartRankObject.GetComponent<UIStartRank>();
+        UIStartRankScript = GameObject.Find("StartRankGUI").GetComponent<UIStartRank>();
 
-        GameObject StartMenuObject = GameObject.Find("StartMenuGUI");
-        UIStartMenuScript = StartMenuObject.GetComponent<UIStartMenu>();
+        UIStartMenuScript = GameObject.Find("StartMenuGUI").GetComponent<UIStartMenu>();
 
-        GameObject UpgradeObject = GameObject.Find("UpgradeGUI");
-        UIUpgradeScript = UpgradeObject.GetComponent<UIUpgrade>();
+        UIUpgradeScript = GameObject.Find("UpgradeGUI").GetComponent<UIUpgrade>();
 
-        GameObject WhaleObject = GameObject.Find("WhaleGUI");
-        UIWhaleScript = WhaleObject.GetComponent<UIWhale>();
+        UIWhaleScript = GameObject.Find("WhaleGUI").GetComponent<UIWhale>();
 
-        GameObject ItemSelectObject = GameObject.Find("ItemSelectGUI");
-        UIItemSelectScript = ItemSelectObject.GetComponent<UIItemSelect>();
+        UIItemSelectScript = GameObject.Find("ItemSelectGUI").GetComponent<UIItemSelect>();
 
-        GameObject ResultObject = GameObject.Find("ResultGUI");
-        UIResultScript = ResultObject.GetComponent<UIResult>();
+        UIResultScript = GameObject.Find("ResultGUI").GetComponent<UIResult>();
 
-        GameObject GoldBuyObject = GameObject.Find("GoldBuyGUI");
-        UIGoldBuyScript = GoldBuyObject.GetComponent<UIGoldBuy>();
+        UIGoldBuyScript = GameObject.Find("GoldBuyGUI").GetComponent<UIGoldBuy>();
 
-        GameObject CoinBuyObject = GameObject.Find("ShellBuyGUI");
-        UICoinBuyScript = CoinBuyObject.GetComponent<UIShellBuy>();
+        UICoinBuyScript = GameObject.Find("ShellBuyGUI").GetComponent<UIShellBuy>();
 
-        GameObject GiftObject = GameObject.Find("GiftPearlGUI");
-        UIGiftScript = GiftObject.GetComponent<UIGiftPearl>();
+        UIGiftScript = GameObject.Find("GiftPearlGUI").GetComponent<UIGiftPearl>();
 
-        GameObject CashBuyObject = GameObject.Find("PearlBuyGUI");
-        UICashBuyScript = CashBuyObject.GetComponent<UIPearlBuy>();
+        UICashBuyScript = GameObject.Find("PearlBuyGUI").GetComponent<UIPearlBuy>();
 
-        GameObject RewardObject = GameObject.Find("RewardGUI");
-        UIRewardScript = RewardObject.GetComponent<UIReward>();
+        UIRewardScript = GameObject.Find("RewardGUI").GetComponent<UIReward>();
 
-        GameObject InviteFriendObject = GameObject.Find("AddFriendGUI");
-        UIAddFriendScript = InviteFriendObject.GetComponent<UIAddFriend>();
+        UIAddFriendScript = GameObject.Find("AddFriendGUI").GetComponent<UIAddFriend>();
 
-        GameObject ProfileObject = GameObject.Find("ProfileGUI");
-        UIProfileScript = ProfileObject.GetComponent<UIProfile>();
+        UIProfileScript = GameObject.Find("ProfileGUI").GetComponent<UIProfile>();
 
-        GameObject InvenObject = GameObject.Find("InvenGUI");
-        UIInvenScript = InvenObject.GetComponent<UIInven>();
+        UIInvenScript = GameObject.Find("InvenGUI").GetComponent<UIInven>();
 	}
 	
 	// Update is called once per frame
@@ -330,7 +311,7 @@ public class UIConnect : MonoBehaviour {
                     }
                     else if (OperatorGiftType == 3)
                     {
-                        ItemGachaData TreasureData = ItemDataScript.GetRandomGacha(OperatorGiftCount);
+                        ItemDataScript.GetRandomGacha(OperatorGiftCount);
                         GUIManagerScript.OpenRewardPopup(true);
                     }
 
@@ -665,14 +646,12 @@ public class UIConnect : MonoBehaviour {
 
     private UISprite GetSpriteObjectComponent(string ObjectName)
     {
-        GameObject ObjectData = GameObject.Find(ObjectName);
-        return ObjectData.GetComponent<UISprite>();
+        return GameObject.Find(ObjectName).GetComponent<UISprite>();
     }
 
     private UILabel GetLabelObjectComponent(string ObjectName)
     {
-        GameObject ObjectData = GameObject.Find(ObjectName);
-        return ObjectData.GetComponent<UILabel>();
+        return GameObject.Find(ObjectName).GetComponent<UILabel>();
     }
 
 	public void DestroyConnectPopupPage()
@@ -1004,9 +983,7 @@ public class UIConnect : MonoBehaviour {
             EquipCaviarQuery();
         }
 
-        string tmpStr = ConnectLabel.text;
-
-        if (tmpStr.Length > 0)
+        if (ConnectLabel.text.Length > 0)
         {
             ConnectLoadingSprite.spriteName = ConnectLoadingTurtleTextureList.turtle0.ToString();
             ConnectLoadingSprite.MakePixelPerfect();
@@ -1165,23 +1142,23 @@ public class UIConnect : MonoBehaviour {
             strStateItem += ", AP_UserBaseTableInfo.TotalCash=" + nTotalCash.ToString();
         }
 
-        System.DateTime NextMondayTime = MainRootScript.CurrentDateTime.Date;
-        int nDiffWeen = (int)(DayOfWeek.Thursday - NextMondayTime.DayOfWeek);
-        if (nDiffWeen <= 0)
-            nDiffWeen = nDiffWeen + 7;
+        System.DateTime NextThursdayTime = MainRootScript.CurrentDateTime.Date;
+        int nDiffDays = DayOfWeek.Thursday - NextThursdayTime.DayOfWeek;
+        if (nDiffDays <= 0)
+            nDiffDays = nDiffDays + 7;
 
-        NextMondayTime = NextMondayTime.AddDays(nDiffWeen);
+        NextThursdayTime = NextThursdayTime.AddDays(nDiffDays);
 
         System.DateTime CurrentDataTime = MainRootScript.CurrentDateTime;
-        TimeSpan tmpTS = NextMondayTime.Subtract(CurrentDataTime);
+        TimeSpan tmpTS = NextThursdayTime.Subtract(CurrentDataTime);
 
-        System.DateTime BeforeMondayTime = NextMondayTime.AddDays(-7);
+        System.DateTime BeforeThursdayTime = NextThursdayTime.AddDays(-7);
 
         if(MainRootScript.strStartGameTime.Length > 2)
         {
             long temp = Convert.ToInt64(MainRootScript.strStartGameTime);
             System.DateTime StartGameDataTime = DateTime.FromBinary(temp);
-            TimeSpan tmpTS2 = StartGameDataTime.Subtract(BeforeMondayTime);
+            TimeSpan tmpTS2 = StartGameDataTime.Subtract(BeforeThursdayTime);
             double TotalSecondsWeek = tmpTS2.TotalSeconds;
             if (TotalSecondsWeek < 0.0f)
             {
@@ -1441,7 +1418,7 @@ public class UIConnect : MonoBehaviour {
 
         switch (UIUpgradeScript.SelectedUpgradeState)
         {
-            case 0:
+            case (int)GameDataManager.UpgradeKeyIndex.UPGRADE_HINTTHROW:
                 DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState]++;
                 if (DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState] >= 10)
                 {
@@ -1449,7 +1426,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.HintUpgradeLevel=" + DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState].ToString();                
                 break;
-            case 1:
+            case (int)GameDataManager.UpgradeKeyIndex.UPGRADE_CREATESHELL:
                 DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState]++;
                 if (DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState] >= 10)
                 {
@@ -1457,7 +1434,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.CreateShellUpgradeLevel=" + DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState].ToString();                
                 break;
-            case 2:
+            case (int)GameDataManager.UpgradeKeyIndex.UPGRADE_MANYLINKCREATE:
                 DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState]++;
                 if (DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState] >= 10)
                 {
@@ -1465,7 +1442,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.LinkRandomUpgradeLevel=" + DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState].ToString();                
                 break;
-            case 3:
+            case (int)GameDataManager.UpgradeKeyIndex.UPGRADE_FEVERTIME:
                 DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState]++;
                 if (DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState] >= 10)
                 {
@@ -1473,7 +1450,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.FeverTimeUpgradeLevel=" + DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState].ToString();
                 break;
-            case 4:
+            case (int)GameDataManager.UpgradeKeyIndex.UPGRADE_COMBODEALY:
                 DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState]++;
                 if (DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState] >= 10)
                 {
@@ -1481,7 +1458,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.ComboDealyUpgradeLevel=" + DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState].ToString();
                 break;
-            case 5:
+            case (int)GameDataManager.UpgradeKeyIndex.UPGRADE_GOLDINCREASE:
                 DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState]++;
                 if (DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState] >= 10)
                 {
@@ -1489,7 +1466,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.GoldIncreaseUpgradeLevel=" + DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState].ToString();
                 break;
-            case 6:
+            case (int)GameDataManager.UpgradeKeyIndex.UPGRADE_LASTPANGSCORE:
                 DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState]++;
                 if (DataManagerScript.CurrentUpgradeLevel[UIUpgradeScript.SelectedUpgradeState] >= 10)
                 {
@@ -1534,7 +1511,7 @@ public class UIConnect : MonoBehaviour {
 
         switch (UIWhaleScript.SelectedWhaleState)
         {
-            case 0:                
+            case (int)MainRoot.WhaleStateType.Whale:
                 DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState]++;
                 if (DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState] >= 6)
                 {
@@ -1542,7 +1519,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.WhaleLevel=" + DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState].ToString();                
                 break;
-            case 1:
+            case (int)MainRoot.WhaleStateType.KillerWhale:
                 DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState]++;
                 if (DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState] >= 6)
                 {
@@ -1550,7 +1527,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.KillerWhaleLevel=" + DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState].ToString();                
                 break;
-            case 2:
+            case (int)MainRoot.WhaleStateType.Shark:
                 DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState]++;
                 if (DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState] >= 6)
                 {
@@ -1558,7 +1535,7 @@ public class UIConnect : MonoBehaviour {
                 }
                 strStateItem += ", AP_UserBaseTableInfo.SharkLevel=" + DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState].ToString();
                 break;
-            case 3:
+            case (int)MainRoot.WhaleStateType.MantaRay:
                 DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState]++;
                 if (DataManagerScript.CurrentWhaleLevel[UIWhaleScript.SelectedWhaleState] >= 6)
                 {
