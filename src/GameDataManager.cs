@@ -65,7 +65,7 @@ public class GameDataManager : MonoBehaviour
 #endregion
 
     public int[] CurrentUpgradeLevel = new int[ 7 ];
-	public int[] CurrentWhaleLevel = new int[ 5 ];
+	public int[] CurrentWhaleLevel = new int[ MaxWhaleCount ];
     public int[] CurrentFreeItemCount = new int[ 7 ];
     public float SingleFeverMultiply = 2.0f;
     public float DoubleFeverMultiply = 3.0f;
@@ -86,20 +86,15 @@ public class GameDataManager : MonoBehaviour
     {
 		// MainRoot must be looked up first, because the GiftCash setters at the end of Start read
 		// its KeyCode.
-		GameObject TempGameObj12 = GameObject.Find("MainRoot");
-		MainRootScript = TempGameObj12.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		
-        GameObject TempGameObj = GameObject.Find( "GameDataManager" );
-        ScoreTableScript = TempGameObj.GetComponent<UserScoreTableScript>();
+        ScoreTableScript = GameObject.Find( "GameDataManager" ).GetComponent<UserScoreTableScript>();
 
-        GameObject TempGameObj2 = GameObject.Find("ShipDataSettings");
-        ShipScript = TempGameObj2.GetComponent<ShipDataScript>();
+        ShipScript = GameObject.Find("ShipDataSettings").GetComponent<ShipDataScript>();
 
-        GameObject TempGameObj3 = GameObject.Find("CaviarDataSettings");
-        CaviarScript = TempGameObj3.GetComponent<CaviarDataScript>();
+        CaviarScript = GameObject.Find("CaviarDataSettings").GetComponent<CaviarDataScript>();
         
-        GameObject TempGameObj4 = GameObject.Find( "ItemSelectGUI" );
-        UIItemSelectScript = TempGameObj4.GetComponent<UIItemSelect>();
+        UIItemSelectScript = GameObject.Find( "ItemSelectGUI" ).GetComponent<UIItemSelect>();
 
 		// Each setter stores the value XORed with KeyCode, so these starting amounts depend on
 		// KeyCode being ready at this point.
@@ -654,8 +649,7 @@ public class GameDataManager : MonoBehaviour
     /// </summary>
     public float GetAddFeverTimeSec()
     {
-        float arg_value = CaviarScript.GetCaviarAbility (CaviarAbility.FeverTime, 1.0f);
-        return arg_value;
+        return CaviarScript.GetCaviarAbility (CaviarAbility.FeverTime, 1.0f);
     }
     public float GetNextAddFeverTimeSec()
     {
@@ -746,9 +740,9 @@ public class GameDataManager : MonoBehaviour
 			return 0;
 		}
 
-        int nExp = ScoreTableScript.UgradeList[ nState ].DataList[ CurrentUpgradeLevel[nState]+1 ].NeedGold;
+        int nNeedGold = ScoreTableScript.UgradeList[ nState ].DataList[ CurrentUpgradeLevel[nState]+1 ].NeedGold;
 
-        return nExp;
+        return nNeedGold;
     }
 
     #endregion
@@ -835,7 +829,7 @@ public class GameDataManager : MonoBehaviour
     {
 		string strWhaleName = ScoreTableScript.WhaleList[nState].strWhaleName;
 		
-		return strWhaleName;;
+		return strWhaleName;
 	}
 	
 	/// <summary>
@@ -848,9 +842,9 @@ public class GameDataManager : MonoBehaviour
 			return 0;
 		}
 		
-		int nExp = ScoreTableScript.WhaleList[ nState ].DataList[ CurrentWhaleLevel[nState]+1 ].NeedGold;
+		int nNeedGold = ScoreTableScript.WhaleList[ nState ].DataList[ CurrentWhaleLevel[nState]+1 ].NeedGold;
 		
-		return nExp;
+		return nNeedGold;
 	}
 	
 	/// <summary>
