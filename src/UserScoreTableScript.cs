@@ -76,7 +76,7 @@ public class UserScoreTableScript : MonoBehaviour
 	public RealUpgradeLevelData[] UgradeList = new RealUpgradeLevelData[7];
 
 	[HideInInspector]
-	public RealWhaleLevelData[] WhaleList = new RealWhaleLevelData[5];
+	public RealWhaleLevelData[] WhaleList = new RealWhaleLevelData[GameDataManager.MaxWhaleCount];
 
 	
 	public LevelExpData[] LevelExpList;
@@ -92,24 +92,24 @@ public class UserScoreTableScript : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		GameObject MainRoot = GameObject.Find("MainRoot");
+		GameObject MainRootObject = GameObject.Find("MainRoot");
 		for(int i = 0; i < 7; i++)
 		{
 			for(int j = 0; j < 11; j++)
 			{
-				UgradeList[i].DataList[j].MainRootScript = MainRoot.GetComponent<MainRoot>();
+				UgradeList[i].DataList[j].MainRootScript = MainRootObject.GetComponent<MainRoot>();
 				UgradeList[i].DataList[j].NeedGold = TempUgradeList[i].DataList[j].NeedGold;
 				UgradeList[i].DataList[j].UpgradeValue =TempUgradeList[i].DataList[j].UpgradeValue;
 			}
 		}
 
-		for(int i = 0; i < 5; i++)
+		for(int i = 0; i < GameDataManager.MaxWhaleCount; i++)
 		{
 			for(int j = 0; j < 7; j++)
 			{
 				// MainRootScript is assigned first because the NeedGold and BuyType setters XOR
 				// with its KeyCode.
-				WhaleList[i].DataList[j].MainRootScript = MainRoot.GetComponent<MainRoot>();
+				WhaleList[i].DataList[j].MainRootScript = MainRootObject.GetComponent<MainRoot>();
 				WhaleList[i].DataList[j].NeedGold  = TempWhaleList[i].DataList[j].NeedGold;
 				WhaleList[i].DataList[j].WhaleValue = TempWhaleList[i].DataList[j].WhaleValue;
 				WhaleList[i].DataList[j].BuyType = TempWhaleList[i].DataList[j].BuyType;
@@ -125,7 +125,7 @@ public class UserScoreTableScript : MonoBehaviour
         for(int i = 0; i < LevelExpList.Length; i++)
         {
         	float	fper = 0.0f; 
-        	fper = fper = (float)i*0.004f;
+        	fper = i*0.004f;
         	
         	if(i%2 == 0 && i != 0)
         	{
@@ -367,7 +367,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable  UserScoreTable = (stUserScoreTable )dicScoreTableList[MainRootScript.UniqueName];
+			stUserScoreTable  UserScoreTable = dicScoreTableList[MainRootScript.UniqueName];
 			
 			UserScoreTable.userImageURL = MainRootScript.userURL;
 													
@@ -379,7 +379,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable  UserScoreTable = (stUserScoreTable )dicScoreTableList[MainRootScript.UniqueName];	
+			stUserScoreTable  UserScoreTable = dicScoreTableList[MainRootScript.UniqueName];	
 			return UserScoreTable.userNickName;
 		}
 
@@ -393,7 +393,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable  UserScoreTable = (stUserScoreTable )dicScoreTableList[MainRootScript.UniqueName];
+			stUserScoreTable  UserScoreTable = dicScoreTableList[MainRootScript.UniqueName];
 						
 			UserScoreTable.userName = MainRootScript.userName;
 			UserScoreTable.userNickName = MainRootScript.userName;
@@ -401,7 +401,7 @@ public class UserScoreTableScript : MonoBehaviour
 
 		if(dicFriendTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable  UserScoreTable = (stUserScoreTable )dicFriendTableList[MainRootScript.UniqueName];
+			stUserScoreTable  UserScoreTable = dicFriendTableList[MainRootScript.UniqueName];
 						
 			UserScoreTable.userName = MainRootScript.userName;
 			UserScoreTable.userNickName = MainRootScript.userName;
@@ -412,7 +412,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable  UserScoreTable = (stUserScoreTable )dicScoreTableList[MainRootScript.UniqueName];
+			stUserScoreTable  UserScoreTable = dicScoreTableList[MainRootScript.UniqueName];
 			
 			UserScoreTable.userImageURL = MainRootScript.userURL;
 			if(UserScoreTable.UIUserRankScript != null)
@@ -421,7 +421,7 @@ public class UserScoreTableScript : MonoBehaviour
 
 		if(dicFriendTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable  UserScoreTable = (stUserScoreTable )dicFriendTableList[MainRootScript.UniqueName];
+			stUserScoreTable  UserScoreTable = dicFriendTableList[MainRootScript.UniqueName];
 			UserScoreTable.userImageURL = MainRootScript.userURL;
 			if(UserScoreTable.UIUserRankScript != null)
 				UserScoreTable.UIUserRankScript.SetTextureImage();
@@ -436,7 +436,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicFriendTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable  UserScoreTable = (stUserScoreTable )dicFriendTableList[MainRootScript.UniqueName];	
+			stUserScoreTable  UserScoreTable = dicFriendTableList[MainRootScript.UniqueName];	
 			
 			if(ImageListScript.dicUserImageTableList.ContainsKey(UserScoreTable.userImageURL))
 			{
@@ -476,7 +476,7 @@ public class UserScoreTableScript : MonoBehaviour
 
 			if(dicScoreTableList.ContainsKey(inviteID))
 			{
-				stUserScoreTable UserScoreTable = (stUserScoreTable)dicScoreTableList[inviteID];
+				stUserScoreTable UserScoreTable = dicScoreTableList[inviteID];
 				UserScoreTable.userName = mswRec.Fields["name"].ToString();
 				UserScoreTable.UserMDN = mswRec.Fields["mdn"].ToString();
 				
@@ -517,7 +517,7 @@ public class UserScoreTableScript : MonoBehaviour
 	public void SetWeekScore()
 	{
 		DateTime DateToday = DateTime.Today;
-		int nResetDay = 4;
+		int nResetDay = (int)DayOfWeek.Thursday;
 
 		int nDiff = nResetDay - (int)DateToday.DayOfWeek;
 		
@@ -645,7 +645,7 @@ public class UserScoreTableScript : MonoBehaviour
 	{
 		if(dicScoreTableList.ContainsKey(MainRootScript.UniqueName))
 		{
-			stUserScoreTable  UserScoreTable = (stUserScoreTable )dicScoreTableList[MainRootScript.UniqueName];	
+			stUserScoreTable  UserScoreTable = dicScoreTableList[MainRootScript.UniqueName];	
 							
 			return UserScoreTable.LastWeekScore;
 		}
