@@ -82,8 +82,7 @@ public class CaviarDataScript : MonoBehaviour
 
 	void Start()
 	{
-		GameObject find = GameObject.Find("InvenGUI");
-		UIInvenScript = find.GetComponent<UIInven>();
+		UIInvenScript = GameObject.Find("InvenGUI").GetComponent<UIInven>();
 
 		Release();
 	}

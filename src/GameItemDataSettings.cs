@@ -125,8 +125,7 @@ public class GameItemDataSettings : MonoBehaviour {
 	public Dictionary<int, ItemGachaData>	dicGachaDataList = new Dictionary<int, ItemGachaData>();
 	// Use this for initialization
 	void Start () {
-		GameObject TempGameObj = GameObject.Find("MainRoot");
-		MainRootScript = TempGameObj.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		
 		Release();
 	}

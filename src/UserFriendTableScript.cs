@@ -41,14 +41,11 @@ public class UserFriendTableScript : MonoBehaviour {
 	public Dictionary<string, UserFriendTable>	dicInviteFriendTableList	= new Dictionary<string, UserFriendTable>();
 		
 	void Awake() {
-		GameObject MainRootObj = GameObject.Find("MainRoot");	
-  		MainRootScript = MainRootObj.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		
-		GameObject UIAddFriendObj = GameObject.Find("AddFriendGUI");	
-  		UIAddFriendScript = UIAddFriendObj.GetComponent<UIAddFriend>();
+		UIAddFriendScript = GameObject.Find("AddFriendGUI").GetComponent<UIAddFriend>();
         
-		GameObject GameDataMgrObj = GameObject.Find("GameDataManager");
-		ImageListScript = GameDataMgrObj.GetComponent<ProfileImageListScript>();
+		ImageListScript = GameObject.Find("GameDataManager").GetComponent<ProfileImageListScript>();
 	}
 	
 	public void Release() {

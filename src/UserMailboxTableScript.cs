@@ -37,14 +37,11 @@ public class UserHeartMessageTableScript : MonoBehaviour {
 	public Dictionary<long, UserMailboxTable>	dicMailboxTableList	= new Dictionary<long, UserMailboxTable>();
 	
 	void Awake() {
-		GameObject MainRootObj = GameObject.Find("MainRoot");	
-  		MainRootScript = MainRootObj.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 
-		GameObject MailboxObj = GameObject.Find("MailboxGUI");
-		UIMailboxScript = MailboxObj.GetComponent<UIMailbox>();
+		UIMailboxScript = GameObject.Find("MailboxGUI").GetComponent<UIMailbox>();
 		
-		GameObject ConnectObj = GameObject.Find("ConnectGUI");		
-		UIConnectScript = ConnectObj.GetComponent<UIConnect>();
+		UIConnectScript = GameObject.Find("ConnectGUI").GetComponent<UIConnect>();
 	}
 	
 	public void Release() {
