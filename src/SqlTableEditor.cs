@@ -324,16 +324,16 @@ public class SqlTableEditor : MonoBehaviour
 			UIConnectScript.isCalculating = false;
             MSWResultParser Parser = new MSWResultParser( WWWRequest.text );
             MSWRecordSet    ReadData = Parser.RecordSet;
-            int UserAutoID          = 0;
+            int InviteCountID       = 0;
             while( ReadData.Read() )
             {
-                UserAutoID      =  Convert.ToInt32( ReadData.Fields[ "InviteCountID" ].ToString() );
+                InviteCountID   =  Convert.ToInt32( ReadData.Fields[ "InviteCountID" ].ToString() );
             }
 
             if (UserScoreTable.dicScoreTableList.ContainsKey(UserScoreTable.SendMessageFriendID) == true)
             {
                 stUserScoreTable ScoreTable = UserScoreTable.dicScoreTableList[UserScoreTable.SendMessageFriendID];
-                ScoreTable.AutoID = UserAutoID;
+                ScoreTable.AutoID = InviteCountID;
             }
 		}
     }
