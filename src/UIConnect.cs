@@ -1149,9 +1149,6 @@ public class UIConnect : MonoBehaviour {
 
         NextThursdayTime = NextThursdayTime.AddDays(nDiffDays);
 
-        System.DateTime CurrentDataTime = MainRootScript.CurrentDateTime;
-        TimeSpan tmpTS = NextThursdayTime.Subtract(CurrentDataTime);
-
         System.DateTime BeforeThursdayTime = NextThursdayTime.AddDays(-7);
 
         if(MainRootScript.strStartGameTime.Length > 2)
