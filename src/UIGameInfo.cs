@@ -7,8 +7,7 @@ public class UIGameInfo : MonoBehaviour
 {
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("LinePangGUIManager");
-		this.GUIManagerScript = gameObject.GetComponent<GameGUIManager>();
+		this.GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
 	}
 
 	private void Update()
@@ -20,9 +19,7 @@ public class UIGameInfo : MonoBehaviour
 	/// </summary>
 	public void OnPopupClose()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		this.GUIManagerScript.ClosePrevPopup(false);
 	}
 
