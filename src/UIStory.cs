@@ -103,8 +103,8 @@ public class UIStory : MonoBehaviour
 			case 1:
 				// Page 1 shows its sprites one at a time; each TweenScale's finish callback
 				// OnEnableTweenPos moves to the next sprite until all four are shown.
-				StoryTextSprite2[(int)nCurrentSprite].gameObject.SetActive (true);
-				TweenScale Tween1 = StoryTextSprite2[(int)nCurrentSprite].GetComponent<TweenScale> ();
+				StoryTextSprite2[nCurrentSprite].gameObject.SetActive (true);
+				TweenScale Tween1 = StoryTextSprite2[nCurrentSprite].GetComponent<TweenScale> ();
 				Tween1.eventReceiver = this.transform.gameObject;
 				Tween1.callWhenFinished = "OnEnableTweenPos";
 				break;
@@ -113,17 +113,17 @@ public class UIStory : MonoBehaviour
 				// On page 2, sprite 0 appears without its own tween and the chain starts at sprite
 				// 1, so every later callback reaches the code below with nCurrentSprite of 1 or
 				// more.
-				if ((int)nCurrentSprite == 0) {
+				if (nCurrentSprite == 0) {
 					StoryTextSprite3[0].gameObject.SetActive (true);
 					nCurrentSprite = 1;
 					StoryTextSprite3[1].gameObject.SetActive (true);
-					TweenScale Tween2 = StoryTextSprite3[(int)nCurrentSprite].GetComponent<TweenScale> ();
+					TweenScale Tween2 = StoryTextSprite3[nCurrentSprite].GetComponent<TweenScale> ();
 					Tween2.eventReceiver = this.transform.gameObject;
 					Tween2.callWhenFinished = "OnEnableTweenPos2";
 				} 
 				
-				StoryTextSprite3[(int)nCurrentSprite].gameObject.SetActive (true);
-				TweenScale Tween3 = StoryTextSprite3[(int)nCurrentSprite].GetComponent<TweenScale> ();
+				StoryTextSprite3[nCurrentSprite].gameObject.SetActive (true);
+				TweenScale Tween3 = StoryTextSprite3[nCurrentSprite].GetComponent<TweenScale> ();
 				Tween3.eventReceiver = this.transform.gameObject;
 				Tween3.callWhenFinished = "OnEnableTweenPos2";
 				break;
@@ -134,7 +134,7 @@ public class UIStory : MonoBehaviour
 	{
 		// Ends the chain at the last index, 3 for four sprites, and then turns the page controls
 		// back on.
-		if ((int)nCurrentSprite < StoryTextSprite2.Length - 1) {
+		if (nCurrentSprite < StoryTextSprite2.Length - 1) {
 			nCurrentSprite++;
 			SetStory ();
 		} else {
@@ -144,7 +144,7 @@ public class UIStory : MonoBehaviour
 	
 	public void OnEnableTweenPos2 ()
 	{
-		if ((int)nCurrentSprite < StoryTextSprite3.Length - 1) {
+		if (nCurrentSprite < StoryTextSprite3.Length - 1) {
 			nCurrentSprite++;
 			SetStory ();
 		} else {
@@ -178,10 +178,10 @@ public class UIStory : MonoBehaviour
 		StoryCloseButton = GameObject.Find ("StoryCloseButton");
 		
 		StoryTextSprite1 = null;
-		for (int i = 0; i < (int)StoryTextSprite2.Length; i++) {
+		for (int i = 0; i < StoryTextSprite2.Length; i++) {
 			StoryTextSprite2[i] = null;
 		}
-		for (int i = 0; i < (int)StoryTextSprite3.Length; i++) {
+		for (int i = 0; i < StoryTextSprite3.Length; i++) {
 			StoryTextSprite3[i] = null;
 		}
 		
@@ -202,14 +202,14 @@ public class UIStory : MonoBehaviour
 		StoryCloseButton = GameObject.Find ("StoryCloseButton");
 		
 		StoryTextSprite1 = GetSpriteObjectComponent ("StoryTextSprite1");
-		for (int i = 0; i < (int)StoryTextSprite2.Length; i++) {
+		for (int i = 0; i < StoryTextSprite2.Length; i++) {
 			string ObjectName = "StoryTextSprite2" + (i + 1).ToString ();
 			StoryTextSprite2[i] = GetSpriteObjectComponent (ObjectName);
 			// The objects are switched off only after GameObject.Find has found them, since Find
 			// skips inactive objects.
 			StoryTextSprite2[i].gameObject.SetActive (false);
 		}
-		for (int i = 0; i < (int)StoryTextSprite3.Length; i++) {
+		for (int i = 0; i < StoryTextSprite3.Length; i++) {
 			string ObjectName = "StoryTextSprite3" + (i + 1).ToString ();
 			StoryTextSprite3[i] = GetSpriteObjectComponent (ObjectName);
 			StoryTextSprite3[i].gameObject.SetActive (false);
