@@ -85,11 +85,11 @@ public class UIStartMenu : MonoBehaviour {
 				if(!bCaviarNew){
 					fCaviarNewDealySec += Time.smoothDeltaTime;
 					if(fCaviarNewDealySec >= 1.0f && fCaviarNewDealySec <= 1.2f){ 
-						TweenScale EventObject = TweenScale.Begin (((Component)InfoNewSprite.transform).gameObject, 0.4f, Vector3.one);
+						TweenScale EventObject = TweenScale.Begin (InfoNewSprite.transform.gameObject, 0.4f, Vector3.one);
 						EventObject.method = UITweener.Method.EaseIn;
 						EventObject.eventReceiver = gameObject;
 						
-						TweenRotation EventObject1 = TweenRotation.Begin (((Component)InfoNewSprite.transform).gameObject, 0.075f, new Quaternion(0,0,0,0));
+						TweenRotation EventObject1 = TweenRotation.Begin (InfoNewSprite.transform.gameObject, 0.075f, new Quaternion(0,0,0,0));
 						EventObject1.style = UITweener.Style.Once;
 					}
 					
@@ -106,7 +106,7 @@ public class UIStartMenu : MonoBehaviour {
 					fCaviarNewDealySec = 0;
 					
 					if(InfoNewSprite != null){  
-						TweenScale EventObject = TweenScale.Begin (((Component)InfoNewSprite.transform).gameObject, 0.4f, 1.2f * Vector3.one);
+						TweenScale EventObject = TweenScale.Begin (InfoNewSprite.transform.gameObject, 0.4f, 1.2f * Vector3.one);
 						EventObject.method = UITweener.Method.EaseIn;
 						EventObject.eventReceiver = gameObject;
 						EventObject.callWhenFinished = "OnCaviarScale";
@@ -134,11 +134,11 @@ public class UIStartMenu : MonoBehaviour {
 				if(!bMailboxNew){
 					fMailboxNewDealySec += Time.smoothDeltaTime;
 					if(fMailboxNewDealySec >= 1.0f && fMailboxNewDealySec <= 1.2f){ 
-						TweenScale EventObject = TweenScale.Begin (((Component)MailboxNewSprite.transform).gameObject, 0.4f, Vector3.one);
+						TweenScale EventObject = TweenScale.Begin (MailboxNewSprite.transform.gameObject, 0.4f, Vector3.one);
 						EventObject.method = UITweener.Method.EaseIn;
 						EventObject.eventReceiver = gameObject;
 						
-						TweenRotation EventObject1 = TweenRotation.Begin (((Component)MailboxNewSprite.transform).gameObject, 0.075f, new Quaternion(0,0,0,0));
+						TweenRotation EventObject1 = TweenRotation.Begin (MailboxNewSprite.transform.gameObject, 0.075f, new Quaternion(0,0,0,0));
 						EventObject1.style = UITweener.Style.Once;
 					}
 					
@@ -152,7 +152,7 @@ public class UIStartMenu : MonoBehaviour {
 					fMailboxNewDealySec = 0;
 					
 					if(MailboxNewSprite != null){  
-						TweenScale EventObject = TweenScale.Begin (((Component)MailboxNewSprite.transform).gameObject, 0.4f, 1.2f * Vector3.one);
+						TweenScale EventObject = TweenScale.Begin (MailboxNewSprite.transform.gameObject, 0.4f, 1.2f * Vector3.one);
 						EventObject.method = UITweener.Method.EaseIn;
 						EventObject.eventReceiver = gameObject;
 						EventObject.callWhenFinished = "OnMailboxScale";
@@ -227,7 +227,7 @@ public class UIStartMenu : MonoBehaviour {
 		// 1000, 1000, then 100 five times. A gap of exactly 1000 steps by 100, because each test
 		// is strictly greater-than.
 		if(DrawCurrentTotalGold > MainRootScript.TotalGold){                                                        
-			fGoldUpdateDeltaTime = (fGoldUpdateDeltaTime + Time.deltaTime);
+			fGoldUpdateDeltaTime += Time.deltaTime;
 			if (fGoldUpdateDeltaTime > 0.020f){
 				fGoldUpdateDeltaTime = 0.0f;			
 				
@@ -249,7 +249,7 @@ public class UIStartMenu : MonoBehaviour {
 				}				
 			}
 		} else if(MainRootScript.TotalGold > DrawCurrentTotalGold){                                                        
-			fGoldUpdateDeltaTime = (fGoldUpdateDeltaTime + Time.deltaTime);
+			fGoldUpdateDeltaTime += Time.deltaTime;
 			if (fGoldUpdateDeltaTime > 0.020f){
 				fGoldUpdateDeltaTime = 0.0f;			
 				
@@ -303,7 +303,7 @@ public class UIStartMenu : MonoBehaviour {
 		}
 		
 		if(DrawCurrentTotalPearl > MainRootScript.TotalCash){                                                        
-			fPearlUpdateDeltaTime = (fPearlUpdateDeltaTime + Time.deltaTime);
+			fPearlUpdateDeltaTime += Time.deltaTime;
 			if (fPearlUpdateDeltaTime > 0.020f){
 				fPearlUpdateDeltaTime = 0.0f;			
 				
@@ -321,7 +321,7 @@ public class UIStartMenu : MonoBehaviour {
 				}				
 			}
 		} else if(MainRootScript.TotalCash > DrawCurrentTotalPearl){                                                        
-			fPearlUpdateDeltaTime = (fPearlUpdateDeltaTime + Time.deltaTime);
+			fPearlUpdateDeltaTime += Time.deltaTime;
 			if (fPearlUpdateDeltaTime > 0.020f){
 				fPearlUpdateDeltaTime = 0.0f;			
 				
@@ -372,7 +372,7 @@ public class UIStartMenu : MonoBehaviour {
 			// intermediate level fills against its own cap.
 			int nCurrMaxExp = DataManagerScript.PrevLevelExp(PrevDrawCurrentLevel);
 			
-			fExpUpdateDeltaTime = (fExpUpdateDeltaTime + Time.deltaTime);
+			fExpUpdateDeltaTime += Time.deltaTime;
 			if (fExpUpdateDeltaTime > 0.020f){
 				fExpUpdateDeltaTime = 0.0f;			
 				
@@ -405,7 +405,7 @@ public class UIStartMenu : MonoBehaviour {
 				CurrentExpSprite.fillAmount = nPercent/100.0f;
 			}	
 		} else if(DrawCurrentExp != MainRootScript.CurrentExp){              
-			fExpUpdateDeltaTime = (fExpUpdateDeltaTime + Time.deltaTime);
+			fExpUpdateDeltaTime += Time.deltaTime;
 			if (fExpUpdateDeltaTime > 0.020f){
 				fExpUpdateDeltaTime = 0.0f;			
 				
@@ -625,7 +625,7 @@ public class UIStartMenu : MonoBehaviour {
 	/// back to zero.
 	/// </summary>
 	public void OnCaviarScale(){ 
-		TweenRotation SubObject = TweenRotation.Begin(((Component)InfoNewSprite.transform).gameObject, 0.08f, new Quaternion(0,0,0,0));
+		TweenRotation SubObject = TweenRotation.Begin(InfoNewSprite.transform.gameObject, 0.08f, new Quaternion(0,0,0,0));
 		SubObject.style = UITweener.Style.PingPong;
 		SubObject.from.z = -5.0f;
 		SubObject.to.z = 5.0f;
@@ -633,7 +633,7 @@ public class UIStartMenu : MonoBehaviour {
 	}
 	
 	public void OnMailboxScale(){ 
-		TweenRotation SubObject = TweenRotation.Begin(((Component)MailboxNewSprite.transform).gameObject, 0.08f, new Quaternion(0,0,0,0));
+		TweenRotation SubObject = TweenRotation.Begin(MailboxNewSprite.transform.gameObject, 0.08f, new Quaternion(0,0,0,0));
 		SubObject.style = UITweener.Style.PingPong;
 		SubObject.from.z = -5.0f;
 		SubObject.to.z = 5.0f;
