@@ -21,10 +21,10 @@ public class EveryplayEvent : MonoBehaviour
 	void OnModal(){
 		Debug.Log("OnModal");
 		
-		GameObject obj = GameObject.Find("ResultGUI");
+		GameObject ResultObject = GameObject.Find("ResultGUI");
 		// Needs an active object named "ResultGUI" carrying UIResult, otherwise this throws before
 		// the modal opens.
-		Everyplay.SetMetadata("Score", obj.GetComponent<UIResult>().ResultScore);
+		Everyplay.SetMetadata("Score", ResultObject.GetComponent<UIResult>().ResultScore);
 		Everyplay.ShowSharingModal();
 	}
 	void OnEveryPlay(){

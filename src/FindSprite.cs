@@ -16,13 +16,13 @@ public class FindSprite : MonoBehaviour {
 	    if (Input.GetKeyUp(KeyCode.O))
 		{
 			// Only active children are returned, so hidden sprites are not counted.
-			UISprite [] obj = (UISprite[]) GetComponentsInChildren<UISprite>();
+			UISprite [] sprites = GetComponentsInChildren<UISprite>();
 			int nCnt = 0;
-			for( int i = 0; i < obj.Length; i++ )
+			for( int i = 0; i < sprites.Length; i++ )
 			{
-				if( obj[i].spriteName == strSprite )
+				if( sprites[i].spriteName == strSprite )
 				{
-					Debug.Log("Find Sprite :" + obj[i].name );
+					Debug.Log("Find Sprite :" + sprites[i].name );
 					nCnt++;
 				}
 			}

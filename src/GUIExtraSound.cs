@@ -26,10 +26,10 @@ public class GUIExtraSound : MonoBehaviour
 		
 		void Start () 
 		{
-				GameObject	obj = GameObject.Find("GameDataManager");
+				GameObject	objDataManager = GameObject.Find("GameDataManager");
 				// Needs an object named "GameDataManager"; a call made before Start throws,
 				// because the reference is still null.
-				DataManagerScript = obj.GetComponent<GameDataManager>();
+				DataManagerScript = objDataManager.GetComponent<GameDataManager>();
 		}
 		
 		public void	InGamePuzzlePangSound( bool bMany )

@@ -18,10 +18,10 @@ public class GUISubSound : MonoBehaviour
 
 		void Start () 
 		{
-				GameObject	obj = GameObject.Find("GameDataManager");
+				GameObject	objDataManager = GameObject.Find("GameDataManager");
 				// Needs an object named "GameDataManager"; calls made before Start throw, because
 				// the reference is still null.
-				DataManagerScript = obj.GetComponent<GameDataManager>();
+				DataManagerScript = objDataManager.GetComponent<GameDataManager>();
 		}
 		
 		public	void	InGameLeftTimeSound()
