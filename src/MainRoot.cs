@@ -238,17 +238,13 @@ public class MainRoot : MonoBehaviour
 		// These size values are computed here but never used after this.
 		float fRadio = fWidth / 480f;
 
-		GameObject IIG 	= GameObject.Find("StartLoadingGUI");
-		UIStartLoadingScript = IIG.GetComponent<UIStartLoading>();
+		UIStartLoadingScript = GameObject.Find("StartLoadingGUI").GetComponent<UIStartLoading>();
 		
-		GameObject FAG	= GameObject.Find("AddFriendGUI");
-		UIAddFriendScript	= FAG.GetComponent<UIAddFriend>();
+		UIAddFriendScript	= GameObject.Find("AddFriendGUI").GetComponent<UIAddFriend>();
 		
-		GameObject GGM 	= GameObject.Find("LinePangGUIManager");
-		GUIManagerScript	= GGM.GetComponent<GameGUIManager>();
+		GUIManagerScript	= GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
 		
-		GameObject NMP 	= GameObject.Find("FenretoMobilePlatform");
-		fenretoPlatform	= NMP.GetComponent<FenretoMobilePlatform>();
+		fenretoPlatform	= GameObject.Find("FenretoMobilePlatform").GetComponent<FenretoMobilePlatform>();
 		
 		// Release resets the state and masked stats through their properties. It also leaves
 		// userName empty instead of keeping the field's initial value.
@@ -372,9 +368,9 @@ public class MainRoot : MonoBehaviour
 		
 	}
 	
-	void OnApplicationPause ( bool boolean  )
+	void OnApplicationPause ( bool bPause  )
 	{
-		if ( boolean )
+		if ( bPause )
 		{
 			if (MainSceneEventReason == SceneEventChangeReason.MainGameScene
 				|| MainSceneEventReason == SceneEventChangeReason.DefenseGameScene )
