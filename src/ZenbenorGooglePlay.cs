@@ -22,8 +22,6 @@ public class GooglePlus : MonoBehaviour
 
 
     private UserListener mUserListener = new UserListener();
-    private static System.Action<bool> kk;
-    private static System.Action<bool> kl;
 
     private string[] AdvancedNameList = new string[] 
     {
