@@ -187,8 +187,8 @@ public class UIStartRank : MonoBehaviour {
 		fLeftHeartSec = 0;
 		if(nHeart < 5 && MainRootScript.strLeftHeartTime.Length > 2){
 			double fBonusSec = GetHeartChargeSec();
-			long temp = Convert.ToInt64(MainRootScript.strLeftHeartTime);
-			TimeSpan difTime = MainRootScript.CurrentDateTime.Subtract(DateTime.FromBinary(temp));
+			long nLeftHeartTime = Convert.ToInt64(MainRootScript.strLeftHeartTime);
+			TimeSpan difTime = MainRootScript.CurrentDateTime.Subtract(DateTime.FromBinary(nLeftHeartTime));
 			
 			fLeftHeartSec = fBonusSec - difTime.TotalSeconds;
 			// A shell that is already due is added by the next frame's update.
@@ -259,8 +259,8 @@ public class UIStartRank : MonoBehaviour {
 		}
 		
 		double fBonusSec = GetHeartChargeSec();
-		long temp = Convert.ToInt64(MainRootScript.strLeftHeartTime);
-		DateTime LeftHeartDate = DateTime.FromBinary(temp);
+		long nLeftHeartTime = Convert.ToInt64(MainRootScript.strLeftHeartTime);
+		DateTime LeftHeartDate = DateTime.FromBinary(nLeftHeartTime);
 		TimeSpan difTime = MainRootScript.CurrentDateTime.Subtract(LeftHeartDate);
 		
 		int nAddHeart = (int)(difTime.TotalSeconds / fBonusSec);
@@ -344,7 +344,7 @@ public class UIStartRank : MonoBehaviour {
 			DrawCurrentGift = 0;
 		}
 		
-		fGiftUpdateDeltaTime = (fGiftUpdateDeltaTime + Time.deltaTime);
+		fGiftUpdateDeltaTime += Time.deltaTime;
 		if(fGiftUpdateDeltaTime > 0.020f){
 			fGiftUpdateDeltaTime = 0.0f;
 			
