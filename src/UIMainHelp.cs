@@ -47,8 +47,8 @@ public class UIMainHelp : MonoBehaviour {
 		// a second close.
 		MainHelpPopCollider.collider.enabled = false;
 		
-		GameObject PopupObject; PopupObject = GameObject.Find ("GUISound");
-		GUISound MainGUISound = PopupObject.GetComponent( typeof(GUISound)) as GUISound;
+		GameObject SoundObject = GameObject.Find ("GUISound");
+		GUISound MainGUISound = SoundObject.GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.UIButtonSound();
 		
 		// Shrinking to zero X and Y hides the popup, and the destroy request is sent only when the
@@ -90,8 +90,8 @@ public class UIMainHelp : MonoBehaviour {
 			nCurrentPage = 1;
 		}
 		
-		GameObject PopupObject; PopupObject = GameObject.Find ("GUISound");
-		GUISound MainGUISound = PopupObject.GetComponent( typeof(GUISound)) as GUISound;
+		GameObject SoundObject = GameObject.Find ("GUISound");
+		GUISound MainGUISound = SoundObject.GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.UIButtonSound();
 		
 		SetHelp();
@@ -107,8 +107,8 @@ public class UIMainHelp : MonoBehaviour {
 			nCurrentPage = 0;
 		}
 		
-		GameObject PopupObject; PopupObject = GameObject.Find ("GUISound");
-		GUISound MainGUISound = PopupObject.GetComponent( typeof(GUISound)) as GUISound;
+		GameObject SoundObject = GameObject.Find ("GUISound");
+		GUISound MainGUISound = SoundObject.GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.UIButtonSound();
 		
 		SetHelp();

@@ -40,8 +40,8 @@ public class UIMainMenu : MonoBehaviour {
 	
 	public void OnResumeClick()
 	{
-		GameObject PopContinueObject; PopContinueObject = GameObject.Find ("GUISound"); 
-		GUISound MainGUISound = PopContinueObject.GetComponent( typeof(GUISound)) as GUISound;
+		GameObject SoundObject = GameObject.Find ("GUISound"); 
+		GUISound MainGUISound = SoundObject.GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.UIButtonSound();
 		
 		// All four colliders are turned off before the close tween so no second button can fire
@@ -77,8 +77,8 @@ public class UIMainMenu : MonoBehaviour {
 	
 	public void OnSceneClick()
 	{
-		GameObject PopContinueObject; PopContinueObject = GameObject.Find ("GUISound"); 
-		GUISound MainGUISound = PopContinueObject.GetComponent( typeof(GUISound)) as GUISound;
+		GameObject SoundObject = GameObject.Find ("GUISound"); 
+		GUISound MainGUISound = SoundObject.GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.UIButtonSound();
 		
 		MainMenuPopCollider.collider.enabled 	= false;
@@ -116,8 +116,8 @@ public class UIMainMenu : MonoBehaviour {
 	
 	public void OnRestartClick()
 	{
-		GameObject PopContinueObject; PopContinueObject = GameObject.Find ("GUISound"); 
-		GUISound MainGUISound = PopContinueObject.GetComponent( typeof(GUISound)) as GUISound;
+		GameObject SoundObject = GameObject.Find ("GUISound"); 
+		GUISound MainGUISound = SoundObject.GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.UIButtonSound();
 		
 		MainMenuPopCollider.collider.enabled 	= false;
