@@ -8,8 +8,7 @@ public class UIGiftPearl : MonoBehaviour
 {
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("LinePangGUIManager");
-		this.GUIManagerScript = gameObject.GetComponent<GameGUIManager>();
+		this.GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
 		this.GiftCash_pID[0] = "0901232261";
 		this.GiftCash_pID[1] = "0901232262";
 	}
