@@ -7,13 +7,11 @@ public class UIGoldBuy : MonoBehaviour
 {
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("MainRoot");
-		this.MainRootScript = gameObject.GetComponent<MainRoot>();
-		this.SqlTableScript = gameObject.GetComponent<SqlTableEditor>();
-		GameObject gameObject2 = GameObject.Find("LinePangGUIManager");
-		this.GUIManagerScript = gameObject2.GetComponent<GameGUIManager>();
-		GameObject gameObject3 = GameObject.Find("GameDataManager");
-		this.PriceTableDataScript = gameObject3.GetComponent<PriceTableScript>();
+		GameObject mainRootObject = GameObject.Find("MainRoot");
+		this.MainRootScript = mainRootObject.GetComponent<MainRoot>();
+		this.SqlTableScript = mainRootObject.GetComponent<SqlTableEditor>();
+		this.GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
+		this.PriceTableDataScript = GameObject.Find("GameDataManager").GetComponent<PriceTableScript>();
 	}
 
 	/// <summary>
@@ -50,53 +48,42 @@ public class UIGoldBuy : MonoBehaviour
 
 	public void OnGoldBuyClick1()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		this.nPurchaseItemPos = 0;
 		this.PurchaseMessage(this.nPurchaseItemPos);
 	}
 
 	public void OnGoldBuyClick2()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		this.nPurchaseItemPos = 1;
 		this.PurchaseMessage(this.nPurchaseItemPos);
 	}
 
 	public void OnGoldBuyClick3()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		this.nPurchaseItemPos = 2;
 		this.PurchaseMessage(this.nPurchaseItemPos);
 	}
 
 	public void OnGoldBuyClick4()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		this.nPurchaseItemPos = 3;
 		this.PurchaseMessage(this.nPurchaseItemPos);
 	}
 
 	public void OnGoldBuyClick5()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		this.nPurchaseItemPos = 4;
 		this.PurchaseMessage(this.nPurchaseItemPos);
 	}
 
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject gameObject = GameObject.Find(ObjectName);
-		return gameObject.GetComponent<UILabel>();
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 
 	public void DestroyGoldBuyPage()
@@ -117,24 +104,23 @@ public class UIGoldBuy : MonoBehaviour
 		this.nPurchaseItemPos = -1;
 		for (int i = 0; i < 5; i++)
 		{
-			string text = "GoldBuyLabel" + (i + 1).ToString();
-			this.GoldBuyLabel[i] = this.GetLabelObjectComponent(text);
-			string text2 = this.PriceTableDataScript.GoldDataList[i].PurchaseGold.ToString();
-			int length = text2.Length;
-			int num = length;
+			string objectName = "GoldBuyLabel" + (i + 1).ToString();
+			this.GoldBuyLabel[i] = this.GetLabelObjectComponent(objectName);
+			string goldText = this.PriceTableDataScript.GoldDataList[i].PurchaseGold.ToString();
+			int commaPos = goldText.Length;
 			// Inserts thousands separators from the right. For 125000 the length is 6, so a comma
 			// goes at index 3, giving "125,000", and the loop stops at zero.
-			while (num > 0)
+			while (commaPos > 0)
 			{
-				num -= 3;
-				if (num > 0)
+				commaPos -= 3;
+				if (commaPos > 0)
 				{
-					text2 = text2.Insert(num, ",");
+					goldText = goldText.Insert(commaPos, ",");
 				}
 			}
-			this.GoldBuyLabel[i].text = "x " + text2;
-			text = "GoldPriceLabel" + (i + 1).ToString();
-			this.GoldPriceLabel[i] = this.GetLabelObjectComponent(text);
+			this.GoldBuyLabel[i].text = "x " + goldText;
+			objectName = "GoldPriceLabel" + (i + 1).ToString();
+			this.GoldPriceLabel[i] = this.GetLabelObjectComponent(objectName);
 			this.GoldPriceLabel[i].text = this.PriceTableDataScript.GoldDataList[i].NeedPearl.ToString();
 		}
 	}
