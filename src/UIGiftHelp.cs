@@ -8,16 +8,11 @@ public class UIGiftHelp : MonoBehaviour
 {
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("MainRoot");
-		this.MainRootScript = gameObject.GetComponent<MainRoot>();
-		GameObject gameObject2 = GameObject.Find("LinePangGUIManager");
-		this.GUIManagerScript = gameObject2.GetComponent<GameGUIManager>();
-		GameObject gameObject3 = GameObject.Find("GameDataManager");
-		this.DataManagerScript = gameObject3.GetComponent<GameDataManager>();
-		GameObject gameObject4 = GameObject.Find("ItemDataSettings");
-		this.ItemDataScript = gameObject4.GetComponent<GameItemDataSettings>();
-		GameObject gameObject5 = GameObject.Find("RewardGUI");
-		this.UIRewardScript = gameObject5.GetComponent<UIReward>();
+		this.MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
+		this.GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
+		this.DataManagerScript = GameObject.Find("GameDataManager").GetComponent<GameDataManager>();
+		this.ItemDataScript = GameObject.Find("ItemDataSettings").GetComponent<GameItemDataSettings>();
+		this.UIRewardScript = GameObject.Find("RewardGUI").GetComponent<UIReward>();
 	}
 
 	/// <summary>
@@ -44,9 +39,7 @@ public class UIGiftHelp : MonoBehaviour
 
 	public void OnHelpCloseClick()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		// Closes whichever panel SetGiftHelpPopupPage opened, shrinking it before the manager
 		// tears it down.
 		if (this.bHelpPage)
@@ -58,10 +51,10 @@ public class UIGiftHelp : MonoBehaviour
 		}
 		else
 		{
-			TweenScale tweenScale2 = TweenScale.Begin(this.GiftGachaPopupObject, 0.15f, new Vector3(0f, 0f, 1f));
-			tweenScale2.method = UITweener.Method.EaseOut;
-			tweenScale2.eventReceiver = base.gameObject;
-			tweenScale2.callWhenFinished = "OnDestroyGiftHelpPopup";
+			TweenScale tweenScale = TweenScale.Begin(this.GiftGachaPopupObject, 0.15f, new Vector3(0f, 0f, 1f));
+			tweenScale.method = UITweener.Method.EaseOut;
+			tweenScale.eventReceiver = base.gameObject;
+			tweenScale.callWhenFinished = "OnDestroyGiftHelpPopup";
 		}
 	}
 
@@ -72,14 +65,12 @@ public class UIGiftHelp : MonoBehaviour
 
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject gameObject = GameObject.Find(ObjectName);
-		return gameObject.GetComponent<UISprite>();
+		return GameObject.Find(ObjectName).GetComponent<UISprite>();
 	}
 
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject gameObject = GameObject.Find(ObjectName);
-		return gameObject.GetComponent<UILabel>();
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 
 	/// <summary>
@@ -155,9 +146,7 @@ public class UIGiftHelp : MonoBehaviour
 
 	public void OnGiftBoxEnd()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.GachaOpenSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().GachaOpenSound();
 		this.fRewardTime = 3f;
 		// Rotation is reset and the shake tween stopped before the open sprite swap. The finish
 		// callback is removed so a later reuse of the tween does not fire it again.
@@ -171,32 +160,32 @@ public class UIGiftHelp : MonoBehaviour
 		TweenColor.Begin(this.GiftBoxSprite[this.SelectGiftBox].gameObject, 0.3f, new Color(0f, 0f, 0f, 0.5f));
 		// Two separate draws pick the reward entry and its quantity index. Both go to UIReward,
 		// which the DrawReward query relies on.
-		int num = this.ItemDataScript.GachaProbCount();
-		int num2 = this.ItemDataScript.GachaProbCount();
-		this.UIRewardScript.RewardPos = num;
-		this.UIRewardScript.RewardCountPos = num2;
-		switch (this.ItemDataScript.GachaDataList[num].GachaType)
+		int rewardPos = this.ItemDataScript.GachaProbCount();
+		int countPos = this.ItemDataScript.GachaProbCount();
+		this.UIRewardScript.RewardPos = rewardPos;
+		this.UIRewardScript.RewardCountPos = countPos;
+		switch (this.ItemDataScript.GachaDataList[rewardPos].GachaType)
 		{
 		case GachaItemType.Item:
 		{
 			// Item rewards pick one of the first seven item entries, and only this box's pick is
 			// stored in RewardItemPos.
-			int num3 = Random.Range(0, 7);
-			this.UIRewardScript.RewardItemPos = num3;
+			int itemPos = Random.Range(0, 7);
+			this.UIRewardScript.RewardItemPos = itemPos;
 			this.GiftBoxRewardLabel[this.SelectGiftBox].text = "x 1";
-			this.GiftBoxRewardSprite[this.SelectGiftBox].spriteName = this.ItemDataScript.ItemDataList[num3].ItemType.ToString();
+			this.GiftBoxRewardSprite[this.SelectGiftBox].spriteName = this.ItemDataScript.ItemDataList[itemPos].ItemType.ToString();
 			this.GiftBoxRewardSprite[this.SelectGiftBox].MakePixelPerfect();
 			this.GiftBoxRewardSprite[this.SelectGiftBox].transform.localScale = Vector3.one * 0.8f;
 			break;
 		}
 		case GachaItemType.Shell:
-			this.GiftBoxRewardLabel[this.SelectGiftBox].text = "x " + this.ItemDataScript.GachaDataList[num].GachaQuantity2[num2].ItemQuantity.ToString();
+			this.GiftBoxRewardLabel[this.SelectGiftBox].text = "x " + this.ItemDataScript.GachaDataList[rewardPos].GachaQuantity2[countPos].ItemQuantity.ToString();
 			this.GiftBoxRewardSprite[this.SelectGiftBox].spriteName = "shell";
 			this.GiftBoxRewardSprite[this.SelectGiftBox].MakePixelPerfect();
 			this.GiftBoxRewardSprite[this.SelectGiftBox].transform.localScale = Vector3.one * 1.2f;
 			break;
 		case GachaItemType.Gold:
-			this.GiftBoxRewardLabel[this.SelectGiftBox].text = "x " + this.ItemDataScript.GachaDataList[num].GachaQuantity2[num2].ItemQuantity.ToString();
+			this.GiftBoxRewardLabel[this.SelectGiftBox].text = "x " + this.ItemDataScript.GachaDataList[rewardPos].GachaQuantity2[countPos].ItemQuantity.ToString();
 			this.GiftBoxRewardSprite[this.SelectGiftBox].spriteName = "main_popup_gold";
 			this.GiftBoxRewardSprite[this.SelectGiftBox].MakePixelPerfect();
 			break;
@@ -216,27 +205,27 @@ public class UIGiftHelp : MonoBehaviour
 				this.GiftBoxRewardSprite[i].enabled = true;
 				this.GiftBoxRewardLabel[i].enabled = true;
 				TweenColor.Begin(this.GiftBoxSprite[i].gameObject, 0.3f, new Color(0f, 0f, 0f, 0.5f));
-				int num = this.ItemDataScript.GachaProbCount();
-				int num2 = this.ItemDataScript.GachaProbCount();
-				switch (this.ItemDataScript.GachaDataList[num].GachaType)
+				int rewardPos = this.ItemDataScript.GachaProbCount();
+				int countPos = this.ItemDataScript.GachaProbCount();
+				switch (this.ItemDataScript.GachaDataList[rewardPos].GachaType)
 				{
 				case GachaItemType.Item:
 				{
-					int num3 = Random.Range(0, 7);
+					int itemPos = Random.Range(0, 7);
 					this.GiftBoxRewardLabel[i].text = "x 1";
-					this.GiftBoxRewardSprite[i].spriteName = this.ItemDataScript.ItemDataList[num3].ItemType.ToString();
+					this.GiftBoxRewardSprite[i].spriteName = this.ItemDataScript.ItemDataList[itemPos].ItemType.ToString();
 					this.GiftBoxRewardSprite[i].MakePixelPerfect();
 					this.GiftBoxRewardSprite[i].transform.localScale = Vector3.one * 0.8f;
 					break;
 				}
 				case GachaItemType.Shell:
-					this.GiftBoxRewardLabel[i].text = "x " + this.ItemDataScript.GachaDataList[num].GachaQuantity2[num2].ItemQuantity.ToString();
+					this.GiftBoxRewardLabel[i].text = "x " + this.ItemDataScript.GachaDataList[rewardPos].GachaQuantity2[countPos].ItemQuantity.ToString();
 					this.GiftBoxRewardSprite[i].spriteName = "shell";
 					this.GiftBoxRewardSprite[i].MakePixelPerfect();
 					this.GiftBoxRewardSprite[i].transform.localScale = Vector3.one * 1.2f;
 					break;
 				case GachaItemType.Gold:
-					this.GiftBoxRewardLabel[i].text = "x " + this.ItemDataScript.GachaDataList[num].GachaQuantity2[num2].ItemQuantity.ToString();
+					this.GiftBoxRewardLabel[i].text = "x " + this.ItemDataScript.GachaDataList[rewardPos].GachaQuantity2[countPos].ItemQuantity.ToString();
 					this.GiftBoxRewardSprite[i].spriteName = "main_popup_gold";
 					this.GiftBoxRewardSprite[i].MakePixelPerfect();
 					break;
@@ -260,18 +249,18 @@ public class UIGiftHelp : MonoBehaviour
 		this.GiftGachaCloseSprite = this.GetSpriteObjectComponent("GiftGachaCloseSprite");
 		for (int i = 0; i < 5; i++)
 		{
-			string text = "GiftBoxSprite" + (i + 1).ToString();
-			this.GiftBoxSprite[i] = this.GetSpriteObjectComponent(text);
-			text = "GiftBoxRewardSprite" + (i + 1).ToString();
-			this.GiftBoxRewardSprite[i] = this.GetSpriteObjectComponent(text);
+			string objectName = "GiftBoxSprite" + (i + 1).ToString();
+			this.GiftBoxSprite[i] = this.GetSpriteObjectComponent(objectName);
+			objectName = "GiftBoxRewardSprite" + (i + 1).ToString();
+			this.GiftBoxRewardSprite[i] = this.GetSpriteObjectComponent(objectName);
 			this.GiftBoxRewardSprite[i].enabled = false;
-			text = "GiftBoxRewardLabel" + (i + 1).ToString();
-			this.GiftBoxRewardLabel[i] = this.GetLabelObjectComponent(text);
+			objectName = "GiftBoxRewardLabel" + (i + 1).ToString();
+			this.GiftBoxRewardLabel[i] = this.GetLabelObjectComponent(objectName);
 			this.GiftBoxRewardLabel[i].enabled = false;
-			string text2 = "OnGiftBoxClick" + (i + 1).ToString();
+			string handlerName = "OnGiftBoxClick" + (i + 1).ToString();
 			// Adds a click delegate each time the page is set up, so it assumes the box objects
 			// are freshly created for each opening.
-			this.GiftBoxSprite[i].GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(this, text2));
+			this.GiftBoxSprite[i].GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(this, handlerName));
 		}
 		this.GiftHelpPopupObject.SetActive(false);
 		this.GiftGachaPopupObject.SetActive(false);
@@ -286,8 +275,8 @@ public class UIGiftHelp : MonoBehaviour
 		{
 			this.bHelpPage = false;
 			this.GiftGachaPopupObject.SetActive(true);
-			TweenScale tweenScale2 = TweenScale.Begin(this.GiftGachaPopupObject, 0.15f, new Vector3(1f, 1f, 1f));
-			tweenScale2.method = UITweener.Method.EaseOut;
+			TweenScale tweenScale = TweenScale.Begin(this.GiftGachaPopupObject, 0.15f, new Vector3(1f, 1f, 1f));
+			tweenScale.method = UITweener.Method.EaseOut;
 		}
 	}
 
