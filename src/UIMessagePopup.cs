@@ -116,23 +116,17 @@ public class UIMessagePopup : MonoBehaviour {
 		GameObject StartRankObject = GameObject.Find("StartRankGUI");
 		UIStartRankScript = StartRankObject.GetComponent<UIStartRank>();
 		
-		GameObject ShellBuyObject = GameObject.Find("ShellBuyGUI");
-		UIShellBuyScript = ShellBuyObject.GetComponent<UIShellBuy>();
+		UIShellBuyScript = GameObject.Find("ShellBuyGUI").GetComponent<UIShellBuy>();
 		
-		ShellBuyObject = GameObject.Find("PearlBuyGUI");
-		UIPearlBuyScript = ShellBuyObject.GetComponent<UIPearlBuy>();
+		UIPearlBuyScript = GameObject.Find("PearlBuyGUI").GetComponent<UIPearlBuy>();
 		
-		ShellBuyObject = GameObject.Find("GoldBuyGUI");
-		UIGoldBuyScript = ShellBuyObject.GetComponent<UIGoldBuy>();
+		UIGoldBuyScript = GameObject.Find("GoldBuyGUI").GetComponent<UIGoldBuy>();
 		
-		ShellBuyObject = GameObject.Find("UpgradeGUI");
-		UIUpgradeScript = ShellBuyObject.GetComponent<UIUpgrade>();
+		UIUpgradeScript = GameObject.Find("UpgradeGUI").GetComponent<UIUpgrade>();
 		
-		ShellBuyObject = GameObject.Find("WhaleGUI");
-		UIWhaleScript = ShellBuyObject.GetComponent<UIWhale>();
+		UIWhaleScript = GameObject.Find("WhaleGUI").GetComponent<UIWhale>();
 		
-		ShellBuyObject = GameObject.Find("MedalGUI");
-		UIMedalScript = ShellBuyObject.GetComponent<UIMedal>();
+		UIMedalScript = GameObject.Find("MedalGUI").GetComponent<UIMedal>();
 		
 		GameObject ItemSelectObject = GameObject.Find("ItemSelectGUI");
 		UIItemSelectScript = ItemSelectObject.GetComponent<UIItemSelect>();
@@ -177,9 +171,7 @@ public class UIMessagePopup : MonoBehaviour {
 	
 	public void OnMessageInviteNoClick ()
 	{
-		GameObject GUIManagerObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-		GUISoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		MessagePopCollider.collider.enabled = false;
 		
@@ -206,9 +198,7 @@ public class UIMessagePopup : MonoBehaviour {
 	
 	public void OnMessageInviteYesClick ()
 	{
-		GameObject GUIManagerObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-		GUISoundScript.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		MessagePopCollider.collider.enabled = false;
 		
@@ -244,9 +234,7 @@ public class UIMessagePopup : MonoBehaviour {
 	
 	public void OnMessagePearlNoClick ()
 	{
-		GameObject GUIManagerObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-		GUISoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		MessagePopCollider.collider.enabled = false;
 		
@@ -278,9 +266,7 @@ public class UIMessagePopup : MonoBehaviour {
 		PearlMessagePopNoObject.collider.enabled = false;
 		PearlMessagePopYesObject.collider.enabled = false;
 		
-		GameObject GUIManagerObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-		GUISoundScript.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		UIStartRankScript.SetMenuLabelSprite("buy_shell_text");
 		GUIManagerScript.OpenShellBuyPopup();
@@ -308,9 +294,7 @@ public class UIMessagePopup : MonoBehaviour {
 	
 	public void OnMessageOkClick ()
 	{
-		GameObject GUIManagerObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-		GUISoundScript.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		MessagePopCollider.collider.enabled = false;
 		switch(enPopupType){
@@ -360,9 +344,7 @@ public class UIMessagePopup : MonoBehaviour {
 	
 	public void OnMessageNoClick ()
 	{
-		GameObject GUIManagerObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-		GUISoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		MessagePopCollider.collider.enabled = false;
 		
@@ -402,9 +384,7 @@ public class UIMessagePopup : MonoBehaviour {
 		bool IsMove = true;
 		switch(enPopupType){
 		case PopupType.MOVE_GOLDSHOP :
-			GameObject GUIManagerObject = GameObject.Find("GUISound");
-			GUISound GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-			GUISoundScript.UIButtonSound();
+			GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 			if(MainRootScript.MainGameEventReason == MainRoot.MainGameEventChangeReason.None){
 				GUIManagerScript.OpenBuyGoldPopup();
 				UIStartRankScript.SetStartSpriteEnable(false);
@@ -413,9 +393,7 @@ public class UIMessagePopup : MonoBehaviour {
 			
 			break;
 		case PopupType.MOVE_STARTCOINSHOP :
-			GUIManagerObject = GameObject.Find("GUISound");
-			GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-			GUISoundScript.UIButtonSound();
+			GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 			if(MainRootScript.MainGameEventReason == MainRoot.MainGameEventChangeReason.None){
 				GUIManagerScript.OpenShellBuyPopup();
 				UIStartRankScript.SetStartSpriteEnable(false);
@@ -423,9 +401,7 @@ public class UIMessagePopup : MonoBehaviour {
 			}
 			break;
 		case PopupType.MOVE_CASHSHOP :
-			GUIManagerObject = GameObject.Find("GUISound");
-			GUISoundScript = GUIManagerObject.GetComponent<GUISound>();
-			GUISoundScript.UIButtonSound();
+			GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 			GUIManagerScript.OpenUIPearlPopup();
 			UIStartRankScript.SetStartSpriteEnable(false);
 			UIStartRankScript.enStartFalg = UIStartRank.StartFlag.None;
