@@ -68,7 +68,7 @@ public class UIInven : MonoBehaviour
 	// 캐비어 보유 목록
 	public List<int> CaviarBookList = new List<int>();
 	
-	int gachaid = 0;
+	int GachaSlotID = 0;
 	int GachaCaviarID = 0;
 	
 	bool bGachaStart = false;
@@ -78,7 +78,7 @@ public class UIInven : MonoBehaviour
 	float fGachaSpeed = 0f;
 	float fMovingDelaySecond = 0f;
 	
-	bool bTest = false;
+	bool bResultShown = false;
 	
 	// 가챠 캐비어 이동
 	bool[] bCaviarMoving = new bool[10];
@@ -193,14 +193,13 @@ public class UIInven : MonoBehaviour
 					}
 				}
 				
-				// bTest makes the result bubble pop out only once per draw, when 1.5 s remain. The
+				// bResultShown makes the result bubble pop out only once per draw, when 1.5 s remain. The
 				// looping draw sound is set to stop at the end of its current loop.
-				if(fGachaTime < 1.5f && bTest == false)
+				if(fGachaTime < 1.5f && bResultShown == false)
 				{
-					GameObject GUISoundObj = GameObject.Find("GUISound");
-					GUISound SoundScript = GUISoundObj.GetComponent<GUISound>();
+					GUISound SoundScript = GameObject.Find("GUISound").GetComponent<GUISound>();
 					SoundScript.audioSource.loop = false;
-					bTest = true;
+					bResultShown = true;
 					GachaResultSprite.spriteName = "gacha_bubble" + Random.Range(1, 4).ToString();
 					GachaResultSprite.enabled = true;
 					TweenScale tween = TweenScale.Begin(GachaResultSprite.gameObject, 0.15f, new Vector3(0.3f, 0.3f, 0f));
@@ -257,7 +256,7 @@ public class UIInven : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Shows the drawn item. gachaid is the slot AddCaviar just created; the item id is looked up
+	/// Shows the drawn item. GachaSlotID is the slot AddCaviar just created; the item id is looked up
 	/// through that slot. If no slot matches, CaviarID stays 0.
 	/// </summary>
 	public void SetGachaInfo()
@@ -271,7 +270,7 @@ public class UIInven : MonoBehaviour
 		int CaviarID = 0;
 		foreach(CaviarInformation Data in CaviarScript.CaviarInformationList)
 		{
-			if(gachaid == Data.CaviarSlotID)
+			if(GachaSlotID == Data.CaviarSlotID)
 			{
 				CaviarID = Data.CaviarID;
 				break;
@@ -282,39 +281,25 @@ public class UIInven : MonoBehaviour
 		// the third sound with no voice.
 		if(CaviarScript.DicCaviarDataList[CaviarID].CaviarRank == "c")
 		{
-			GameObject GUISoundObj = GameObject.Find("GUISound");
-			GUISound SoundScript = GUISoundObj.GetComponent<GUISound>();
-			SoundScript.GachaRankSound1();
+			GameObject.Find("GUISound").GetComponent<GUISound>().GachaRankSound1();
 			
-			GameObject GUIVoiceSoundObj = GameObject.Find("GUIVoiceSound");
-			GUIVoiceSound VoiceSoundScript = GUIVoiceSoundObj.GetComponent<GUIVoiceSound>();
-			VoiceSoundScript.InGameComboSound(0);
+			GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>().InGameComboSound(0);
 		}
 		else if(CaviarScript.DicCaviarDataList[CaviarID].CaviarRank == "b")
 		{
-			GameObject GUISoundObj = GameObject.Find("GUISound");
-			GUISound SoundScript = GUISoundObj.GetComponent<GUISound>();
-			SoundScript.GachaRankSound2();
+			GameObject.Find("GUISound").GetComponent<GUISound>().GachaRankSound2();
 			
-			GameObject GUIVoiceSoundObj = GameObject.Find("GUIVoiceSound");
-			GUIVoiceSound VoiceSoundScript = GUIVoiceSoundObj.GetComponent<GUIVoiceSound>();
-			VoiceSoundScript.InGameComboSound(0);
+			GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>().InGameComboSound(0);
 		}
 		else if(CaviarScript.DicCaviarDataList[CaviarID].CaviarRank == "a")
 		{
-			GameObject GUISoundObj = GameObject.Find("GUISound");
-			GUISound SoundScript = GUISoundObj.GetComponent<GUISound>();
-			SoundScript.GachaRankSound3();
+			GameObject.Find("GUISound").GetComponent<GUISound>().GachaRankSound3();
 			
-			GameObject GUIVoiceSoundObj = GameObject.Find("GUIVoiceSound");
-			GUIVoiceSound VoiceSoundScript = GUIVoiceSoundObj.GetComponent<GUIVoiceSound>();
-			VoiceSoundScript.InGameComboSound(0);
+			GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>().InGameComboSound(0);
 		}
 		else
 		{
-			GameObject GUISoundObj = GameObject.Find("GUISound");
-			GUISound SoundScript = GUISoundObj.GetComponent<GUISound>();
-			SoundScript.GachaRankSound3();
+			GameObject.Find("GUISound").GetComponent<GUISound>().GachaRankSound3();
 		}
 			
 		GachaCaviarInfoSprite.spriteName = CaviarScript.DicCaviarDataList[CaviarID].CaviarTexture;
@@ -330,86 +315,86 @@ public class UIInven : MonoBehaviour
 	/// along it until the next step would leave the 140-unit circle. After that, bChangeDir sends
 	/// it back to pick again.
 	/// </summary>
-	public void CaviarMoving(int num)
+	public void CaviarMoving(int bubble)
 	{
-		if(bMovingStart[num] == true)
+		if(bMovingStart[bubble] == true)
 		{
 			bool bRetry = true;
 			while(bRetry)
 			{
 				bRetry = false;
-				bCaviarMoving[num] = true;
-				bMovingStart[num] = false;
+				bCaviarMoving[bubble] = true;
+				bMovingStart[bubble] = false;
 				
 				// After the first heading, the new one is the reverse heading turned a further 45
 				// to 90 degrees. Bubbles bounce inward instead of sliding along the rim. Example:
 				// 30 becomes 210, then a random value in 120..165.
-				if(fCaviarAngle[num] > 0f)
+				if(fCaviarAngle[bubble] > 0f)
 				{
-					fCaviarAngle[num] += 180f;
-					if(fCaviarAngle[num] >= 360f)
-						fCaviarAngle[num] -= 360f;
+					fCaviarAngle[bubble] += 180f;
+					if(fCaviarAngle[bubble] >= 360f)
+						fCaviarAngle[bubble] -= 360f;
 					
-					fCaviarAngle[num] = Random.Range(fCaviarAngle[num] - 90f, fCaviarAngle[num] - 45f);
+					fCaviarAngle[bubble] = Random.Range(fCaviarAngle[bubble] - 90f, fCaviarAngle[bubble] - 45f);
 				}
 				else
 				{
-					fCaviarAngle[num] = Random.Range(0, 360);
+					fCaviarAngle[bubble] = Random.Range(0, 360);
 				}
 				
 				float radius = 140f;
 				
-				vecCaviarTarget.x = radius * Mathf.Cos((fCaviarAngle[num] * Mathf.PI) / 180);
-				vecCaviarTarget.y = radius * Mathf.Sin((fCaviarAngle[num] * Mathf.PI) / 180);
+				vecCaviarTarget.x = radius * Mathf.Cos((fCaviarAngle[bubble] * Mathf.PI) / 180);
+				vecCaviarTarget.y = radius * Mathf.Sin((fCaviarAngle[bubble] * Mathf.PI) / 180);
 				
-				vecCaviarDir[num] = vecCaviarTarget - Vector3.zero;
+				vecCaviarDir[bubble] = vecCaviarTarget - Vector3.zero;
 				
 				
-				vecCaviarDir[num].Normalize();
-				vecCaviarDir[num] *= 15f;
-				bChangeDir[num] = false;
+				vecCaviarDir[bubble].Normalize();
+				vecCaviarDir[bubble] *= 15f;
+				bChangeDir[bubble] = false;
 				
-				Vector3 vecVector = this.GachaCaviarSprite[num].transform.localPosition;
-				vecVector.x += vecCaviarDir[num].x;
-				vecVector.y += vecCaviarDir[num].y;
+				Vector3 vecVector = this.GachaCaviarSprite[bubble].transform.localPosition;
+				vecVector.x += vecCaviarDir[bubble].x;
+				vecVector.y += vecCaviarDir[bubble].y;
 				float magnitude = (vecVector - Vector3.zero).magnitude;
 				// If even the first step would leave the circle, another heading is drawn. The
 				// loop repeats until a step fits.
 				if(magnitude > 140f)
 				{
-					vecVector.x -= vecCaviarDir[num].x;
-					vecVector.y -= vecCaviarDir[num].y;
+					vecVector.x -= vecCaviarDir[bubble].x;
+					vecVector.y -= vecCaviarDir[bubble].y;
 					bRetry = true;
 				}
 			}
 		}
 		
-		if(bCaviarMoving[num] == true)
+		if(bCaviarMoving[bubble] == true)
 		{
-			Vector3 vecVector = this.GachaCaviarSprite[num].transform.localPosition;
+			Vector3 vecVector = this.GachaCaviarSprite[bubble].transform.localPosition;
 			
-			if(bChangeDir[num] == false)
+			if(bChangeDir[bubble] == false)
 			{
-				vecVector.x += vecCaviarDir[num].x;
-				vecVector.y += vecCaviarDir[num].y;
+				vecVector.x += vecCaviarDir[bubble].x;
+				vecVector.y += vecCaviarDir[bubble].y;
 				
 				float magnitude = (vecVector - Vector3.zero).magnitude;
 				
 				if(magnitude > 140f)
 				{
-					vecVector.x -= vecCaviarDir[num].x;
-					vecVector.y -= vecCaviarDir[num].y;
-					bChangeDir[num] = true;
+					vecVector.x -= vecCaviarDir[bubble].x;
+					vecVector.y -= vecCaviarDir[bubble].y;
+					bChangeDir[bubble] = true;
 				}
 				
-				this.GachaCaviarSprite[num].transform.localPosition = vecVector;
+				this.GachaCaviarSprite[bubble].transform.localPosition = vecVector;
 				
 				
 			}
 			else
 			{
-				bCaviarMoving[num] = false;
-				bMovingStart[num] = true;
+				bCaviarMoving[bubble] = false;
+				bMovingStart[bubble] = true;
 			}
 		}
 	}
@@ -448,7 +433,7 @@ public class UIInven : MonoBehaviour
 		// the same item. Example: "0,1,5" / "12,3,7" / "2,0,0".
 		CaviarScript.CaviarInformationList.Sort(new CaviarSlotComparer());
 		
-		int dd = 0;
+		int index = 0;
 		string Slot = string.Empty;
 		string CaviarID = string.Empty;
 		string CaviarLevel = string.Empty;
@@ -461,16 +446,16 @@ public class UIInven : MonoBehaviour
 			{
 				// Remembers the new slot so SetGachaInfo and OnDestroyGachaPopup can show the
 				// result after the animation.
-				gachaid = Data.CaviarSlotID;
+				GachaSlotID = Data.CaviarSlotID;
 			}
 			
-			if(dd+1 < CaviarScript.CaviarInformationList.Count)
+			if(index+1 < CaviarScript.CaviarInformationList.Count)
 			{
 				Slot += ",";
 				CaviarID += ",";
 				CaviarLevel += ",";
 			}
-			dd++;
+			index++;
 		}
 		
 		
@@ -490,15 +475,15 @@ public class UIInven : MonoBehaviour
 		}		
 
 		
-		dd = 0;
+		index = 0;
 		foreach(int Data in CaviarBookList)
 		{
 			List += Data;
-			if(dd + 1 < CaviarBookList.Count)
+			if(index + 1 < CaviarBookList.Count)
 			{
 				List += ",";
 			}
-			dd++;
+			index++;
 		}
 		
 		// 서버 동기화
@@ -589,17 +574,17 @@ public class UIInven : MonoBehaviour
 		
 		// Only the level string is resent, in the same list order that AddCaviar and SellCaviar
 		// use.
-		int dd = 0;
+		int index = 0;
 		string level = string.Empty;
 		foreach(CaviarInformation Data in CaviarScript.CaviarInformationList)
 		{
 			level += Data.CaviarLevel;
-			if(dd+1 < CaviarScript.CaviarInformationList.Count)
+			if(index+1 < CaviarScript.CaviarInformationList.Count)
 			{
 				level += ",";
 			}
 			
-			dd++;
+			index++;
 		}
 		
 		MainRootScript.CaviarLevel = level;
@@ -658,7 +643,7 @@ public class UIInven : MonoBehaviour
 		
 		CaviarScript.CaviarInformationList.Sort(new CaviarSlotComparer());
 		
-		int dd = 0;
+		int index = 0;
 		string Slot = string.Empty;
 		string CaviarID = string.Empty;
 		string CaviarLevel = string.Empty;
@@ -668,13 +653,13 @@ public class UIInven : MonoBehaviour
 			CaviarID += Data.CaviarID;
 			CaviarLevel += Data.CaviarLevel;
 			
-			if(dd+1 < CaviarScript.CaviarInformationList.Count)
+			if(index+1 < CaviarScript.CaviarInformationList.Count)
 			{
 				Slot += ",";
 				CaviarID += ",";
 				CaviarLevel += ",";
 			}
-			dd++;
+			index++;
 		}
 		
 		
@@ -734,9 +719,7 @@ public class UIInven : MonoBehaviour
 	
 	public void OnCaviarListClick()
 	{
-		GameObject find = GameObject.Find("GUISound");
-		GUISound SoundScript = find.GetComponent<GUISound>();
-		SoundScript.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		TweenPosition tween = TweenPosition.Begin(CaviarListSprite.gameObject, 0.2f, new Vector3(0f, -40f, 0f));
 		tween.method = UITweener.Method.EaseOut;
@@ -781,9 +764,7 @@ public class UIInven : MonoBehaviour
 	
 	public void OnCaviarUpgradeClick()
 	{
-		GameObject find = GameObject.Find("GUISound");
-		GUISound SoundScript = find.GetComponent<GUISound>();
-		SoundScript.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		// 팝업창
 		string strMsg = string.Empty;
@@ -935,9 +916,7 @@ public class UIInven : MonoBehaviour
 	
 	public void OnGachaPopupClose()
 	{
-		GameObject find = GameObject.Find("GUISound");
-		GUISound SoundScript = find.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		bGachaShine = false;
 		GachaCaviarShine.enabled = false;
@@ -952,9 +931,7 @@ public class UIInven : MonoBehaviour
 	
 	public void OnPopupClose()
 	{
-		GameObject find = GameObject.Find("GUISound");
-		GUISound SoundScript = find.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		TweenScale tween = TweenScale.Begin(InvenPopupObject, 0.15f, Vector3.zero);
 		tween.method = UITweener.Method.EaseOut;
@@ -969,16 +946,12 @@ public class UIInven : MonoBehaviour
 	
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject find = GameObject.Find(ObjectName);
-		UISprite temp = find.GetComponent<UISprite>();
-		return temp;
+		return GameObject.Find(ObjectName).GetComponent<UISprite>();
 	}
 	
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject find = GameObject.Find(ObjectName);
-		UILabel temp = find.GetComponent<UILabel>();
-		return temp;
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 	
 	/// <summary>
@@ -1020,8 +993,7 @@ public class UIInven : MonoBehaviour
 		InvenGachaObject.GetComponent<TweenScale>().RemoveOnFinished(new EventDelegate(OnGachaEnd));
 		MainRootScript.SetFadeOutBGM(0.1f);
 		
-		GameObject GUISoundObj = GameObject.Find("GUISound");
-		GUISound SoundScript = GUISoundObj.GetComponent<GUISound>();
+		GUISound SoundScript = GameObject.Find("GUISound").GetComponent<GUISound>();
 		SoundScript.GachaSound();
 		
 		SoundScript.audioSource.loop = true;
@@ -1030,7 +1002,7 @@ public class UIInven : MonoBehaviour
 		// These resets must happen on every draw. Otherwise bubbles resume their old headings and
 		// the result bubble does not pop.
 		fGachaTime = 6f;
-		bTest = false;
+		bResultShown = false;
 		bGachaStart = true;
 		
 		for(int i = 0; i < GachaCaviarSprite.Length; i++)
@@ -1056,7 +1028,7 @@ public class UIInven : MonoBehaviour
 		InvenGachaObject.GetComponent<TweenScale>().RemoveOnFinished(new EventDelegate(OnDestroyGachaPopup));
 		
 		// After the draw closes, the info popup opens on the new slot.
-		SetCaviarInfo(gachaid);
+		SetCaviarInfo(GachaSlotID);
 	}
 	
 	/// <summary>
