@@ -66,9 +66,7 @@ public class UIWhale : MonoBehaviour {
 	
 	public void OnWhaleCloseClick()
 	{
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		WhalePopCollider.collider.enabled	= false;
 		WhaleCloseObject.collider.enabled	= false;
@@ -83,9 +81,7 @@ public class UIWhale : MonoBehaviour {
 	
 	public void OnWhaleSelect1()
 	{	
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		PrevSelectedWhaleState = 0;
 					
@@ -107,9 +103,7 @@ public class UIWhale : MonoBehaviour {
 	
 	public void OnWhaleSelect2()
 	{
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		PrevSelectedWhaleState = 1;
 					
@@ -131,9 +125,7 @@ public class UIWhale : MonoBehaviour {
 	
 	public void OnWhaleSelect3()
 	{
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		PrevSelectedWhaleState = 2;
 					
@@ -155,9 +147,7 @@ public class UIWhale : MonoBehaviour {
 	
 	public void OnWhaleSelect4()
 	{
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		PrevSelectedWhaleState = 3;
 					
@@ -179,9 +169,7 @@ public class UIWhale : MonoBehaviour {
 		
 	public void OnWhaleClick1()
 	{
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		PrevSelectedWhaleState = 0;
 				
@@ -202,9 +190,7 @@ public class UIWhale : MonoBehaviour {
 	
 	public void OnWhaleClick2()
 	{
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		PrevSelectedWhaleState = 1;
 		
@@ -224,9 +210,7 @@ public class UIWhale : MonoBehaviour {
 	
 	public void OnWhaleClick3()
 	{
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		PrevSelectedWhaleState = 2;
 		
@@ -248,9 +232,7 @@ public class UIWhale : MonoBehaviour {
 	
 	public void OnWhaleClick4()
 	{
-		GameObject SoundObj = GameObject.Find("GUISound");	
-		GUISound SoundScript = SoundObj.GetComponent<GUISound>();
-		SoundScript.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		PrevSelectedWhaleState = 3;
 		
@@ -464,15 +446,11 @@ public class UIWhale : MonoBehaviour {
 	}
 	
 	UISprite GetSpriteObjectComponent(string ObjectName) {
-		GameObject targetObj 		= GameObject.Find(ObjectName);
-		UISprite targetSprite		= targetObj.GetComponent<UISprite>();
-		return targetSprite;
+		return GameObject.Find(ObjectName).GetComponent<UISprite>();
 	}
 	
 	UILabel GetLabelObjectComponent(string ObjectName) {
-		GameObject targetObj 		= GameObject.Find(ObjectName);
-		UILabel targetLabel			= targetObj.GetComponent<UILabel>();
-		return targetLabel;
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 	
 	public void DestroyWhalePopupPage()
