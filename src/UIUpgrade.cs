@@ -69,9 +69,7 @@ public class UIUpgrade : MonoBehaviour
     
     public void OnMessageUpgradeNoClick ()
     {
-		GameObject AudioObject = GameObject.Find( "GUISound" );
-		GUISound GUISoundScript = AudioObject.GetComponent<GUISound> ();
-		GUISoundScript.InGameBubbleCancelSound ();
+		GameObject.Find ("GUISound").GetComponent<GUISound> ().InGameBubbleCancelSound ();
 		
 		// Both colliders are turned off before the close tween so the popup can't be clicked again
 		// while it shrinks.
@@ -331,11 +329,11 @@ public class UIUpgrade : MonoBehaviour
 		UpgradeMessagePopNoObject = null;
 		
         for (int i = 0; i < 7; i++) {
-			UpgradeObject[(int)i] = null;
-			UpgradeTextSprite[(int)i] = null;
-			UpgradeInfoLabel[(int)i] = null;
-			UpgradePriceLabel[(int)i] = null;
-			UpgradeLevelLabel[(int)i] = null;
+			UpgradeObject[i] = null;
+			UpgradeTextSprite[i] = null;
+			UpgradeInfoLabel[i] = null;
+			UpgradePriceLabel[i] = null;
+			UpgradeLevelLabel[i] = null;
         }
     }
     
@@ -364,19 +362,19 @@ public class UIUpgrade : MonoBehaviour
         // makes GetComponent fail on null.
         for (int i = 0; i < 7; i++) {
 			string ObjectName = "UpgradeObject" + (i + 1).ToString ();
-			UpgradeObject[(int)i] = GameObject.Find (ObjectName);	
+			UpgradeObject[i] = GameObject.Find (ObjectName);	
 						
 			ObjectName = "UpgradeInfoLabel" + (i + 1).ToString ();
-			UpgradeInfoLabel[(int)i] = GetLabelObjectComponent (ObjectName);
+			UpgradeInfoLabel[i] = GetLabelObjectComponent (ObjectName);
 			
 			ObjectName = "UpgradePriceLabel" + (i + 1).ToString ();
-			UpgradePriceLabel[(int)i] = GetLabelObjectComponent (ObjectName);
+			UpgradePriceLabel[i] = GetLabelObjectComponent (ObjectName);
 						
 			ObjectName = "UpgradeLevelLabel" + (i + 1).ToString ();
-			UpgradeLevelLabel[(int)i] = GetLabelObjectComponent (ObjectName);
+			UpgradeLevelLabel[i] = GetLabelObjectComponent (ObjectName);
 	
 			ObjectName = "UpgradeTextSprite" + (i + 1).ToString ();
-			UpgradeTextSprite[(int)i] = GetSpriteObjectComponent (ObjectName);	
+			UpgradeTextSprite[i] = GetSpriteObjectComponent (ObjectName);	
         }
         
         // The labels are filled only after every reference above has been found.
