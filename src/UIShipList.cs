@@ -19,7 +19,7 @@ public class UIShipList : MonoBehaviour {
 	private bool isCalculating = false;
 	
 	public List<ShipObjectData> TotalShipList = new List<ShipObjectData>();
-	public Dictionary<int, GameObject> CurrentCaviarObjectList = new Dictionary<int, GameObject>();
+	public Dictionary<int, GameObject> CurrentShipObjectList = new Dictionary<int, GameObject>();
 	
 	// Use this for initialization
 	void Start ()
@@ -45,9 +45,7 @@ public class UIShipList : MonoBehaviour {
 	
 	public void OnPopupClose()
 	{
-		GameObject SoundObject = GameObject.Find("GUISound"); 	
-        GUISound   UISound     = SoundObject.GetComponent<GUISound>();
-        UISound.InGameBubbleCancelSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().InGameBubbleCancelSound();
 		
 		TweenScale ScaleTween = TweenScale.Begin(ShipListPopupObject, 0.15f, Vector3.zero);
 		ScaleTween.method = UITweener.Method.EaseOut;
@@ -62,14 +60,12 @@ public class UIShipList : MonoBehaviour {
 	
 	UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject OBJ = GameObject.Find(ObjectName);
-		return OBJ.GetComponent<UISprite>();
+		return GameObject.Find(ObjectName).GetComponent<UISprite>();
 	}
 	
 	UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject OBJ = GameObject.Find(ObjectName);
-		return OBJ.GetComponent<UILabel>();
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 
 	/// <summary>
@@ -88,14 +84,14 @@ public class UIShipList : MonoBehaviour {
 	{
 		TotalShipList.Clear();
 		
-		foreach (KeyValuePair <int, GameObject> entry in CurrentCaviarObjectList)
+		foreach (KeyValuePair <int, GameObject> entry in CurrentShipObjectList)
 		{
-			GameObject Obj = entry.Value as GameObject;
+			GameObject Obj = entry.Value;
 			Destroy (Obj);
 			Obj = null;
 		}
 		
-		CurrentCaviarObjectList.Clear();
+		CurrentShipObjectList.Clear();
 	}
 	
 	public void SetGUIShipListList()
@@ -111,15 +107,15 @@ public class UIShipList : MonoBehaviour {
 			ObjectCreate.transform.localScale = Vector3.one;
 			ObjectCreate.transform.localPosition = TotalShipList[i].ListPos;
 			
-			UIShipInfo UICaviarInfo = ObjectCreate.GetComponent<UIShipInfo>();
-			UICaviarInfo.ShipID = TotalShipList[i].nListID;
+			UIShipInfo shipInfo = ObjectCreate.GetComponent<UIShipInfo>();
+			shipInfo.ShipID = TotalShipList[i].nListID;
 			
 			if (i < MainRootScript.ClearShipLevel)
 			{
-				UICaviarInfo.bClear = true;
+				shipInfo.bClear = true;
 			}
 			
-			CurrentCaviarObjectList.Add(i, ObjectCreate);
+			CurrentShipObjectList.Add(i, ObjectCreate);
 		}
 	}
 	
