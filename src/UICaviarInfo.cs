@@ -109,9 +109,7 @@ public class UICaviarInfo : MonoBehaviour
 	
 	public void OnCaviarClick()
 	{
-		GameObject SoundObject  = GameObject.Find("GUISound");
-		GUISound SoundScript = SoundObject.GetComponent<GUISound>();
-		SoundScript.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 
 		if (true == bCaviarList)
 		{

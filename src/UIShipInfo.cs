@@ -122,8 +122,7 @@ public class UIShipInfo : MonoBehaviour {
 				}
 				else
 				{
-					GameObject Obj = GameObject.Find("GUISound"); 	
-					GUISound   UISound   = Obj.GetComponent<GUISound>();
+					GUISound UISound = GameObject.Find("GUISound").GetComponent<GUISound>();
 					if (ShipNumber%3 == 0)
 					{
 						UISound.GachaRankSound1();	
