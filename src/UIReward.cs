@@ -64,7 +64,7 @@ public class UIReward : MonoBehaviour
 	/// Counts down TreasureTime while the shaking chest shows, then swaps to the opened prize popup
 	/// once.
 	/// </summary>
-	private bool bTre = false;
+	private bool bTreasureShake = false;
 	private float TreasureTime = 0.0f;
 	public ItemGachaData TreasureData = null;
 	
@@ -80,9 +80,9 @@ public class UIReward : MonoBehaviour
 		GameObject GUIManager = GameObject.Find("LinePangGUIManager"); 	
 		GUIManagerScript = GUIManager.GetComponent<GameGUIManager>();
 	
-		GameObject ddManager = GameObject.Find("GameDataManager"); 
-		DataManagerScript = ddManager.GetComponent<GameDataManager>();
-		FriendTableScript = ddManager.GetComponent<UserFriendTableScript>();
+		GameObject DataManager = GameObject.Find("GameDataManager"); 
+		DataManagerScript = DataManager.GetComponent<GameDataManager>();
+		FriendTableScript = DataManager.GetComponent<UserFriendTableScript>();
 		
 		GameObject IDataObject = GameObject.Find("ItemDataSettings"); 
 		ItemDataScript = IDataObject.GetComponent<GameItemDataSettings>();
@@ -106,14 +106,14 @@ public class UIReward : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if ( bTre)
+		if ( bTreasureShake)
 		{
 			// After 2 seconds (set in SetRewardPopupPage) the chest opens; SetTreasurePopup runs
-			// once because bTre is cleared first.
+			// once because bTreasureShake is cleared first.
 			TreasureTime -= Time.smoothDeltaTime;
 			if (TreasureTime < 0.0f)
 			{
-				bTre = false;
+				bTreasureShake = false;
 				SetTreasurePopup();
 			}
 		}
@@ -205,9 +205,7 @@ public class UIReward : MonoBehaviour
 	
 	public void OnRewardCloseClick()
 	{
-		GameObject SoundObject = GameObject.Find("GUISound"); 	
-        GUISound   UISound     = SoundObject.GetComponent<GUISound>();
-		UISound.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		MainRootScript.PlayBGM(true,0.4f);
 		
@@ -224,9 +222,7 @@ public class UIReward : MonoBehaviour
 	/// </summary>
 	public void SetTreasurePopup()
 	{
-		GameObject SoundObject = GameObject.Find("GUIVoiceSound"); 	
-        GUIVoiceSound VoiceSound = SoundObject.GetComponent<GUIVoiceSound>();	
-        VoiceSound.InGameComboSound(2);
+		GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>().InGameComboSound(2);
 		
 		RewardPopupObject.SetActive(true);
 		RewardTreasurePopupObject.SetActive(false);
@@ -239,14 +235,12 @@ public class UIReward : MonoBehaviour
 	
 	UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject OBJ = GameObject.Find(ObjectName);
-		return OBJ.GetComponent<UISprite>();
+		return GameObject.Find(ObjectName).GetComponent<UISprite>();
 	}
 	
 	UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject OBJ = GameObject.Find(ObjectName);
-		return OBJ.GetComponent<UILabel>();
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 
 	/// <summary>
@@ -435,7 +429,7 @@ public class UIReward : MonoBehaviour
 		{
 			RewardPopupObject.SetActive(false);
 			RewardTreasurePopupObject.SetActive(true);
-			bTre = true;
+			bTreasureShake = true;
 			TreasureTime = 2.0f;
 			TweenRotation RotTween = TweenRotation.Begin(RewardTreasureSprite.gameObject, 0.2f, Quaternion.Euler(0, 0, 5));
 			RotTween.from = Quaternion.Euler(0, 0, -5).eulerAngles;
@@ -453,12 +447,8 @@ public class UIReward : MonoBehaviour
 		// Treasure plays its voice line later, in SetTreasurePopup, when the chest opens.
 		if ( bTreasure == false )
 		{
-			GameObject GObjects = GameObject.Find("GUIVoiceSound"); 	
-	        GUIVoiceSound VObjects = GObjects.GetComponent<GUIVoiceSound>();	
-	        VObjects.InGameComboSound(2);
-			GObjects = GameObject.Find("GUISound"); 	
-			GUISound   UISound     = GObjects.GetComponent<GUISound>();
-			UISound.ResultPopupSound();
+			GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>().InGameComboSound(2);
+			GameObject.Find("GUISound").GetComponent<GUISound>().ResultPopupSound();
 		}
 	}
 }
