@@ -115,23 +115,19 @@ public class UIAttendance : MonoBehaviour
 	
 	public void OnAttendanceClick()
 	{
-		GameObject SoundObject = GameObject.Find( "GUISound" );
-		GUISound SoundScript = SoundObject.GetComponent<GUISound>();
-		SoundScript.UIButtonSound();
+		GameObject.Find( "GUISound" ).GetComponent<GUISound>().UIButtonSound();
 		
 		GUIManagerScript.OnDestroyAttendancePopup();
 	}
 	
 	UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject TargetObject = GameObject.Find( ObjectName );
-		return TargetObject.GetComponent<UISprite>();
+		return GameObject.Find( ObjectName ).GetComponent<UISprite>();
 	}
 	
 	UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject TargetObject = GameObject.Find( ObjectName );
-		return TargetObject.GetComponent<UILabel>();
+		return GameObject.Find( ObjectName ).GetComponent<UILabel>();
 	}
 	
 	public void DestroyAttendancePage()
@@ -207,7 +203,7 @@ public class UIAttendance : MonoBehaviour
 		AttendanceCheckLabel		= GetLabelObjectComponent("AttendanceCheckLabel");
 		
 		int nGold = DataManagerScript.EarnGoldbyAttendance( DataManagerScript.AttendanceCount );
-		string takegem = string.Empty;
+		string rewardMessage = string.Empty;
 		
 		if(DataManagerScript.AttendanceCount == 3 || DataManagerScript.AttendanceCount == 7)
 		{
@@ -215,16 +211,16 @@ public class UIAttendance : MonoBehaviour
 			// The pearl and gold icons use different fixed sizes, 60 and 42.
 			AttendanceInfoSprite.width = 60;
 			AttendanceInfoSprite.height = 60;
-			takegem = string.Format("진주 {0}개를\n받았습니다!", nGold.ToString());
+			rewardMessage = string.Format("진주 {0}개를\n받았습니다!", nGold.ToString());
 		}
 		else
 		{
 			AttendanceInfoSprite.spriteName = "main_popup_gold";
 			AttendanceInfoSprite.width = 42;
 			AttendanceInfoSprite.height = 42;
-			takegem = string.Format("{0}골드를\n받았습니다!", nGold.ToString());
+			rewardMessage = string.Format("{0}골드를\n받았습니다!", nGold.ToString());
 		}
-		AttendanceCheckLabel.text = takegem;
+		AttendanceCheckLabel.text = rewardMessage;
 		
 		// Resets the delay and both flags, so each open plays the stamp and pays the reward once.
 		bLoading = true;
