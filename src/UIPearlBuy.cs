@@ -93,8 +93,7 @@ public class UIPearlBuy : MonoBehaviour {
 	
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject newObject = GameObject.Find(ObjectName);
-		return newObject.GetComponent<UILabel>();
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 
 	public void DestroyPearlBuyPage()

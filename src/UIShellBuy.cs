@@ -89,9 +89,7 @@ public class UIShellBuy : MonoBehaviour
 	
 	public void OnShellBuyClick1()
     {     
-		GameObject SoundObject = GameObject.Find("GUISound"); 	
-        GUISound   UISound     = SoundObject.GetComponent<GUISound>();
-        UISound.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		nPurchaseItemPos = 0;
 		PurchaseMessage(nPurchaseItemPos);
@@ -99,9 +97,7 @@ public class UIShellBuy : MonoBehaviour
 	
 	public void OnShellBuyClick2()
     {      
-		GameObject SoundObject = GameObject.Find("GUISound"); 	
-        GUISound   UISound     = SoundObject.GetComponent<GUISound>();
-        UISound.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		nPurchaseItemPos = 1;
 		PurchaseMessage(nPurchaseItemPos);
@@ -109,9 +105,7 @@ public class UIShellBuy : MonoBehaviour
 	
 	public void OnShellBuyClick3()
     {       
-		GameObject SoundObject = GameObject.Find("GUISound"); 	
-        GUISound   UISound     = SoundObject.GetComponent<GUISound>();
-        UISound.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		nPurchaseItemPos = 2;
 		PurchaseMessage(nPurchaseItemPos);
@@ -119,9 +113,7 @@ public class UIShellBuy : MonoBehaviour
 	
 	public void OnShellBuyClick4()
     {     
-		GameObject SoundObject = GameObject.Find("GUISound"); 	
-        GUISound   UISound     = SoundObject.GetComponent<GUISound>();
-        UISound.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		nPurchaseItemPos = 3;
 		PurchaseMessage(nPurchaseItemPos);
@@ -129,9 +121,7 @@ public class UIShellBuy : MonoBehaviour
 	
 	public void OnShellBuyClick5()
     {      
-		GameObject SoundObject = GameObject.Find("GUISound"); 	
-        GUISound   UISound     = SoundObject.GetComponent<GUISound>();
-        UISound.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		nPurchaseItemPos = 4;
 		PurchaseMessage(nPurchaseItemPos);
@@ -139,8 +129,7 @@ public class UIShellBuy : MonoBehaviour
 	
 	UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject OBJ = GameObject.Find(ObjectName);
-		return OBJ.GetComponent<UILabel>();
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 	
 	public void DestroyShellBuyPage()
