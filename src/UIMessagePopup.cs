@@ -102,19 +102,16 @@ public class UIMessagePopup : MonoBehaviour {
 	bool bInput = false;
 	
 	void Start () {
-		GameObject MainRootObject = GameObject.Find("MainRoot");
-		MainRootScript = MainRootObject.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		
-		GameObject GUIManagerObject = GameObject.Find("LinePangGUIManager");
-		GUIManagerScript = GUIManagerObject.GetComponent<GameGUIManager>();
+		GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
 		
 		GameObject DataManagerObject = GameObject.Find("GameDataManager");
 		DataManagerScript = DataManagerObject.GetComponent<GameDataManager>();
 		FriendTableScript = DataManagerObject.GetComponent<UserFriendTableScript>();
 		ScoreTableScript = DataManagerObject.GetComponent<UserScoreTableScript>();
 		
-		GameObject StartRankObject = GameObject.Find("StartRankGUI");
-		UIStartRankScript = StartRankObject.GetComponent<UIStartRank>();
+		UIStartRankScript = GameObject.Find("StartRankGUI").GetComponent<UIStartRank>();
 		
 		UIShellBuyScript = GameObject.Find("ShellBuyGUI").GetComponent<UIShellBuy>();
 		
@@ -128,11 +125,9 @@ public class UIMessagePopup : MonoBehaviour {
 		
 		UIMedalScript = GameObject.Find("MedalGUI").GetComponent<UIMedal>();
 		
-		GameObject ItemSelectObject = GameObject.Find("ItemSelectGUI");
-		UIItemSelectScript = ItemSelectObject.GetComponent<UIItemSelect>();
+		UIItemSelectScript = GameObject.Find("ItemSelectGUI").GetComponent<UIItemSelect>();
 		
-		GameObject InvenObject = GameObject.Find("InvenGUI");
-		UIInvenScript = InvenObject.GetComponent<UIInven>();
+		UIInvenScript = GameObject.Find("InvenGUI").GetComponent<UIInven>();
 	}
 	
 	void Update () {
@@ -831,14 +826,12 @@ public class UIMessagePopup : MonoBehaviour {
 
 	UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject UIObject = GameObject.Find(ObjectName);
-		return UIObject.GetComponent<UISprite>();
+		return GameObject.Find(ObjectName).GetComponent<UISprite>();
 	}
 	
 	UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject UIObject = GameObject.Find(ObjectName);
-		return UIObject.GetComponent<UILabel>();
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 	
 	public void DestroyMessagePopupPage()
