@@ -312,14 +312,12 @@ public class UIUpgrade : MonoBehaviour
 	
 	private UISprite GetSpriteObjectComponent (string ObjectName)
 	{
-		GameObject spriteObject = GameObject.Find (ObjectName);
-		return spriteObject.GetComponent <UISprite> ();
+		return GameObject.Find (ObjectName).GetComponent <UISprite> ();
 	}
 	
 	private UILabel GetLabelObjectComponent (string ObjectName)
 	{
-		GameObject labelObject = GameObject.Find (ObjectName);
-		return labelObject.GetComponent <UILabel> ();
+		return GameObject.Find (ObjectName).GetComponent <UILabel> ();
 	}
     
     public void DestroyUpgradePopupPage ()
