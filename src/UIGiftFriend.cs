@@ -9,19 +9,14 @@ public class UIGiftFriend : MonoBehaviour
 {
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("MainRoot");
-		this.MainRootScript = gameObject.GetComponent<MainRoot>();
-		GameObject gameObject2 = GameObject.Find("LinePangGUIManager");
-		this.GUIManagerScript = gameObject2.GetComponent<GameGUIManager>();
-		GameObject gameObject3 = GameObject.Find("GameDataManager");
-		this.ScoreTableScript = gameObject3.GetComponent<UserScoreTableScript>();
+		this.MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
+		this.GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
+		this.ScoreTableScript = GameObject.Find("GameDataManager").GetComponent<UserScoreTableScript>();
 	}
 
 	public void OnCouponClick()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		// A CouponCount of two or more means the coupon is already registered, so the input popup
 		// is not offered again.
 		if (this.MainRootScript.CouponCount < 2)
@@ -36,9 +31,7 @@ public class UIGiftFriend : MonoBehaviour
 
 	public void OnPopupClose()
 	{
-		GameObject gameObject = GameObject.Find("GUISound");
-		GUISound component = gameObject.GetComponent<GUISound>();
-		component.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		this.GUIManagerScript.ClosePrevPopup(false);
 	}
 
@@ -66,56 +59,56 @@ public class UIGiftFriend : MonoBehaviour
 		{
 			return;
 		}
-		int num = (int)(this.FriendDragPanel.transform.localPosition.y / 72f);
-		int num2 = num / 10;
-		if (num2 != this.nCurrentListPos)
+		int scrollRow = (int)(this.FriendDragPanel.transform.localPosition.y / 72f);
+		int listPage = scrollRow / 10;
+		if (listPage != this.nCurrentListPos)
 		{
 			// A negative block means the panel is dragged past the top, and nothing is loaded or
 			// destroyed.
-			if (num2 < 0)
+			if (listPage < 0)
 			{
 				return;
 			}
 			// Scrolling down adds the block after the two already shown and destroys the block two
 			// above. For block 2 it adds rows 30-39 and destroys rows 10-19.
-			if (num2 > this.nCurrentListPos)
+			if (listPage > this.nCurrentListPos)
 			{
-				this.nCurrentListPos = num2;
-				int num3 = 20 + (this.nCurrentListPos - 1) * 10;
-				int num4 = num3 + 10;
-				int num5 = (this.nCurrentListPos - 1) * 10;
-				int num6 = num5 + 10;
-				if (num5 < 0)
+				this.nCurrentListPos = listPage;
+				int addStart = 20 + (this.nCurrentListPos - 1) * 10;
+				int addEnd = addStart + 10;
+				int deleteStart = (this.nCurrentListPos - 1) * 10;
+				int deleteEnd = deleteStart + 10;
+				if (deleteStart < 0)
 				{
-					num5 = 0;
+					deleteStart = 0;
 				}
 				// Near the end of the list the add range is clamped to the count. Setting the
 				// destroy end to 0 also skips destruction, so earlier rows stay alive.
-				if (num4 > this.TotalProudFriendList.Count)
+				if (addEnd > this.TotalProudFriendList.Count)
 				{
-					num4 = this.TotalProudFriendList.Count;
-					num6 = 0;
+					addEnd = this.TotalProudFriendList.Count;
+					deleteEnd = 0;
 				}
 				Vector3 localScale = new Vector3(1f, 1f, 1f);
-				for (int i = num3; i < num4; i++)
+				for (int i = addStart; i < addEnd; i++)
 				{
 					if (!this.CurrentProudFriendList.ContainsKey(i))
 					{
 						Vector3 listPos = this.TotalProudFriendList[i].ListPos;
-						GameObject gameObject = Object.Instantiate(this.ProudFriendPrefab) as GameObject;
-						gameObject.transform.parent = this.ProudFriendPopupObject.transform;
-						gameObject.transform.localScale = localScale;
-						gameObject.transform.localPosition = listPos;
-						UIUserRank component = gameObject.GetComponent<UIUserRank>();
-						component.bGiftFriend = true;
+						GameObject friendRow = Object.Instantiate(this.ProudFriendPrefab) as GameObject;
+						friendRow.transform.parent = this.ProudFriendPopupObject.transform;
+						friendRow.transform.localScale = localScale;
+						friendRow.transform.localPosition = listPos;
+						UIUserRank rankScript = friendRow.GetComponent<UIUserRank>();
+						rankScript.bGiftFriend = true;
 						// The friend table entry is pointed at this row so the shared score data
 						// can reach the row now shown.
-						this.ScoreTableScript.dicFriendTableList[this.TotalProudFriendList[i].FriendTable.userAccountID].UIUserRankScript = component;
-						component.UserScoreInfo = this.TotalProudFriendList[i].FriendTable;
-						this.CurrentProudFriendList.Add(i, gameObject);
+						this.ScoreTableScript.dicFriendTableList[this.TotalProudFriendList[i].FriendTable.userAccountID].UIUserRankScript = rankScript;
+						rankScript.UserScoreInfo = this.TotalProudFriendList[i].FriendTable;
+						this.CurrentProudFriendList.Add(i, friendRow);
 					}
 				}
-				for (int j = num5; j < num6; j++)
+				for (int j = deleteStart; j < deleteEnd; j++)
 				{
 					if (this.CurrentProudFriendList.ContainsKey(j))
 					{
@@ -125,41 +118,41 @@ public class UIGiftFriend : MonoBehaviour
 					}
 				}
 			}
-			else if (num2 < this.nCurrentListPos)
+			else if (listPage < this.nCurrentListPos)
 			{
-				this.nCurrentListPos = num2;
-				int num7 = this.nCurrentListPos * 10;
-				int num8 = num7 + 10;
-				if (num7 < 0)
+				this.nCurrentListPos = listPage;
+				int addStart = this.nCurrentListPos * 10;
+				int addEnd = addStart + 10;
+				if (addStart < 0)
 				{
-					num7 = 0;
+					addStart = 0;
 				}
-				int num9 = 20 + this.nCurrentListPos * 10;
-				int num10 = num9 + 10;
-				if (num9 > this.TotalProudFriendList.Count)
+				int deleteStart = 20 + this.nCurrentListPos * 10;
+				int deleteEnd = deleteStart + 10;
+				if (deleteStart > this.TotalProudFriendList.Count)
 				{
-					num9 = this.TotalProudFriendList.Count;
+					deleteStart = this.TotalProudFriendList.Count;
 				}
-				Vector3 localScale2 = new Vector3(1f, 1f, 1f);
+				Vector3 localScale = new Vector3(1f, 1f, 1f);
 				// The add range here is not clamped to the list count, so it assumes the block at
 				// or above the current one is fully populated.
-				for (int k = num7; k < num8; k++)
+				for (int k = addStart; k < addEnd; k++)
 				{
 					if (!this.CurrentProudFriendList.ContainsKey(k))
 					{
-						Vector3 listPos2 = this.TotalProudFriendList[k].ListPos;
-						GameObject gameObject2 = Object.Instantiate(this.ProudFriendPrefab) as GameObject;
-						gameObject2.transform.parent = this.ProudFriendPopupObject.transform;
-						gameObject2.transform.localScale = localScale2;
-						gameObject2.transform.localPosition = listPos2;
-						UIUserRank component2 = gameObject2.GetComponent<UIUserRank>();
-						component2.bGiftFriend = true;
-						this.ScoreTableScript.dicFriendTableList[this.TotalProudFriendList[k].FriendTable.userAccountID].UIUserRankScript = component2;
-						component2.UserScoreInfo = this.TotalProudFriendList[k].FriendTable;
-						this.CurrentProudFriendList.Add(k, gameObject2);
+						Vector3 listPos = this.TotalProudFriendList[k].ListPos;
+						GameObject friendRow = Object.Instantiate(this.ProudFriendPrefab) as GameObject;
+						friendRow.transform.parent = this.ProudFriendPopupObject.transform;
+						friendRow.transform.localScale = localScale;
+						friendRow.transform.localPosition = listPos;
+						UIUserRank rankScript = friendRow.GetComponent<UIUserRank>();
+						rankScript.bGiftFriend = true;
+						this.ScoreTableScript.dicFriendTableList[this.TotalProudFriendList[k].FriendTable.userAccountID].UIUserRankScript = rankScript;
+						rankScript.UserScoreInfo = this.TotalProudFriendList[k].FriendTable;
+						this.CurrentProudFriendList.Add(k, friendRow);
 					}
 				}
-				for (int l = num9; l < num10; l++)
+				for (int l = deleteStart; l < deleteEnd; l++)
 				{
 					if (this.CurrentProudFriendList.ContainsKey(l))
 					{
@@ -180,8 +173,7 @@ public class UIGiftFriend : MonoBehaviour
 	{
 		foreach (KeyValuePair<int, GameObject> keyValuePair in this.CurrentProudFriendList)
 		{
-			GameObject value = keyValuePair.Value;
-			Object.Destroy(value);
+			Object.Destroy(keyValuePair.Value);
 		}
 		this.CurrentProudFriendList.Clear();
 		this.ProudFriendPopupObject = null;
@@ -197,22 +189,22 @@ public class UIGiftFriend : MonoBehaviour
 	public void SetFriendList()
 	{
 		this.TotalProudFriendList.Clear();
-		float num = 122f;
-		int num2 = 0;
+		float posY = 122f;
+		int listID = 0;
 		if (this.ScoreTableScript.dicFriendTableList.Count > 0)
 		{
 			foreach (KeyValuePair<string, stUserScoreTable> keyValuePair in this.ScoreTableScript.dicFriendTableList)
 			{
 				if (keyValuePair.Value.userAccountID != this.MainRootScript.UniqueName)
 				{
-					Vector3 vector = new Vector3(0f, num, 0f);
+					Vector3 listPos = new Vector3(0f, posY, 0f);
 					GiftFriendData giftFriendData = new GiftFriendData();
-					giftFriendData.nListID = num2;
-					giftFriendData.ListPos = vector;
+					giftFriendData.nListID = listID;
+					giftFriendData.ListPos = listPos;
 					giftFriendData.FriendTable = keyValuePair.Value;
 					this.TotalProudFriendList.Add(giftFriendData);
-					num2++;
-					num -= 72f;
+					listID++;
+					posY -= 72f;
 				}
 			}
 		}
@@ -224,22 +216,22 @@ public class UIGiftFriend : MonoBehaviour
 	/// </summary>
 	public void SetGUIFriendList()
 	{
-		Vector3 eulerAngles = new Vector3(1f, 1f, 1f);
+		Vector3 localScale = new Vector3(1f, 1f, 1f);
 		if (this.TotalProudFriendList.Count > 0)
 		{
 			int count = this.TotalProudFriendList.Count;
 			for (int i = 0; i < count; i++)
 			{
 				Vector3 listPos = this.TotalProudFriendList[i].ListPos;
-				GameObject gameObject = Object.Instantiate(this.ProudFriendPrefab) as GameObject;
-				gameObject.transform.parent = this.ProudFriendPopupObject.transform;
-				gameObject.transform.localScale = eulerAngles;
-				gameObject.transform.localPosition = listPos;
-				UIUserRank component = gameObject.GetComponent<UIUserRank>();
-				component.bGiftFriend = true;
-				this.ScoreTableScript.dicFriendTableList[this.TotalProudFriendList[i].FriendTable.userAccountID].UIUserRankScript = component;
-				component.UserScoreInfo = this.TotalProudFriendList[i].FriendTable;
-				this.CurrentProudFriendList.Add(i, gameObject);
+				GameObject friendRow = Object.Instantiate(this.ProudFriendPrefab) as GameObject;
+				friendRow.transform.parent = this.ProudFriendPopupObject.transform;
+				friendRow.transform.localScale = localScale;
+				friendRow.transform.localPosition = listPos;
+				UIUserRank rankScript = friendRow.GetComponent<UIUserRank>();
+				rankScript.bGiftFriend = true;
+				this.ScoreTableScript.dicFriendTableList[this.TotalProudFriendList[i].FriendTable.userAccountID].UIUserRankScript = rankScript;
+				rankScript.UserScoreInfo = this.TotalProudFriendList[i].FriendTable;
+				this.CurrentProudFriendList.Add(i, friendRow);
 				if (i >= 19)
 				{
 					break;
