@@ -23,20 +23,20 @@ public class MailboxAddHeart : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		GameObject go = (GameObject)GameObject.Find("MainRoot");
+		GameObject go = GameObject.Find("MainRoot");
 		MainRootScript = go.GetComponent<MainRoot>();
-		GameObject go1 = (GameObject)GameObject.Find("LinePangGUIManager");
+		GameObject go1 = GameObject.Find("LinePangGUIManager");
 		GUIManagerScript = go1.GetComponent<GameGUIManager>();
 
-		GameObject go2 = (GameObject)GameObject.Find("GameDataManager");
+		GameObject go2 = GameObject.Find("GameDataManager");
 		DataManagerScript = go2.GetComponent<GameDataManager>();
 		ImageListScript = go2.GetComponent<ProfileImageListScript>();
 		ScoreTableScript = go2.GetComponent<UserScoreTableScript>();
 
-		GameObject go4 = (GameObject)GameObject.Find("CaviarDataSettings");
+		GameObject go4 = GameObject.Find("CaviarDataSettings");
 		CaviarScript = go4.GetComponent<CaviarDataScript>();
 
-		GameObject go5 = (GameObject)GameObject.Find("MailboxGUI");
+		GameObject go5 = GameObject.Find("MailboxGUI");
 		UIMailboxScript = go5.GetComponent<UIMailbox>();
 
 		UILabel[] ChildLabel = GetComponentsInChildren<UILabel>();
@@ -183,7 +183,7 @@ public class MailboxAddHeart : MonoBehaviour
 
 	public void OnMailboxAddHeart()
 	{
-		GameObject go = (GameObject)GameObject.Find("GUISound");
+		GameObject go = GameObject.Find("GUISound");
 		GUISound SoundScript = go.GetComponent<GUISound>();
 		SoundScript.UIButtonSound();
 

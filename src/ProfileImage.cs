@@ -27,7 +27,7 @@ public class ProfileImage : MonoBehaviour
 		ScoreTableScript = GameDataManagerObject.GetComponent<UserScoreTableScript>();
 		
 		GameObject ProfileObject = GameObject.Find("ProfileGUI");
-		UIProfileScript = (UIProfile)ProfileObject.GetComponent<UIProfile>();
+		UIProfileScript = ProfileObject.GetComponent<UIProfile>();
 		
 		UISprite[] SpriteList = GetComponentsInChildren<UISprite>();
 		for(int iCount = 0; iCount < SpriteList.Length; iCount++)
@@ -93,7 +93,7 @@ public class ProfileImage : MonoBehaviour
 	public void OnSelectImage()
 	{
 		GameObject SoundObject = GameObject.Find("GUISound");
-		GUISound SoundScript = (GUISound)SoundObject.GetComponent<GUISound>();
+		GUISound SoundScript = SoundObject.GetComponent<GUISound>();
 		SoundScript.UIButtonSound();
 		
 		// The profile screen decides the selection; this cell only reports its own URL.

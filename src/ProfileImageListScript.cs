@@ -71,7 +71,7 @@ public class ProfileImageListScript : MonoBehaviour
 		ScoreTableScript = GameDataManagerObject.GetComponent<UserScoreTableScript>();
 		
 		GameObject ProfileObject = GameObject.Find("MyInfoGUI");
-		UIProfileScript = (UIMyInfo)ProfileObject.GetComponent<UIMyInfo>();
+		UIProfileScript = ProfileObject.GetComponent<UIMyInfo>();
 	}
 	
 	public void Release()

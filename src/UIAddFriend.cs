@@ -273,7 +273,7 @@ public class UIAddFriend : MonoBehaviour {
 	{
 		TotalInviteFriendList.Clear();
 		
-		int nPosY = (int)122;
+		int nPosY = 122;
 		Vector3 LocalScale = new Vector3(1.0f, 1.0f, 1.0f);
 		
 		int nListID = 0;

@@ -596,8 +596,8 @@ public class UIUserRank : MonoBehaviour {
 
 		if( bGiftFriend == true )
 		{
-			GameObject Obj1 		= GameObject.Find("GUISound")  as GameObject;		
-			GUISound   Sound		= Obj1.GetComponent<GUISound>()  as GUISound;		
+			GameObject Obj1 		= GameObject.Find("GUISound");		
+			GUISound   Sound		= Obj1.GetComponent<GUISound>();		
 			
 			Sound.UIButtonSound();
 			
@@ -611,8 +611,8 @@ public class UIUserRank : MonoBehaviour {
 		}
 		else if( bProudFriend == true )
 		{
-			GameObject Obj1 		= GameObject.Find("GUISound")  as GameObject;		
-			GUISound   Sound		= Obj1.GetComponent<GUISound>()  as GUISound;		
+			GameObject Obj1 		= GameObject.Find("GUISound");		
+			GUISound   Sound		= Obj1.GetComponent<GUISound>();		
 			
 			Sound.UIButtonSound();
 
@@ -638,8 +638,8 @@ public class UIUserRank : MonoBehaviour {
 		}
 		else if( MainRootScript.UserID == nUserID )
 		{
-			GameObject Obj1 		= GameObject.Find("GUISound")  as GameObject;		
-			GUISound   Sound		= Obj1.GetComponent<GUISound>()  as GUISound;		
+			GameObject Obj1 		= GameObject.Find("GUISound");		
+			GUISound   Sound		= Obj1.GetComponent<GUISound>();		
 			
 			Sound.UIButtonSound();
 
@@ -704,8 +704,8 @@ public class UIUserRank : MonoBehaviour {
 		}
 		else if( UserScoreInfo.userMessageYn == "Y" && UserScoreInfo.Invited == false && MainRootScript.bGameCenterUser == true )
 		{
-			GameObject Obj1 		= GameObject.Find("GUISound")  as GameObject;		
-			GUISound   Sound		= Obj1.GetComponent<GUISound>()  as GUISound;		
+			GameObject Obj1 		= GameObject.Find("GUISound");		
+			GUISound   Sound		= Obj1.GetComponent<GUISound>();		
 			
 			Sound.UIButtonSound();
 
