@@ -81,20 +81,20 @@ public class UIProudFriend : MonoBehaviour {
 		// Rows per scroll offset, then blocks of ten rows; e.g. y 1512 gives row 21, block 2.
 		int nY = (int)(FriendDragPanel.transform.localPosition.y / 72);
 		
-		int nInital = nY / 10;
+		int nListPos = nY / 10;
 
-		if(nInital != nCurrentListPos)
+		if(nListPos != nCurrentListPos)
 		{
 			// Scrolling above the top yields a negative block and is ignored.
-			if(nInital < 0)
+			if(nListPos < 0)
 			{
 				return;
 			}
 			
 			//우측 스크롤바의 내림
-			if(nInital > nCurrentListPos)
+			if(nListPos > nCurrentListPos)
 			{
-				nCurrentListPos = nInital;
+				nCurrentListPos = nListPos;
 				
 				// Moving down to block n adds rows 20+(n-1)*10 up to ten more and removes rows
 				// (n-1)*10 up to ten more; at n 2 that adds 30..39 and removes 10..19.
@@ -117,7 +117,7 @@ public class UIProudFriend : MonoBehaviour {
 					delFinal = 0;
 				}				
 				
-				Vector3 initiScale = new Vector3(1,1,1);
+				Vector3 initScale = new Vector3(1,1,1);
 				
 				for(int i = initial;i < final; i++)
 				{
@@ -128,7 +128,7 @@ public class UIProudFriend : MonoBehaviour {
 						GameObject ImageFriendClone =
 							(GameObject)Instantiate(ProudFriendPrefab);
 						ImageFriendClone.transform.parent = ProudFriendPopupObject.transform;
-						ImageFriendClone.transform.localScale = initiScale;
+						ImageFriendClone.transform.localScale = initScale;
 						ImageFriendClone.transform.localPosition = pos;
 						UIUserRank scriptProudFriend = ImageFriendClone.GetComponent<UIUserRank>();
 						scriptProudFriend.bProudFriend = true;
@@ -152,9 +152,9 @@ public class UIProudFriend : MonoBehaviour {
 					}
 				}
 			}
-			else if(nInital < nCurrentListPos)
+			else if(nListPos < nCurrentListPos)
 			{
-				nCurrentListPos = nInital;
+				nCurrentListPos = nListPos;
 				// Moving up to block n brings back rows n*10..n*10+9 and removes rows 20+n*10..+9.
 				int initial = nCurrentListPos * 10;
 				int final = initial + 10;
@@ -174,7 +174,7 @@ public class UIProudFriend : MonoBehaviour {
 					delInitial = TotalProudFriendList.Count;
 				}
 				
-				Vector3 initiScale = new Vector3(1,1,1);
+				Vector3 initScale = new Vector3(1,1,1);
 				
 				for(int i = initial;i < final; i++)
 				{
@@ -186,7 +186,7 @@ public class UIProudFriend : MonoBehaviour {
 						GameObject ImageFriendClone =
 							(GameObject)Instantiate(ProudFriendPrefab);
 						ImageFriendClone.transform.parent = ProudFriendPopupObject.transform;
-						ImageFriendClone.transform.localScale = initiScale;
+						ImageFriendClone.transform.localScale = initScale;
 						ImageFriendClone.transform.localPosition = pos;
 						UIUserRank scriptProudFriend = ImageFriendClone.GetComponent<UIUserRank>();
 						scriptProudFriend.bProudFriend = true;
