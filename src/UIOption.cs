@@ -27,7 +27,7 @@ public class UIOption : MonoBehaviour {
 	private UISprite	OptionCouponSprite;
 	private UISprite 	OptionCouponTextSprite;
 	
-	private UISprite 	PlayerIDSpirte;
+	private UISprite 	PlayerIDSprite;
 	private UILabel 	PlayerIDLabel;
 
 
@@ -199,7 +199,7 @@ public class UIOption : MonoBehaviour {
 		OptionLogoutTextSprite = null;
 
 		PlayerIDLabel = null;
-		PlayerIDSpirte = null;
+		PlayerIDSprite = null;
 	}
 
 	/// <summary>
@@ -231,14 +231,14 @@ public class UIOption : MonoBehaviour {
 		OptionCouponTextSprite = GetSpriteObjectComponent("OptionCouponTextSprite");
 		
 		PlayerIDLabel = GetLabelObjectComponent("PlayerIDLabel");
-		PlayerIDSpirte = GetSpriteObjectComponent("PlayerIDSprite");
+		PlayerIDSprite = GetSpriteObjectComponent("PlayerIDSprite");
 
 		// The ID is filled in first but both label and sprite are hidden when the user is not a
 		// game center user.
 		PlayerIDLabel.text = MainRootScript.UniqueName;
 			if(MainRootScript.bGameCenterUser == false){
 				PlayerIDLabel.enabled = false;
-				PlayerIDSpirte.enabled = false;
+				PlayerIDSprite.enabled = false;
 			}
 
 		if(!DataManagerScript.BGM_Play){
