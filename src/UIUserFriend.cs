@@ -104,7 +104,7 @@ public class UIUserFriend : MonoBehaviour
 		}
 	}
 	
-	public void DisableInvate ()
+	public void DisableInvite ()
 	{
 		FriendInviteBackSprite.spriteName = "add_off";
         FriendInviteBackSprite.MakePixelPerfect ();
