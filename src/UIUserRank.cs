@@ -53,15 +53,15 @@ public class UIUserRank : MonoBehaviour {
 		UILabel[] children = gameObject.GetComponentsInChildren<UILabel>();
 		for( int i = 0, max = children.Length; i < max; ++i )
 		{
-			int nRank = UserScoreInfo.TotalScore;
+			int nScore = UserScoreInfo.TotalScore;
 			if( bLastWeekScore )
 			{
-				nRank = UserScoreInfo.LastWeekScore;
+				nScore = UserScoreInfo.LastWeekScore;
 			}
 
 			if( bHighScore )
 			{
-				nRank = UserScoreInfo.HighScore;
+				nScore = UserScoreInfo.HighScore;
 			}
 
 			if( children[i].name == "UserLevelLabel" )
@@ -101,7 +101,7 @@ public class UIUserRank : MonoBehaviour {
 			}
 			else if( children[i].name == "UserScoreLabel" )
 			{
-				if( nRank <= 0 )
+				if( nScore <= 0 )
 				{
 					children[i].text = "0";
 				}
@@ -511,10 +511,10 @@ public class UIUserRank : MonoBehaviour {
 			System.DateTime CurrentDate = MainRootScript.CurrentDateTime;	
 
 			System.TimeSpan difTime = CurrentDate.Subtract( InviteDate );
-			int nDis = MainRootScript.SendFriendMessageMinute;
-			double difTotalMinutes = difTime.TotalSeconds;
+			int nSendMinute = MainRootScript.SendFriendMessageMinute;
+			double elapsedSeconds = difTime.TotalSeconds;
 
-			difTotalSeconds = nDis * 60 - difTotalMinutes;
+			difTotalSeconds = nSendMinute * 60 - elapsedSeconds;
 
 			if( difTotalSeconds <= 0 )
 			{
