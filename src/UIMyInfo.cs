@@ -66,8 +66,8 @@ public class UIMyInfo : MonoBehaviour
 			
 			// The choice is also sent to the Android activity as ImageType and ImageID. This only
 			// works on an Android player, because AndroidJavaClass has no Java side elsewhere.
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[0].ImageType, ImageListScript.dicImageTableList[0].ImageID);
 		}
 	}
@@ -85,8 +85,8 @@ public class UIMyInfo : MonoBehaviour
 			ScoreTableScript.SetMyImage(ImageListScript.dicImageTableList[1].DefaultImageTexture);
 			MyProfileImage.mainTexture = ImageListScript.dicImageTableList[1].DefaultImageTexture;
 					
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[1].ImageType, ImageListScript.dicImageTableList[1].ImageID);
 		}
 	}
@@ -105,8 +105,8 @@ public class UIMyInfo : MonoBehaviour
 			ScoreTableScript.SetMyImage(ImageListScript.dicImageTableList[2].DefaultImageTexture);
 			MyProfileImage.mainTexture = ImageListScript.dicImageTableList[2].DefaultImageTexture;
 			
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[2].ImageType, ImageListScript.dicImageTableList[2].ImageID);
 		}
 	}
@@ -125,8 +125,8 @@ public class UIMyInfo : MonoBehaviour
 			ScoreTableScript.SetMyImage(ImageListScript.dicImageTableList[3].DefaultImageTexture);
 			MyProfileImage.mainTexture = ImageListScript.dicImageTableList[3].DefaultImageTexture;
 		
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[3].ImageType, ImageListScript.dicImageTableList[3].ImageID);
 		}
 	}
@@ -144,8 +144,8 @@ public class UIMyInfo : MonoBehaviour
 			ScoreTableScript.SetMyImage(ImageListScript.dicImageTableList[4].DefaultImageTexture);
 			MyProfileImage.mainTexture = ImageListScript.dicImageTableList[4].DefaultImageTexture;
 		
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[4].ImageType, ImageListScript.dicImageTableList[4].ImageID);
 		}
 	}
@@ -164,8 +164,8 @@ public class UIMyInfo : MonoBehaviour
 			ScoreTableScript.SetMyImage(ImageListScript.dicImageTableList[5].DefaultImageTexture);
 			MyProfileImage.mainTexture = ImageListScript.dicImageTableList[5].DefaultImageTexture;
 			
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[5].ImageType, ImageListScript.dicImageTableList[5].ImageID);
 		}
 	}
@@ -185,8 +185,8 @@ public class UIMyInfo : MonoBehaviour
 			ScoreTableScript.SetMyImage(ImageListScript.dicImageTableList[6].DefaultImageTexture);
 			MyProfileImage.mainTexture = ImageListScript.dicImageTableList[6].DefaultImageTexture;
 			
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[6].ImageType, ImageListScript.dicImageTableList[6].ImageID);
 		}
 	}
@@ -206,8 +206,8 @@ public class UIMyInfo : MonoBehaviour
 			ScoreTableScript.SetMyImage(ImageListScript.dicImageTableList[7].DefaultImageTexture);
 			MyProfileImage.mainTexture = ImageListScript.dicImageTableList[7].DefaultImageTexture;
 			
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[7].ImageType, ImageListScript.dicImageTableList[7].ImageID);
 		}
 	}
@@ -225,8 +225,8 @@ public class UIMyInfo : MonoBehaviour
 			ScoreTableScript.SetMyImage(ImageListScript.dicImageTableList[8].DefaultImageTexture);
 			MyProfileImage.mainTexture = ImageListScript.dicImageTableList[8].DefaultImageTexture;
 			
-			AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     		AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     		AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 			activity.Call("SetBasicImage", ImageListScript.dicImageTableList[8].ImageType, ImageListScript.dicImageTableList[8].ImageID);
 		}
 	}
@@ -256,8 +256,8 @@ public class UIMyInfo : MonoBehaviour
 		GUISound objGUISoundScript  = objGUISound.GetComponent<GUISound>();
 		objGUISoundScript.UIButtonSound();
 	
-		AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     	AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     	AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 		activity.Call("SetInvokeGallery");
 	}
 	
@@ -313,8 +313,8 @@ public class UIMyInfo : MonoBehaviour
 		GUISound objGUISoundScript  = objGUISound.GetComponent<GUISound>();
 		objGUISoundScript.UIButtonSound();
 	
-		AndroidJavaClass pluginClass2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-     	AndroidJavaObject activity = pluginClass2.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+     	AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 	
 		activity.Call("SetUserInfo",ModifyNameLabel.text);
 	}
