@@ -48,7 +48,7 @@ public class ProfileImageListScript : MonoBehaviour
 	private MainRoot MainRootScript;
 	private UserScoreTableScript ScoreTableScript;
 	
-	private UIMyInfo UIProfileScript;
+	private UIMyInfo UIMyInfoScript;
 	
 	/// <summary>
 	/// Keyed by row order from SetDefaultImageState, starting at 0.
@@ -71,7 +71,7 @@ public class ProfileImageListScript : MonoBehaviour
 		ScoreTableScript = GameDataManagerObject.GetComponent<UserScoreTableScript>();
 		
 		GameObject ProfileObject = GameObject.Find("MyInfoGUI");
-		UIProfileScript = ProfileObject.GetComponent<UIMyInfo>();
+		UIMyInfoScript = ProfileObject.GetComponent<UIMyInfo>();
 	}
 	
 	public void Release()
@@ -123,7 +123,7 @@ public class ProfileImageListScript : MonoBehaviour
 			
 			// After loading, both the profile screen and the score table are pushed the new
 			// picture.
-			UIProfileScript.SetMyImage();
+			UIMyInfoScript.SetMyImage();
 			
 			ScoreTableScript.SetMyImage(GalleryImageTexture);
 		}
