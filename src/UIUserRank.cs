@@ -50,8 +50,8 @@ public class UIUserRank : MonoBehaviour {
 
 		nUserID = UserScoreInfo.UserID;
 
-		UILabel[] children = gameObject.GetComponentsInChildren<UILabel>();
-		for( int i = 0, max = children.Length; i < max; ++i )
+		UILabel[] labels = gameObject.GetComponentsInChildren<UILabel>();
+		for( int i = 0, max = labels.Length; i < max; ++i )
 		{
 			int nScore = UserScoreInfo.TotalScore;
 			if( bLastWeekScore )
@@ -64,14 +64,14 @@ public class UIUserRank : MonoBehaviour {
 				nScore = UserScoreInfo.HighScore;
 			}
 
-			if( children[i].name == "UserLevelLabel" )
+			if( labels[i].name == "UserLevelLabel" )
 			{
 				int nLevel = UserScoreInfo.userLevel;
-				children[i].text = nLevel.ToString();
+				labels[i].text = nLevel.ToString();
 			}
-			else if( children[i].name == "RankLabel" )
+			else if( labels[i].name == "RankLabel" )
 			{
-				RankLabel = children[i];
+				RankLabel = labels[i];
 				if( nCurrentPosition >= 100 )
 				{				
 					RankLabel.height = 20;
@@ -79,31 +79,31 @@ public class UIUserRank : MonoBehaviour {
 
 				RankLabel.text = nCurrentPosition.ToString();
 			}
-			else if( children[i].name == "UserNameLabel" )
+			else if( labels[i].name == "UserNameLabel" )
 			{
 				if( MainRootScript.UserID == nUserID )
 				{
-					children[i].text = UserScoreInfo.userName.ToString();				
+					labels[i].text = UserScoreInfo.userName.ToString();				
 				}
 				else if( UserScoreInfo.bFriend )
 				{
-					children[i].text = UserScoreInfo.userName.ToString();				
+					labels[i].text = UserScoreInfo.userName.ToString();				
 				}
 				else if( UserScoreInfo.userNickName.Length > 0 )
 				{
-					children[i].text = UserScoreInfo.userNickName.ToString();
+					labels[i].text = UserScoreInfo.userNickName.ToString();
 				}
 				else
 				{
-					children[i].text = UserScoreInfo.userName.ToString();
+					labels[i].text = UserScoreInfo.userName.ToString();
 				}
 
 			}
-			else if( children[i].name == "UserScoreLabel" )
+			else if( labels[i].name == "UserScoreLabel" )
 			{
 				if( nScore <= 0 )
 				{
-					children[i].text = "0";
+					labels[i].text = "0";
 				}
 				else 
 				{
@@ -123,7 +123,7 @@ public class UIUserRank : MonoBehaviour {
 							}						
 						}
 								
-						children[i].text = strRankSource;
+						labels[i].text = strRankSource;
 					}	
 					else
 					{
@@ -149,88 +149,88 @@ public class UIUserRank : MonoBehaviour {
 							}						
 						}				
 				
-						children[i].text = strRankSource;
+						labels[i].text = strRankSource;
 					}
 				}
 			}
 		}
 
-		UISprite[] children1 = gameObject.GetComponentsInChildren<UISprite>();
-		for( int i = 0, max = children1.Length; i < max; ++i )
+		UISprite[] sprites = gameObject.GetComponentsInChildren<UISprite>();
+		for( int i = 0, max = sprites.Length; i < max; ++i )
 		{
-			if( children1[i].name == "RankMedalSprite" )
+			if( sprites[i].name == "RankMedalSprite" )
 			{
-				Vector3 vecMedalPos = children1[i].transform.localPosition;	
+				Vector3 vecMedalPos = sprites[i].transform.localPosition;	
 
 				if( nCurrentPosition == 1 )
 				{					
-					children1[i].enabled = true;
+					sprites[i].enabled = true;
 
 					if( bHighScore )
 					{
 						vecMedalPos.x = -140f;
 						vecMedalPos.y = 1f;
-						children1[i].transform.localPosition = vecMedalPos;
-						children1[i].spriteName = "gold_crown";
+						sprites[i].transform.localPosition = vecMedalPos;
+						sprites[i].spriteName = "gold_crown";
 					}
 					else
 					{
-						children1[i].spriteName = "gold_medal";
+						sprites[i].spriteName = "gold_medal";
 					}
 
-					children1[i].MakePixelPerfect();
+					sprites[i].MakePixelPerfect();
 				}
 				else if( nCurrentPosition == 2 )
 				{
-					children1[i].enabled = true;
+					sprites[i].enabled = true;
 
 					if( bHighScore )
 					{
 						vecMedalPos.x = -140f;
 						vecMedalPos.y = 1f;
-						children1[i].transform.localPosition = vecMedalPos;
-						children1[i].spriteName = "silver_crown";
+						sprites[i].transform.localPosition = vecMedalPos;
+						sprites[i].spriteName = "silver_crown";
 					}
 					else
 					{
-						children1[i].spriteName = "silver_medal";
+						sprites[i].spriteName = "silver_medal";
 					}
-					children1[i].MakePixelPerfect();
+					sprites[i].MakePixelPerfect();
 				}
 				else if( nCurrentPosition == 3 )
 				{
-					children1[i].enabled = true;
+					sprites[i].enabled = true;
 					if( bHighScore )
 					{
 						vecMedalPos.x = -140f;
 						vecMedalPos.y = 1f;
-						children1[i].transform.localPosition = vecMedalPos;
-						children1[i].spriteName = "blonz_crown";
+						sprites[i].transform.localPosition = vecMedalPos;
+						sprites[i].spriteName = "blonz_crown";
 					}
 					else
 					{
-						children1[i].spriteName = "blonze_medal";
+						sprites[i].spriteName = "blonze_medal";
 					}
-					children1[i].MakePixelPerfect();
+					sprites[i].MakePixelPerfect();
 				}
 				else
 				{
 					RankLabel.enabled = true;
-					children1[i].enabled = false;
+					sprites[i].enabled = false;
 				}
 
 			}
-			else if( children1[i].name == "RankBarSprite" )
+			else if( sprites[i].name == "RankBarSprite" )
 			{
 				if( MainRootScript.UserID == nUserID )
 				{
-					children1[i].spriteName = "main_popup_bar_me";
-					children1[i].MakePixelPerfect();
+					sprites[i].spriteName = "main_popup_bar_me";
+					sprites[i].MakePixelPerfect();
 				}
 				else
 				{
-					children1[i].spriteName = "main_popup_bar_03";
-					children1[i].MakePixelPerfect();
+					sprites[i].spriteName = "main_popup_bar_03";
+					sprites[i].MakePixelPerfect();
 				}
 			}
 
@@ -238,12 +238,12 @@ public class UIUserRank : MonoBehaviour {
 
 
 
-		UITexture[] children2 = gameObject.GetComponentsInChildren<UITexture>();
-		for( int i = 0, max = children2.Length; i < max; ++i )
+		UITexture[] textures = gameObject.GetComponentsInChildren<UITexture>();
+		for( int i = 0, max = textures.Length; i < max; ++i )
 		{
-			if( children2[i].name == "UserImageSprite" )
+			if( textures[i].name == "UserImageSprite" )
 			{
-				UserImageSprite = children2[i];							
+				UserImageSprite = textures[i];							
 			}
 		}
 
@@ -257,10 +257,10 @@ public class UIUserRank : MonoBehaviour {
 
 
 
-		UIButtonMessage[] children3 = gameObject.GetComponentsInChildren<UIButtonMessage>();
-		for( int i = 0, max = children3.Length; i < max; ++i )
+		UIButtonMessage[] buttonMessages = gameObject.GetComponentsInChildren<UIButtonMessage>();
+		for( int i = 0, max = buttonMessages.Length; i < max; ++i )
 		{
-			children3[i].target = transform.gameObject;
+			buttonMessages[i].target = transform.gameObject;
 		}
 
 		for( int i = 0, max2 = transform.GetChildCount(); i < max2; ++i )
@@ -276,12 +276,12 @@ public class UIUserRank : MonoBehaviour {
 
 				bool bBreak = false;
 
-				UISprite[] children4 = Current.gameObject.GetComponentsInChildren<UISprite>();
-				for( int j = 0, max = children4.Length; j < max; ++j )
+				UISprite[] shellSprites = Current.gameObject.GetComponentsInChildren<UISprite>();
+				for( int j = 0, max = shellSprites.Length; j < max; ++j )
 				{
-					if( children4[j].name == "UserShellSprite" )
+					if( shellSprites[j].name == "UserShellSprite" )
 					{
-						UserShellSprite = children4[j];
+						UserShellSprite = shellSprites[j];
 					
 						if( MainRootScript.UserID == nUserID )
 						{		
@@ -330,9 +330,9 @@ public class UIUserRank : MonoBehaviour {
 						}
 
 					}
-					else if( children4[j].name == "ShellSprite" )
+					else if( shellSprites[j].name == "ShellSprite" )
 					{
-						ShellSprite = children4[j];
+						ShellSprite = shellSprites[j];
 
 						if( bGiftFriend )
 						{
@@ -369,9 +369,9 @@ public class UIUserRank : MonoBehaviour {
 							break;
 						}
 					}
-					else if( children4[j].name == "ShellBackSprite" )
+					else if( shellSprites[j].name == "ShellBackSprite" )
 					{
-						ShellBackSprite = children4[j];
+						ShellBackSprite = shellSprites[j];
 
 						if( !UserScoreInfo.bFriend )
 						{
