@@ -23,21 +23,17 @@ public class MailboxAddHeart : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		GameObject go = GameObject.Find("MainRoot");
-		MainRootScript = go.GetComponent<MainRoot>();
-		GameObject go1 = GameObject.Find("LinePangGUIManager");
-		GUIManagerScript = go1.GetComponent<GameGUIManager>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
+		GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
 
-		GameObject go2 = GameObject.Find("GameDataManager");
-		DataManagerScript = go2.GetComponent<GameDataManager>();
-		ImageListScript = go2.GetComponent<ProfileImageListScript>();
-		ScoreTableScript = go2.GetComponent<UserScoreTableScript>();
+		GameObject DataManagerObject = GameObject.Find("GameDataManager");
+		DataManagerScript = DataManagerObject.GetComponent<GameDataManager>();
+		ImageListScript = DataManagerObject.GetComponent<ProfileImageListScript>();
+		ScoreTableScript = DataManagerObject.GetComponent<UserScoreTableScript>();
 
-		GameObject go4 = GameObject.Find("CaviarDataSettings");
-		CaviarScript = go4.GetComponent<CaviarDataScript>();
+		CaviarScript = GameObject.Find("CaviarDataSettings").GetComponent<CaviarDataScript>();
 
-		GameObject go5 = GameObject.Find("MailboxGUI");
-		UIMailboxScript = go5.GetComponent<UIMailbox>();
+		UIMailboxScript = GameObject.Find("MailboxGUI").GetComponent<UIMailbox>();
 
 		UILabel[] ChildLabel = GetComponentsInChildren<UILabel>();
 		for(int i = 0; i < ChildLabel.Length; ++i)
