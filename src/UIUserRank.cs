@@ -32,8 +32,8 @@ public class UIUserRank : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		GameObject Obj = GameObject.Find( "MainRoot" );
-		MainRootScript = Obj.GetComponent<MainRoot>();
+		GameObject objRoot = GameObject.Find( "MainRoot" );
+		MainRootScript = objRoot.GetComponent<MainRoot>();
 
 		GameObject objScript = GameObject.Find("LinePangGUIManager");
 		GUIManagerScript = objScript.GetComponent<GameGUIManager>();		
@@ -43,9 +43,9 @@ public class UIUserRank : MonoBehaviour {
 		ScoreTableScript = objScore.GetComponent<UserScoreTableScript>();
 
 
-		GameObject Obj3 = GameObject.Find( "GameDataManager" );		
-		DataManagerScript = Obj3.GetComponent<GameDataManager>();		
-		ImageListScript = Obj3.GetComponent<ProfileImageListScript>();	
+		GameObject objData = GameObject.Find( "GameDataManager" );		
+		DataManagerScript = objData.GetComponent<GameDataManager>();		
+		ImageListScript = objData.GetComponent<ProfileImageListScript>();	
 
 
 		nUserID = UserScoreInfo.UserID;
@@ -596,8 +596,8 @@ public class UIUserRank : MonoBehaviour {
 
 		if( bGiftFriend == true )
 		{
-			GameObject Obj1 		= GameObject.Find("GUISound");		
-			GUISound   Sound		= Obj1.GetComponent<GUISound>();		
+			GameObject SoundObject 		= GameObject.Find("GUISound");		
+			GUISound   Sound		= SoundObject.GetComponent<GUISound>();		
 			
 			Sound.UIButtonSound();
 			
@@ -611,8 +611,8 @@ public class UIUserRank : MonoBehaviour {
 		}
 		else if( bProudFriend == true )
 		{
-			GameObject Obj1 		= GameObject.Find("GUISound");		
-			GUISound   Sound		= Obj1.GetComponent<GUISound>();		
+			GameObject SoundObject 		= GameObject.Find("GUISound");		
+			GUISound   Sound		= SoundObject.GetComponent<GUISound>();		
 			
 			Sound.UIButtonSound();
 
@@ -638,8 +638,8 @@ public class UIUserRank : MonoBehaviour {
 		}
 		else if( MainRootScript.UserID == nUserID )
 		{
-			GameObject Obj1 		= GameObject.Find("GUISound");		
-			GUISound   Sound		= Obj1.GetComponent<GUISound>();		
+			GameObject SoundObject 		= GameObject.Find("GUISound");		
+			GUISound   Sound		= SoundObject.GetComponent<GUISound>();		
 			
 			Sound.UIButtonSound();
 
@@ -704,8 +704,8 @@ public class UIUserRank : MonoBehaviour {
 		}
 		else if( UserScoreInfo.userMessageYn == "Y" && UserScoreInfo.Invited == false && MainRootScript.bGameCenterUser == true )
 		{
-			GameObject Obj1 		= GameObject.Find("GUISound");		
-			GUISound   Sound		= Obj1.GetComponent<GUISound>();		
+			GameObject SoundObject 		= GameObject.Find("GUISound");		
+			GUISound   Sound		= SoundObject.GetComponent<GUISound>();		
 			
 			Sound.UIButtonSound();
 
