@@ -274,7 +274,6 @@ public class UIAddFriend : MonoBehaviour {
 		TotalInviteFriendList.Clear();
 		
 		int nPosY = 122;
-		Vector3 LocalScale = new Vector3(1.0f, 1.0f, 1.0f);
 		
 		int nListID = 0;
 		if(FriendTableScript.dicInviteFriendTableList.Count > 0)

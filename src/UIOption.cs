@@ -184,7 +184,7 @@ public class UIOption : MonoBehaviour {
 	public void DestroyOptionPage()
 	{
 		GameObject ObjectAnchor = GameObject.Find("MainSceneBottomObject");
-		TweenPosition twPosition = TweenPosition.Begin(ObjectAnchor, 0.15f, new Vector3(0,0,0));
+		TweenPosition.Begin(ObjectAnchor, 0.15f, new Vector3(0,0,0));
 		
 		OptionMusicObject = null;
 		OptionFXObject = null;
@@ -211,7 +211,7 @@ public class UIOption : MonoBehaviour {
 		GameObject ObjectAnchor = GameObject.Find("MainSceneBottomObject");
 		// Moves the bottom bar down 190 units over 0.15 s to make room for the page;
 		// DestroyOptionPage moves it back.
-		TweenPosition twPosition = TweenPosition.Begin(ObjectAnchor, 0.15f, new Vector3(0,-190,0));
+		TweenPosition.Begin(ObjectAnchor, 0.15f, new Vector3(0,-190,0));
 		
 		OptionMusicObject = GameObject.Find("OptionMusicObject");
 		OptionFXObject = GameObject.Find("OptionFXObject");

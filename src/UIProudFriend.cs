@@ -236,7 +236,6 @@ public class UIProudFriend : MonoBehaviour {
 		TotalProudFriendList.Clear();
 		
 		float nYPos = 122f;
-		Vector3 initScale = new Vector3(1,1,1);
 		
 		int size = 0;
 		
