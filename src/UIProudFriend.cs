@@ -45,9 +45,9 @@ public class UIProudFriend : MonoBehaviour {
 		GUISound SoundScript = SoundObject.GetComponent<GUISound>();
 		SoundScript.UIButtonSound();
 
-		GameObject ProudFriendPopupObject = GameObject.Find("ProudFriendPopupObject");
+		GameObject PopupObject = GameObject.Find("ProudFriendPopupObject");
 		TweenScale twScale 
-			= TweenScale.Begin(ProudFriendPopupObject, 0.15f, new Vector3(0,0,1.0f));
+			= TweenScale.Begin(PopupObject, 0.15f, new Vector3(0,0,1.0f));
 		twScale.method = UITweener.Method.EaseIn;
 		twScale.eventReceiver = transform.gameObject;
 		twScale.callWhenFinished = "OnDestroyProudFriendPopup";
