@@ -25,8 +25,8 @@ public class UIUserFriend : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		GameObject MainRoot = GameObject.Find( "MainRoot" );
-        MainRootScript = MainRoot.GetComponent<MainRoot> ();
+		GameObject MainRootObject = GameObject.Find( "MainRoot" );
+        MainRootScript = MainRootObject.GetComponent<MainRoot> ();
 		
 		GameObject GUIManager = GameObject.Find ("LinePangGUIManager");
 		GUIManagerScript = GUIManager.GetComponent<GameGUIManager> ();
