@@ -39,8 +39,7 @@ public class FishAnimation : MonoBehaviour
 	{
 		// Runs in Awake so the handler is registered before any scene event fires; needs an object
 		// named "MainRoot".
-		GameObject	obj = GameObject.Find("MainRoot");
-		MainRootScript = obj.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		
 		MainRootScript.ActiveSceneEventChanged += new MainRoot.SceneEventHandler (Instance_ActiveSceneEventChanged);
 	}

@@ -75,10 +75,8 @@ public class InGameEffect : MonoBehaviour
 
 	void Awake () 
 	{
-		GameObject go = (GameObject)GameObject.Find("MainRoot");
-		MainRootScript = go.GetComponent<MainRoot>();	
-		GameObject go1 = (GameObject)GameObject.Find("PuzzleManager");
-		PuzzleManagerScript = go1.GetComponent<PuzzleManager>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();	
+		PuzzleManagerScript = GameObject.Find("PuzzleManager").GetComponent<PuzzleManager>();
 	}
 
 	public void Release()

@@ -99,11 +99,9 @@ public class PuzzleItemEffectScript : MonoBehaviour
 	
 	void Start() 
 	{
-		GameObject MainRootObject = GameObject.Find("MainRoot");
-		MainRootScript = MainRootObject.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		
-		GameObject ShipDataObject = GameObject.Find("ShipDataSettings");
-		ShipScript = ShipDataObject.GetComponent<ShipDataScript>();
+		ShipScript = GameObject.Find("ShipDataSettings").GetComponent<ShipDataScript>();
 		
 		int iChildren = transform.childCount; 
 		for(int iCount = 0; iCount < iChildren; iCount++)
