@@ -80,11 +80,9 @@ public class ShipDataScript : MonoBehaviour {
 
 	void Start()
 	{
-		GameObject PuzzleManager = GameObject.Find("PuzzleManager");
-		PuzzleManagerScript = PuzzleManager.GetComponent<PuzzleManager>();
+		PuzzleManagerScript = GameObject.Find("PuzzleManager").GetComponent<PuzzleManager>();
 
-		GameObject ResultGUI = GameObject.Find("ResultGUI");
-		UIResultScript = ResultGUI.GetComponent<UIResult>();
+		UIResultScript = GameObject.Find("ResultGUI").GetComponent<UIResult>();
 	}
 
 	/// <summary>
@@ -92,8 +90,7 @@ public class ShipDataScript : MonoBehaviour {
 	/// </summary>
 	void Awake()
 	{
-		GameObject MainRoot = GameObject.Find("MainRoot");
-		MainRootScript = MainRoot.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		MainRootScript.ActiveMainGameEventChanged += new MainRoot.MainGameEventHandler(Instance_ActiveMainGameEventChanged);
 	}
 
@@ -207,32 +204,32 @@ public class ShipDataScript : MonoBehaviour {
 
 	public void CreateShip(int ShipID, float fValue)
 	{
-		GameObject ParentPuzzle = GameObject.Find("ShipPrefabObject");
+		GameObject ShipParentObject = GameObject.Find("ShipPrefabObject");
 		if(ShipDataList[ShipID].Boss)
 		{
-			GameObject CurrentPrefabList = null;
+			GameObject ShipObject = null;
 
 			// Ship ID 19 uses the second boss model; every other boss ID uses the first.
 			if(ShipID == 9)
-				CurrentPrefabList = (GameObject)Instantiate(BossPrefab);
+				ShipObject = (GameObject)Instantiate(BossPrefab);
 			else if(ShipID == 19)
-				CurrentPrefabList = (GameObject)Instantiate(BossPrefab2);
+				ShipObject = (GameObject)Instantiate(BossPrefab2);
 			else
-				CurrentPrefabList = (GameObject)Instantiate(BossPrefab);
+				ShipObject = (GameObject)Instantiate(BossPrefab);
 
-			CurrentPrefabList.transform.parent = ParentPuzzle.transform;
-			CurrentPrefabList.transform.localPosition = Vector3.zero;
+			ShipObject.transform.parent = ShipParentObject.transform;
+			ShipObject.transform.localPosition = Vector3.zero;
 			// Bosses keep their prefab scale tripled in x and y with z forced to 1; an x of 1.5
 			// becomes 4.5.
-			Vector3 tempScale = CurrentPrefabList.transform.localScale;
+			Vector3 tempScale = ShipObject.transform.localScale;
 			tempScale.x *= 3.0f;
 			tempScale.y *= 3.0f;
 			tempScale.z = 1.0f;
-			CurrentPrefabList.transform.localScale = tempScale;
+			ShipObject.transform.localScale = tempScale;
 			// Turned 180 degrees about y to face the other way.
-			CurrentPrefabList.transform.localRotation = Quaternion.Euler(new Vector3(0,180,0));
+			ShipObject.transform.localRotation = Quaternion.Euler(new Vector3(0,180,0));
 
-			GameShipScript CurrentGameShipScript = CurrentPrefabList.GetComponent<GameShipScript>();
+			GameShipScript CurrentGameShipScript = ShipObject.GetComponent<GameShipScript>();
 			CurrentGameShipScript.nShipLevel = CreateShipCount;
 			CurrentGameShipScript.nShipType = ShipID;
 			CurrentGameShipScript.fAddValue = fValue;
@@ -241,25 +238,25 @@ public class ShipDataScript : MonoBehaviour {
 			// count only advances when the key is new.
 			if(!dicShipObject.ContainsKey(CreateShipCount))
 			{
-				dicShipObject.Add(CreateShipCount, CurrentPrefabList);
+				dicShipObject.Add(CreateShipCount, ShipObject);
 				CreateShipCount ++;
 			}
 		}
 		else
 		{
-			GameObject CurrentPrefabList = (GameObject)Instantiate(ShipPrefab);
-			CurrentPrefabList.transform.parent = ParentPuzzle.transform;
-			CurrentPrefabList.transform.localScale = Vector3.one;
-			CurrentPrefabList.transform.localPosition = Vector3.zero;
+			GameObject ShipObject = (GameObject)Instantiate(ShipPrefab);
+			ShipObject.transform.parent = ShipParentObject.transform;
+			ShipObject.transform.localScale = Vector3.one;
+			ShipObject.transform.localPosition = Vector3.zero;
 
-			GameShipScript CurrentGameShipScript = CurrentPrefabList.GetComponent<GameShipScript>();
+			GameShipScript CurrentGameShipScript = ShipObject.GetComponent<GameShipScript>();
 			CurrentGameShipScript.nShipLevel = CreateShipCount;
 			CurrentGameShipScript.nShipType = ShipID;
 			CurrentGameShipScript.fAddValue = fValue;
 
 			if(!dicShipObject.ContainsKey(CreateShipCount))
 			{
-				dicShipObject.Add(CreateShipCount, CurrentPrefabList);
+				dicShipObject.Add(CreateShipCount, ShipObject);
 				CreateShipCount ++;
 			}
 		}
