@@ -69,8 +69,8 @@ public class GameShipScript : MonoBehaviour
     /// Hashes of the "Boss.Blind" and "Boss.Attack" states. They are compared against the current
     /// Animator state so a skill fires only while its clip plays.
     /// </summary>
-    int namehash;
-    int namehash2;
+    int nBlindStateHash;
+    int nAttackStateHash;
 
     private bool bFreeze=false;
     private int FreezeCount = 0;
@@ -150,20 +150,15 @@ public class GameShipScript : MonoBehaviour
     void Start ()
     {
         // These objects are found by name, so renaming any of them in the scene breaks Start.
-        GameObject objRoot = GameObject.Find("MainRoot");
-        MainRootScript = objRoot.GetComponent<MainRoot>();
+        MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 
-        GameObject objPuzzle = GameObject.Find("PuzzleManager");
-        PuzzleManagerScript = objPuzzle.GetComponent<PuzzleManager>();
+        PuzzleManagerScript = GameObject.Find("PuzzleManager").GetComponent<PuzzleManager>();
 
-        GameObject objShip = GameObject.Find("ShipDataSettings");
-        ShipScript = objShip.GetComponent<ShipDataScript>();
+        ShipScript = GameObject.Find("ShipDataSettings").GetComponent<ShipDataScript>();
 
-        GameObject objcaviar = GameObject.Find("CaviarDataSettings");
-        CaviarScript = objcaviar.GetComponent<CaviarDataScript>();
+        CaviarScript = GameObject.Find("CaviarDataSettings").GetComponent<CaviarDataScript>();
 
-        GameObject objItem = GameObject.Find("ItemDataSettings");
-        ItemDataScript = objItem.GetComponent<GameItemDataSettings>();
+        ItemDataScript = GameObject.Find("ItemDataSettings").GetComponent<GameItemDataSettings>();
 
         UISprite[] spriteArray = GetComponentsInChildren<UISprite>();
 
@@ -230,9 +225,7 @@ public class GameShipScript : MonoBehaviour
             // repeat every frame.
             if (bDestroy == true && bDie == false)
             {
-                GameObject objSound = GameObject.Find("GUIExtraSound");
-                GUIExtraSound GUIExtraSoundScript = objSound.GetComponent<GUIExtraSound>();
-                GUIExtraSoundScript.BossDieSound();
+                GameObject.Find("GUIExtraSound").GetComponent<GUIExtraSound>().BossDieSound();
                 PuzzleManagerScript.BossTimer(0, false);
 
                 // Tweens the boss scale to 1 over 1 s, then OnShipDestroy removes it and rolls for
@@ -255,18 +248,14 @@ public class GameShipScript : MonoBehaviour
             // 1000, the thresholds are below 700, 400 and 100.
             if (fSkillDelaySec >= 3.0f && nSkillCount == 0)
             {
-                GameObject objSound = GameObject.Find("GUISubSound");
-                GUISubSound GUISubSound = objSound.GetComponent<GUISubSound>();
-                GUISubSound.BossLaughSound();
+                GameObject.Find("GUISubSound").GetComponent<GUISubSound>().BossLaughSound();
                 nSkillCount++;
                 BossAnimator.SetBool("Blind", true);
             }
 
             if (ShipHealth < MaxShipHealth*0.7f && nSkillCount == 1)
             {
-                GameObject objSound = GameObject.Find("GUISubSound");
-                GUISubSound GUISubSound = objSound.GetComponent<GUISubSound>();
-                GUISubSound.BossLaughSound();
+                GameObject.Find("GUISubSound").GetComponent<GUISubSound>().BossLaughSound();
                 nSkillCount++;
                 BossAnimator.SetBool("Attack", true);
                 // bFreeze chooses the effect when the Attack clip lands: freeze one column on the
@@ -276,9 +265,7 @@ public class GameShipScript : MonoBehaviour
 
             if (ShipHealth < MaxShipHealth * 0.4f && nSkillCount == 2)
             {
-                GameObject objSound = GameObject.Find("GUISubSound");
-                GUISubSound GUISubSound = objSound.GetComponent<GUISubSound>();
-                GUISubSound.BossLaughSound();
+                GameObject.Find("GUISubSound").GetComponent<GUISubSound>().BossLaughSound();
                 nSkillCount++;
                 BossAnimator.SetBool("Attack", true);
                 bFreeze = false;
@@ -286,16 +273,14 @@ public class GameShipScript : MonoBehaviour
 
             if (ShipHealth < MaxShipHealth * 0.1f && nSkillCount == 3)
             {
-                GameObject objSound = GameObject.Find("GUISubSound");
-                GUISubSound GUISubSound = objSound.GetComponent<GUISubSound>();
-                GUISubSound.BossLaughSound();
+                GameObject.Find("GUISubSound").GetComponent<GUISubSound>().BossLaughSound();
                 nSkillCount++;
                 BossAnimator.SetBool("Blind", true);
             }
 
             if (BossAnimator.GetBool("Blind"))
             {
-                if (BossAnimator.GetCurrentAnimatorStateInfo(0).nameHash == namehash)
+                if (BossAnimator.GetCurrentAnimatorStateInfo(0).nameHash == nBlindStateHash)
                 {
                     // The puzzle effect is applied at 65% of the clip so it matches the visual
                     // hit. Clearing the bool stops it from repeating.
@@ -309,7 +294,7 @@ public class GameShipScript : MonoBehaviour
 
             if (BossAnimator.GetBool("Attack"))
             {
-                if (BossAnimator.GetCurrentAnimatorStateInfo(0).nameHash == namehash2)
+                if (BossAnimator.GetCurrentAnimatorStateInfo(0).nameHash == nAttackStateHash)
                 {
                     if (BossAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.65f)
                     {
@@ -385,11 +370,8 @@ public class GameShipScript : MonoBehaviour
                 if (!bDie)
                 {
                     // play sound
-                    GameObject objSound = GameObject.Find("GUISubSound");
-                    GUISubSound GUISubSound = objSound.GetComponent<GUISubSound>();
-                    GUISubSound.ShipDestroySound();
-                    GameObject objSound2 = GameObject.Find("GUIExtraSound");
-                    GUIExtraSound GUIExtraSoundScript = objSound2.GetComponent<GUIExtraSound>();
+                    GameObject.Find("GUISubSound").GetComponent<GUISubSound>().ShipDestroySound();
+                    GUIExtraSound GUIExtraSoundScript = GameObject.Find("GUIExtraSound").GetComponent<GUIExtraSound>();
                     // Int range 0..2 chooses one of three death sounds with equal chance.
                     int nRandom = Random.Range(0, 3);
                     if (nRandom == 0)
@@ -598,7 +580,7 @@ public class GameShipScript : MonoBehaviour
                         EffectLaserTextureNameList namelist = (EffectLaserTextureNameList)nDraw;
                         LaserEffectSprite.spriteName = namelist.ToString();
                         nDraw++;
-                        if (nDraw >= 2)
+                        if (nDraw >= (int)EffectLaserTextureNameList.TotalCount)
                         {
                             nDraw = 0;
                         }
@@ -674,10 +656,10 @@ public class GameShipScript : MonoBehaviour
             fToRotation = Quaternion.Euler(0, 0, 180 + Vector3.Angle(Vector3.down, vEndPos - vStartPos));
         }
         LaserEffectSprite.transform.localRotation = fToRotation;
-        float slope = (vEndPos - vStartPos).magnitude;
+        float fDistance = (vEndPos - vStartPos).magnitude;
         // The beam is as long as the distance plus 40 px overlap. For example, a distance of 250
         // gives a height of 290.
-        LaserEffectSprite.height = (int)slope + 40;
+        LaserEffectSprite.height = (int)fDistance + 40;
         PuzzleManagerScript.FreezePuzzle(nRandom);
     }
 
@@ -754,17 +736,16 @@ public class GameShipScript : MonoBehaviour
 
     public void SetTreasure()
     {
-        GameObject Partens = GameObject.Find("ParentPuzzle");
+        GameObject ParentPuzzle = GameObject.Find("ParentPuzzle");
         Vector3 vScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-        GameObject obj = (GameObject)Instantiate(InGameEffectPrefab);
-        obj.SetActive(true);
-        obj.transform.parent = Partens.transform;
-        obj.transform.localScale = vScale;
-        obj.transform.localPosition = MainShipObject.transform.localPosition;
+        GameObject TreasureObject = (GameObject)Instantiate(InGameEffectPrefab);
+        TreasureObject.SetActive(true);
+        TreasureObject.transform.parent = ParentPuzzle.transform;
+        TreasureObject.transform.localScale = vScale;
+        TreasureObject.transform.localPosition = MainShipObject.transform.localPosition;
 
-        InGameEffect Script = obj.GetComponent<InGameEffect>();
-        Script.bTreasure = true;
+        TreasureObject.GetComponent<InGameEffect>().bTreasure = true;
     }
 
     /// <summary>
@@ -837,9 +818,7 @@ public class GameShipScript : MonoBehaviour
         bEvent = ShipScript.ShipDataList[nShipType].Event;
         if (bBoss == true)
         {
-            GameObject objSound = GameObject.Find("GUISubSound");
-            GUISubSound GUISubSound = objSound.GetComponent<GUISubSound>();
-            GUISubSound.BossLaughSound();
+            GameObject.Find("GUISubSound").GetComponent<GUISubSound>().BossLaughSound();
             Vector3 vMove = Vector3.zero;
             // Boss start heights per type. Type 19 sits higher.
             if (nShipType == 9) // 보스 위치 조정
@@ -855,8 +834,8 @@ public class GameShipScript : MonoBehaviour
             bMove = false;
             BossAnimator = GetComponent<Animator>();
 
-            namehash = Animator.StringToHash("Boss.Blind");
-            namehash2 = Animator.StringToHash("Boss.Attack");
+            nBlindStateHash = Animator.StringToHash("Boss.Blind");
+            nAttackStateHash = Animator.StringToHash("Boss.Attack");
             // 시간
             PuzzleManagerScript.BossTimer(ShipScript.ShipDataList[nShipType].ShipSpeed, true);
         }
