@@ -242,23 +242,17 @@ public class UIResult : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		GameObject MainRootObject = GameObject.Find("MainRoot");
-		MainRootScript = MainRootObject.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		
-		GameObject GUIManagerObject = GameObject.Find("LinePangGUIManager");
-		GUIManagerScript = GUIManagerObject.GetComponent<GameGUIManager>();
+		GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
 		
-		GameObject DataManagerObject = GameObject.Find("GameDataManager");
-		DataManagerScript = DataManagerObject.GetComponent<GameDataManager>();	
+		DataManagerScript = GameObject.Find("GameDataManager").GetComponent<GameDataManager>();	
 	
-		GameObject StartMenuGUIObject = GameObject.Find("StartMenuGUI");
-		UIStartMenuScript = StartMenuGUIObject.GetComponent<UIStartMenu>();
+		UIStartMenuScript = GameObject.Find("StartMenuGUI").GetComponent<UIStartMenu>();
 		
-		GameObject ItemSelectGUIObject = GameObject.Find("ItemSelectGUI");
-		UIItemSelectScript = ItemSelectGUIObject.GetComponent<UIItemSelect>();
+		UIItemSelectScript = GameObject.Find("ItemSelectGUI").GetComponent<UIItemSelect>();
 		
-		GameObject ShipDataObject = GameObject.Find("ShipDataSettings");
-		ShipScript = ShipDataObject.GetComponent<ShipDataScript>();
+		ShipScript = GameObject.Find("ShipDataSettings").GetComponent<ShipDataScript>();
 	}
 	
 	//------------------------------------------------------------------------------
@@ -293,9 +287,9 @@ public class UIResult : MonoBehaviour
 				if(fAddGoldUpdateDeltaTime>0.02f)
 				{
                     fAddGoldUpdateDeltaTime = 0;
-					int vecDiff = AddGold - DrawAddGold;
-                    if (vecDiff > 100) { DrawAddGold += 100; }
-                    else if (vecDiff > 10) { DrawAddGold += 10; }
+					int nDiff = AddGold - DrawAddGold;
+                    if (nDiff > 100) { DrawAddGold += 100; }
+                    else if (nDiff > 10) { DrawAddGold += 10; }
                     else { ++DrawAddGold; }
                     
                     
@@ -332,9 +326,9 @@ public class UIResult : MonoBehaviour
 				if(fAddExpUpdateDeltaTime>0.02f)
 				{
                     fAddExpUpdateDeltaTime = 0;
-					int vecDiff = AddExp - DrawAddExp;
-                    if (vecDiff > 100) { DrawAddExp += 100; }
-                    else if (vecDiff > 10) { DrawAddExp += 10; }
+					int nDiff = AddExp - DrawAddExp;
+                    if (nDiff > 100) { DrawAddExp += 100; }
+                    else if (nDiff > 10) { DrawAddExp += 10; }
                     else { ++DrawAddExp; }
                     
                     
@@ -370,12 +364,12 @@ public class UIResult : MonoBehaviour
 				if(fAddLevelBonusScoreUpdateDeltaTime>0.02f)
 				{
                     fAddLevelBonusScoreUpdateDeltaTime = 0;
-					int vecDiff = ResultScore - DrawCurrentScore;
-                    if (vecDiff > 100000) { DrawCurrentScore += 100000; }
-                    else if (vecDiff > 10000) { DrawCurrentScore += 10000; }
-                    else if (vecDiff > 1000) { DrawCurrentScore += 1000; }
-                    else if (vecDiff > 100) { DrawCurrentScore += 100; }
-                    else if (vecDiff > 10) { DrawCurrentScore += 10; }
+					int nDiff = ResultScore - DrawCurrentScore;
+                    if (nDiff > 100000) { DrawCurrentScore += 100000; }
+                    else if (nDiff > 10000) { DrawCurrentScore += 10000; }
+                    else if (nDiff > 1000) { DrawCurrentScore += 1000; }
+                    else if (nDiff > 100) { DrawCurrentScore += 100; }
+                    else if (nDiff > 10) { DrawCurrentScore += 10; }
                     else { ++DrawCurrentScore; }
                     
                     
@@ -383,8 +377,7 @@ public class UIResult : MonoBehaviour
                         DrawCurrentScore = ResultScore;
 					
 					string totalScoreString = DrawCurrentScore.ToString();
-                    int nLength = totalScoreString.Length;
-                    int i = nLength;
+                    int i = totalScoreString.Length;
                     while (i > 0)
                     {
                         i -= 3;
@@ -415,9 +408,7 @@ public class UIResult : MonoBehaviour
 					ResultBestSprite.enabled = true;
 					UIStartMenuScript.SetResultShine();
 					
-					GameObject GUIVoiceSoundObject = GameObject.Find("GUIVoiceSound");
-					GUIVoiceSound GUIVoiceSoundScript = GUIVoiceSoundObject.GetComponent<GUIVoiceSound>();
-					GUIVoiceSoundScript.BestScoreVoiceSound();
+					GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>().BestScoreVoiceSound();
 					
 					TweenScale Tween = TweenScale.Begin(ResultBestSprite.gameObject, 0.15f, new Vector3(1.2f, 1.2f, 1.0f));
 					Tween.method = UITweener.Method.EaseOut;
@@ -431,12 +422,12 @@ public class UIResult : MonoBehaviour
 				if(fAddLevelBonusScoreUpdateDeltaTime>0.02f)
 				{                   
                     fAddLevelBonusScoreUpdateDeltaTime = 0;
-					int vecDiff = DrawCurrentScore - MainRootScript.TotalScore;
-                    if (vecDiff > 100000) { MainRootScript.TotalScore += 100000; }
-                    else if (vecDiff > 10000) { MainRootScript.TotalScore += 10000; }
-                    else if (vecDiff > 1000) { MainRootScript.TotalScore += 1000; }
-                    else if (vecDiff > 100) { MainRootScript.TotalScore += 100; }
-                    else if (vecDiff > 10) { MainRootScript.TotalScore += 10; }
+					int nDiff = DrawCurrentScore - MainRootScript.TotalScore;
+                    if (nDiff > 100000) { MainRootScript.TotalScore += 100000; }
+                    else if (nDiff > 10000) { MainRootScript.TotalScore += 10000; }
+                    else if (nDiff > 1000) { MainRootScript.TotalScore += 1000; }
+                    else if (nDiff > 100) { MainRootScript.TotalScore += 100; }
+                    else if (nDiff > 10) { MainRootScript.TotalScore += 10; }
                     else { ++MainRootScript.TotalScore; }
 
                     // Stops the best score at the displayed score so it never gets ahead of what
@@ -445,8 +436,7 @@ public class UIResult : MonoBehaviour
                         MainRootScript.TotalScore = DrawCurrentScore;
 					
 					string totalScoreString = MainRootScript.TotalScore.ToString();
-                    int nLength = totalScoreString.Length;
-                    int i = nLength;
+                    int i = totalScoreString.Length;
                     while (i > 0)
                     {
                         i -= 3;
@@ -465,9 +455,9 @@ public class UIResult : MonoBehaviour
 				if(fAddShipUpdateDeltaTime>0.02f)
 				{
                     fAddShipUpdateDeltaTime = 0;
-					int vecDiff = DestroyShipCount - DrawShipLevel;
-                    if (vecDiff > 100) { DrawShipLevel += 100; }
-                    else if (vecDiff > 10) { DrawShipLevel += 10; }
+					int nDiff = DestroyShipCount - DrawShipLevel;
+                    if (nDiff > 100) { DrawShipLevel += 100; }
+                    else if (nDiff > 10) { DrawShipLevel += 10; }
                     else { ++DrawShipLevel; }
                     
                     
@@ -549,8 +539,7 @@ public class UIResult : MonoBehaviour
 	//------------------------------------------------------------------------------	
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject Object = GameObject.Find(ObjectName);
-		return (Object.GetComponent<UISprite>());
+		return GameObject.Find(ObjectName).GetComponent<UISprite>();
 	}
 	
 	//------------------------------------------------------------------------------
@@ -558,8 +547,7 @@ public class UIResult : MonoBehaviour
 	//------------------------------------------------------------------------------	
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject Object = GameObject.Find(ObjectName);
-		return (Object.GetComponent<UILabel>());
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 	
 	#endregion OBJECT COMPONENT
@@ -654,8 +642,7 @@ public class UIResult : MonoBehaviour
 	public void SetResultPopupPage()
 	{			
 		//UI 초기화	
-		GameObject BottomObject = GameObject.Find("MainSceneBottomObject");
-		TweenPosition TweenPos = TweenPosition.Begin(BottomObject, 0.15f, new Vector3(0, -190, 0));
+		TweenPosition TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, -190, 0));
 		
 		fUpdateResultScoring = 1.0f;
 		fResultExpUpdateDeltaTime = 0;
@@ -751,8 +738,7 @@ public class UIResult : MonoBehaviour
 		else
 		{
 			string totalScoreString = MainRootScript.TotalScore.ToString();
-            int nLength = totalScoreString.Length;
-            int i = nLength;
+            int i = totalScoreString.Length;
             while (i > 0)
             {
                 i -= 3;
