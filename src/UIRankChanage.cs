@@ -34,18 +34,15 @@ public class UIRankChanage : MonoBehaviour
 	{
 		// Every lookup here is by scene object name, so renaming any of these objects leaves a
 		// reference null and the first use throws.
-		GameObject MainRootObject = GameObject.Find("MainRoot");
-		MainRootScript = MainRootObject.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		
-		GameObject GUIManagerObject = GameObject.Find("LinePangGUIManager");
-		GUIManagerScript = GUIManagerObject.GetComponent<GameGUIManager>();
+		GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
 		
 		GameObject DataManagerObject = GameObject.Find("GameDataManager");
 		ScoreTableScript = DataManagerObject.GetComponent<UserScoreTableScript>();
 		ImageListScript = DataManagerObject.GetComponent<ProfileImageListScript>();
 		
-		GameObject ResultGUIObject = GameObject.Find("ResultGUI");
-		UIResultScript = ResultGUIObject.GetComponent<UIResult>();
+		UIResultScript = GameObject.Find("ResultGUI").GetComponent<UIResult>();
 	}
 	
 	#region # UI EVENT #
@@ -69,9 +66,7 @@ public class UIRankChanage : MonoBehaviour
 	
 	public void OnRankChangeCloseClick()
 	{
-		GameObject GUISoundObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUISoundObject.GetComponent<GUISound>();
-		GUISoundScript.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		// A pending level-up takes priority: the flag is cleared first so the level-up popup shows
 		// only once, and this screen stays open under it.
@@ -83,21 +78,18 @@ public class UIRankChanage : MonoBehaviour
 		else
 		{
 			//UI 초기화
-			GameObject TopObject = GameObject.Find("MainSceneTopObject");
 			// Slides the main scene top and bottom bars back to the origin, undoing the offsets of
 			// 85 and -190 applied in SetRankChangePage.
-			TweenPosition TweenPos = TweenPosition.Begin(TopObject, 0.15f, new Vector3(0, 0, 0));
+			TweenPosition TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneTopObject"), 0.15f, new Vector3(0, 0, 0));
 			
-			GameObject BottomObject = GameObject.Find("MainSceneBottomObject");
-			TweenPos = TweenPosition.Begin(BottomObject, 0.15f, new Vector3(0, 0, 0));
+			TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, 0, 0));
 			
 		 	MainRootScript.PlayBGM(true, 0.4f);  
 						
 			//마지막 창
-			GameObject ResultColliderObject = GameObject.Find("ResultColliderObject");
 			// Disables the result collider before the popup closes so it no longer catches touches
 			// on the main scene.
-			ResultColliderObject.collider.enabled = false;
+			GameObject.Find("ResultColliderObject").collider.enabled = false;
 			GUIManagerScript.ClosePrevPopup(false);
 		}
 	}
@@ -119,9 +111,7 @@ public class UIRankChanage : MonoBehaviour
 	
 	public void OnRankChangeBoastClick()
 	{
-		GameObject GUISoundObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUISoundObject.GetComponent<GUISound>();
-		GUISoundScript.UIButtonSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 		
 		// Boasting never closes this screen; it only opens the friend popup on top of it.
 		GUIManagerScript.OpenProudFriendPopup(0);
@@ -151,9 +141,7 @@ public class UIRankChanage : MonoBehaviour
 	/// </summary>
 	public void OnMyStart()
 	{
-		GameObject GUIVoiceSoundObject = GameObject.Find("GUIVoiceSound");
-		GUIVoiceSound GUIVoiceSoundScript = GUIVoiceSoundObject.GetComponent<GUIVoiceSound>();
-		GUIVoiceSoundScript.InGameComboSound(2);
+		GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>().InGameComboSound(2);
 		
 		// The two cards move in opposite directions, the friend's down and the player's up, so
 		// they visibly trade places.
@@ -181,8 +169,7 @@ public class UIRankChanage : MonoBehaviour
 	//------------------------------------------------------------------------------	
 	private UISprite GetSpriteObjectComponent(string ObjectName)
 	{
-		GameObject Object = GameObject.Find(ObjectName);
-		return (Object.GetComponent<UISprite>());
+		return GameObject.Find(ObjectName).GetComponent<UISprite>();
 	}
 	
 	//------------------------------------------------------------------------------
@@ -190,8 +177,7 @@ public class UIRankChanage : MonoBehaviour
 	//------------------------------------------------------------------------------	
 	private UILabel GetLabelObjectComponent(string ObjectName)
 	{
-		GameObject Object = GameObject.Find(ObjectName);
-		return (Object.GetComponent<UILabel>());
+		return GameObject.Find(ObjectName).GetComponent<UILabel>();
 	}
 	
 	//------------------------------------------------------------------------------
@@ -199,8 +185,7 @@ public class UIRankChanage : MonoBehaviour
 	//------------------------------------------------------------------------------	
 	private UITexture GetTextureObjectComponent(string ObjectName)
 	{
-		GameObject Object = GameObject.Find(ObjectName);
-		return (Object.GetComponent<UITexture>());
+		return GameObject.Find(ObjectName).GetComponent<UITexture>();
 	}
 	#endregion OBJECT COMPONENT
 	
@@ -236,13 +221,11 @@ public class UIRankChanage : MonoBehaviour
 	public void SetRankChangePage()
 	{
 		//UI 초기화	
-		GameObject TopObject = GameObject.Find("MainSceneTopObject");
 		// Pushes the top bar up by 85 and the bottom bar down by 190 to make room; closing moves
 		// them back to zero.
-		TweenPosition TweenPos = TweenPosition.Begin(TopObject, 0.15f, new Vector3(0, 85, 0));
+		TweenPosition TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneTopObject"), 0.15f, new Vector3(0, 85, 0));
 		
-		GameObject BottomObject = GameObject.Find("MainSceneBottomObject");
-		TweenPos = TweenPosition.Begin(BottomObject, 0.15f, new Vector3(0, -190, 0));
+		TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, -190, 0));
 		  
 		//순위 표시
 		RankChangeCloseObject = GameObject.Find("RankChangeCloseObject");
@@ -271,8 +254,7 @@ public class UIRankChanage : MonoBehaviour
             // Adds thousands separators from the right, e.g. "1234567" becomes "1,234,567". The
             // check i > 0 stops a comma being placed before the first digit, so "123456" stays
             // "123,456". A negative score would also get a comma after its minus sign.
-            int nLength = totalScoreString.Length;
-            int i = nLength;
+            int i = totalScoreString.Length;
             while (i > 0)
             {
                 i -= 3;
@@ -299,8 +281,7 @@ public class UIRankChanage : MonoBehaviour
 			MyNameLabel.text = MainRootScript.userName;
 			
 			string totalScoreString = ScoreTableScript.dicFriendTableList[MainRootScript.UniqueName].TotalScore.ToString();
-            int nLength = totalScoreString.Length;
-            int i = nLength;
+            int i = totalScoreString.Length;
             while (i > 0)
             {
                 i -= 3;
@@ -333,9 +314,7 @@ public class UIRankChanage : MonoBehaviour
 		Tween.callWhenFinished = "OnMyStart";
 		
 		//효과음		
-		GameObject GUISoundObject = GameObject.Find("GUISound");
-		GUISound GUISoundScript = GUISoundObject.GetComponent<GUISound>();
-		GUISoundScript.ResultPopupSound();
+		GameObject.Find("GUISound").GetComponent<GUISound>().ResultPopupSound();
 	}
 
 	#endregion
