@@ -29,20 +29,17 @@ public class UILevelUp : MonoBehaviour {
 		//=========================================================================
 		// MainRoot에 대한 Script Component를 가져온다
 		//=========================================================================
-		GameObject _MainRootObject = GameObject.Find ("MainRoot");
-		MainRootScript = _MainRootObject.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find ("MainRoot").GetComponent<MainRoot>();
 		
 		//=========================================================================
 		// GameGUIManager에 대한 Script Component를 가져온다
 		//=========================================================================
-		GameObject _GUIManagerObject = GameObject.Find ("LinePangGUIManager");
-		GUIManagerScript = _GUIManagerObject.GetComponent<GameGUIManager>();
+		GUIManagerScript = GameObject.Find ("LinePangGUIManager").GetComponent<GameGUIManager>();
 		
 		//=========================================================================
 		// GameDataManager에 대한 Script Component를 가져온다
 		//=========================================================================
-		GameObject _DataManagerObject = GameObject.Find ("GameDataManager");
-		DataManagerScript = _DataManagerObject.GetComponent<GameDataManager>();
+		DataManagerScript = GameObject.Find ("GameDataManager").GetComponent<GameDataManager>();
 	}
 
 	void Update () {
@@ -99,14 +96,11 @@ public class UILevelUp : MonoBehaviour {
 	public void 	OnLevelUpCloseClick(){
 		MainRootScript.PlayBGM (true, 0.4f);
 		
-		GameObject _GUISoundObject = GameObject.Find ("GUISound");					// GUI UI Button 효과음
-		GUISound _GUISoundScript = _GUISoundObject.GetComponent<GUISound>();
-		_GUISoundScript.UIButtonSound ();
+		GameObject.Find ("GUISound").GetComponent<GUISound>().UIButtonSound ();	// GUI UI Button 효과음
 		
 		// Disables this collider before the popup closes; Find throws here if ResultColliderObject
 		// is not active.
-		GameObject _ColliderObject = GameObject.Find ("ResultColliderObject");		// Result Collider Object
-		_ColliderObject.collider.enabled = false;
+		GameObject.Find ("ResultColliderObject").collider.enabled = false;	// Result Collider Object
 		
 		//---------------------------------------------------------------------
 		// Level Up Popup을 Destroy시킨다
@@ -134,9 +128,7 @@ public class UILevelUp : MonoBehaviour {
 	// LevelUp Boast Button을 클릭한다
 	//---------------------------------------------------------------------
 	public void 	OnLevelUpBoastClick(){
-		GameObject _GUISoundObject = GameObject.Find ("GUISound");					// GUI UI Button 효과음
-		GUISound _GUISoundScript = _GUISoundObject.GetComponent<GUISound>();
-		_GUISoundScript.UIButtonSound ();
+		GameObject.Find ("GUISound").GetComponent<GUISound>().UIButtonSound ();	// GUI UI Button 효과음
 
 		// Opens the friend popup over this one without closing the level-up page.
 		GUIManagerScript.OpenProudFriendPopup (1);
@@ -148,8 +140,7 @@ public class UILevelUp : MonoBehaviour {
 	private UISprite	GetSpriteObjectComponent( string ObjectName){
 		// Find returns null for a missing or inactive object, and the following GetComponent call
 		// then throws.
-		GameObject 		Parent 				= 	GameObject.Find( ObjectName ) as GameObject;	// Find GameObject 	
-		return 		Parent.GetComponent<UISprite>();											// Get Script
+		return 		GameObject.Find( ObjectName ).GetComponent<UISprite>();											// Get Script
 	}
 
 	//=====================================================================
@@ -158,8 +149,7 @@ public class UILevelUp : MonoBehaviour {
 	private UILabel	GetLabelObjectComponent( string ObjectName){
 		// Same lookup as the sprite helper, returning the UILabel; a missing object throws instead
 		// of returning null.
-		GameObject 		Parent 				= 	GameObject.Find( ObjectName ) as GameObject;	// Find GameObject 
-		return 		Parent.GetComponent<UILabel>();												// Get Script
+		return 		GameObject.Find( ObjectName ).GetComponent<UILabel>();												// Get Script
 	}
 	
 	
@@ -186,11 +176,9 @@ public class UILevelUp : MonoBehaviour {
 		//-----------------------------------------------
 		// [ 상, 하단의 GUI Object를 원래 Position 위치시킨다 ]
 		//-----------------------------------------------
-		GameObject _MainSceneTopObject		 		= GameObject.Find("MainSceneTopObject") as GameObject;
-		TweenPosition.Begin (_MainSceneTopObject, 0.15f, new Vector3(0.0f, 0.0f, 0.0f));
+		TweenPosition.Begin (GameObject.Find("MainSceneTopObject"), 0.15f, new Vector3(0.0f, 0.0f, 0.0f));
 
-		GameObject _MainSceneBottomObject	 		= GameObject.Find("MainSceneBottomObject") as GameObject;
-		TweenPosition.Begin (_MainSceneBottomObject, 0.15f, new Vector3(0.0f, 0.0f, 0.0f));
+		TweenPosition.Begin (GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0.0f, 0.0f, 0.0f));
 	}
 
 	//=====================================================================
@@ -203,11 +191,9 @@ public class UILevelUp : MonoBehaviour {
 		//-----------------------------------------------
 		// [ 상, 하단의 GUI Object를 Page 연출한다 ]
 		//-----------------------------------------------
-		GameObject _MainSceneTopObject		 		= GameObject.Find("MainSceneTopObject") as GameObject;
-		TweenPosition.Begin (_MainSceneTopObject, 0.15f, new Vector3(0.0f, 85.0f, 0.0f));
+		TweenPosition.Begin (GameObject.Find("MainSceneTopObject"), 0.15f, new Vector3(0.0f, 85.0f, 0.0f));
 
-		GameObject _MainSceneBottomObject	 		= GameObject.Find("MainSceneBottomObject") as GameObject;
-		TweenPosition.Begin (_MainSceneBottomObject, 0.15f, new Vector3(0.0f, -190.0f, 0.0f));
+		TweenPosition.Begin (GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0.0f, -190.0f, 0.0f));
 
 		//===============================================
 		//	[ 레벨업 이므로 하트가 5개 이하로 떨어지지 않도록 한다 ] 
@@ -263,16 +249,12 @@ public class UILevelUp : MonoBehaviour {
 		//===============================================
 		//  UI Voice Label Sound											   
 		//===============================================
-		GameObject _GUIVoiceObject 			= GameObject.Find ("GUIVoiceSound");
-		GUIVoiceSound GUIVoiceSoundScript	= _GUIVoiceObject.GetComponent<GUIVoiceSound>();
-		GUIVoiceSoundScript.LevelUpSound ();
+		GameObject.Find ("GUIVoiceSound").GetComponent<GUIVoiceSound>().LevelUpSound ();
 		
 		//===============================================
 		//  Result Open Sound 효과음											   
 		//===============================================
-		GameObject _GUISoundObject 			= GameObject.Find ("GUISound");
-		GUISound GUISoundScript				= _GUISoundObject.GetComponent<GUISound>();
-		GUISoundScript.ResultPopupSound ();
+		GameObject.Find ("GUISound").GetComponent<GUISound>().ResultPopupSound ();
 		
 	}
 }
