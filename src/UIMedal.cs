@@ -36,15 +36,13 @@ public class UIMedal : MonoBehaviour {
 	
 	void Start ()
 	{
-		GameObject ScriptObject; ScriptObject = GameObject.Find ("MainRoot");
-		MainRootScript 		= ScriptObject.GetComponent(typeof(MainRoot)) as MainRoot;
+		MainRootScript 		= GameObject.Find ("MainRoot").GetComponent(typeof(MainRoot)) as MainRoot;
 		
 		// LinePangGUIManager 할당.
-		ScriptObject = GameObject.Find ("LinePangGUIManager");  
-		GUIManagerScript 	= ScriptObject.GetComponent(typeof(GameGUIManager)) as GameGUIManager;
+		GUIManagerScript 	= GameObject.Find ("LinePangGUIManager").GetComponent(typeof(GameGUIManager)) as GameGUIManager;
 		
 		// GameDataManager 할당.
-		ScriptObject = GameObject.Find ("GameDataManager");  
+		GameObject ScriptObject = GameObject.Find ("GameDataManager");  
 		DataManagerScript = ScriptObject.GetComponent(typeof(GameDataManager)) as GameDataManager;
 		
 		FriendTableScript = ScriptObject.GetComponent(typeof(UserFriendTableScript)) as UserFriendTableScript;
@@ -132,13 +130,11 @@ public class UIMedal : MonoBehaviour {
 	{
 		MainRootScript.PlayBGM (true, 0.4f);
 		
-		GameObject PopupObject; PopupObject = GameObject.Find ("GUISound"); 
-		GUISound MainGUISound = PopupObject.GetComponent( typeof(GUISound)) as GUISound;
+		GUISound MainGUISound = GameObject.Find ("GUISound").GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.UIButtonSound();
 		
-		GameObject ResultObject; ResultObject = GameObject.Find ("ResultColliderObject");
 		// The result screen collider is turned off before the previous popup is closed.
-		ResultObject.collider.enabled 	= false;
+		GameObject.Find ("ResultColliderObject").collider.enabled 	= false;
 		
 		GUIManagerScript.ClosePrevPopup(false);
 	}
@@ -157,8 +153,7 @@ public class UIMedal : MonoBehaviour {
 	
 	public void OnMedalBoastClick()
 	{
-		GameObject PopupObject; PopupObject = GameObject.Find ("GUISound"); 
-		GUISound MainGUISound = PopupObject.GetComponent( typeof(GUISound)) as GUISound;
+		GUISound MainGUISound = GameObject.Find ("GUISound").GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.UIButtonSound();
 		
 		GUIManagerScript.OpenProudFriendPopup( 2 );
@@ -174,13 +169,11 @@ public class UIMedal : MonoBehaviour {
 		// MedalShineBGSprite.
 		bResultShine = false;
 		
-		GameObject ScriptObject; ScriptObject = GameObject.Find ("MainSceneTopObject");
 		// Moves the top and bottom bars back to their rest positions, undoing the offsets from
 		// SetMedalPage.
-		TweenPosition tweentopDown = TweenPosition.Begin (ScriptObject, 0.15f, new Vector3(0.0f, 0.0f, 0.0f) );
+		TweenPosition tweentopDown = TweenPosition.Begin (GameObject.Find ("MainSceneTopObject"), 0.15f, new Vector3(0.0f, 0.0f, 0.0f) );
 		
-		GameObject ScriptObject2; ScriptObject2 = GameObject.Find ("MainSceneBottomObject");
-		TweenPosition tweentopDown2 = TweenPosition.Begin (ScriptObject2, 0.15f, new Vector3(0.0f, 0.0f, 0.0f) );
+		TweenPosition tweentopDown2 = TweenPosition.Begin (GameObject.Find ("MainSceneBottomObject"), 0.15f, new Vector3(0.0f, 0.0f, 0.0f) );
 	}
 	
 	void SetMedal()
@@ -214,12 +207,10 @@ public class UIMedal : MonoBehaviour {
 	{
 		MainRootScript.SetFadeOutBGM(0.1f);
 		
-		GameObject ScriptObject; ScriptObject = GameObject.Find ("MainSceneTopObject");
 		// Slides the top bar up by 85 and the bottom bar down by 190 to make room for the medal.
-		TweenPosition tweentopDown = TweenPosition.Begin (ScriptObject, 0.15f, new Vector3(0.0f, 85.0f, 0.0f) );
+		TweenPosition tweentopDown = TweenPosition.Begin (GameObject.Find ("MainSceneTopObject"), 0.15f, new Vector3(0.0f, 85.0f, 0.0f) );
 		
-		GameObject ScriptObject2; ScriptObject2 = GameObject.Find ("MainSceneBottomObject");
-		TweenPosition tweentopDown2 = TweenPosition.Begin (ScriptObject2, 0.15f, new Vector3(0.0f, -190.0f, 0.0f) );
+		TweenPosition tweentopDown2 = TweenPosition.Begin (GameObject.Find ("MainSceneBottomObject"), 0.15f, new Vector3(0.0f, -190.0f, 0.0f) );
 		
 		// Object Assign.
 		MedalCloseObject			= GameObject.Find("MedalCloseObject");
@@ -248,12 +239,10 @@ public class UIMedal : MonoBehaviour {
 		Quaternion values	= Quaternion.Euler(0,0,0);
 		MedalShineBGSprite.transform.localRotation= values;
 		
-		GameObject MainVoiceObject; MainVoiceObject 	= GameObject.Find ("GUIVoiceSound");
-		GUIVoiceSound MainVoiceSound = MainVoiceObject.GetComponent( typeof(GUIVoiceSound)) as GUIVoiceSound;
+		GUIVoiceSound MainVoiceSound = GameObject.Find ("GUIVoiceSound").GetComponent( typeof(GUIVoiceSound)) as GUIVoiceSound;
 			MainVoiceSound.InGameComboSound(2);
 		
-		GameObject PopupObject; PopupObject = GameObject.Find ("GUISound"); 
-		GUISound MainGUISound = PopupObject.GetComponent( typeof(GUISound)) as GUISound;
+		GUISound MainGUISound = GameObject.Find ("GUISound").GetComponent( typeof(GUISound)) as GUISound;
 			MainGUISound.ResultPopupSound();
 	}
 }
