@@ -494,7 +494,7 @@ public class GamePuzzleScript : MonoBehaviour
     /// While true, the tile is falling or sorting and SetShake only records the shake request. The
     /// request is replayed when the move finishes.
     /// </summary>
-    bool bTest = false;
+    bool bMoving = false;
 
     int prev = -1;
 
@@ -502,23 +502,18 @@ public class GamePuzzleScript : MonoBehaviour
     /// Marks a shake requested during a move. OnFalldownScale or OnSortingPos starts it with the
     /// stored fShakeDelayTime.
     /// </summary>
-    bool bTest2 = false;
+    bool bShakePending = false;
      
     // Use this for initialization
     void Start()
     {
         // GameObject.Find by fixed names. The scene must contain these objects, or the
         // GetComponent call that follows throws a NullReferenceException.
-        GameObject MainRootobject = GameObject.Find("MainRoot");
-        MainRootScript = MainRootobject.GetComponent<MainRoot>();
-        GameObject GameDataManagerobject = GameObject.Find("GameDataManager");
-        ScoreTableScript = GameDataManagerobject.GetComponent<UserScoreTableScript>();
-        GameObject PuzzleManagerobject = GameObject.Find("PuzzleManager");
-        PuzzleManagerScript = PuzzleManagerobject.GetComponent<PuzzleManager>();
-        GameObject CaviarObject = GameObject.Find("CaviarDataSettings");
-        CaviarScript = CaviarObject.GetComponent<CaviarDataScript>();
-        GameObject UIObject = GameObject.Find("InvenGUI");
-        UIInvenScript = UIObject.GetComponent<UIInven>();
+        MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
+        ScoreTableScript = GameObject.Find("GameDataManager").GetComponent<UserScoreTableScript>();
+        PuzzleManagerScript = GameObject.Find("PuzzleManager").GetComponent<PuzzleManager>();
+        CaviarScript = GameObject.Find("CaviarDataSettings").GetComponent<CaviarDataScript>();
+        UIInvenScript = GameObject.Find("InvenGUI").GetComponent<UIInven>();
 
         UISprite[] childSprite = GetComponentsInChildren<UISprite>();
         for (int i = 0; i < childSprite.Length; ++i)
@@ -711,8 +706,8 @@ public class GamePuzzleScript : MonoBehaviour
         }
         else if (PuzzleID == (int)PuzzleEnum.Puzzle_Urchin || PuzzleID == (int)PuzzleEnum.Puzzle_UrchinGold)
         {
-            PuzzleUrchinTextureNameList beboFish = (PuzzleUrchinTextureNameList)nDrawTexture;
-            PuzzleSprite.spriteName = beboFish.ToString();
+            PuzzleUrchinTextureNameList urchin = (PuzzleUrchinTextureNameList)nDrawTexture;
+            PuzzleSprite.spriteName = urchin.ToString();
             PuzzleSprite.MakePixelPerfect();
             PuzzleSprite.transform.localScale = new Vector3(PuzzleSprite.transform.localScale.x * 0.8333f, PuzzleSprite.transform.localScale.y * 0.8333f, PuzzleSprite.transform.localScale.z);
         }
@@ -912,11 +907,11 @@ public class GamePuzzleScript : MonoBehaviour
 
     /// <summary>
     /// Shakes the tile in place by ping-ponging 3 units vertically around vcLastPositon. During a
-    /// fall or sort (bTest) the shake is only stored and replayed when the move ends.
+    /// fall or sort (bMoving) the shake is only stored and replayed when the move ends.
     /// </summary>
     public void SetShake(float fShakeTime)
     {
-        if (bTest == false)
+        if (bMoving == false)
         {
             // Row number derived from PositionID. For example, with PuzzleHeight 7, PositionID 15
             // gives row 2. Even rows start up and odd rows start down, so neighbouring rows shake
@@ -943,7 +938,7 @@ public class GamePuzzleScript : MonoBehaviour
         }
         else
         {
-            bTest2 = true;
+            bShakePending = true;
             fShakeDelayTime = fShakeTime;
         }
     }
@@ -1041,7 +1036,7 @@ public class GamePuzzleScript : MonoBehaviour
         FallLength = (vcLastPositon - transform.localPosition).magnitude;
 
         // Set before SetShakeDisable so that shakes requested during the fall are deferred.
-        bTest = true;
+        bMoving = true;
         SetShakeDisable();
     }
 
@@ -1061,7 +1056,7 @@ public class GamePuzzleScript : MonoBehaviour
         vcSortdir = transform.localPosition - vcLastPositon;
         vcSortdir.Normalize();
         SortLength = (vcLastPositon - transform.localPosition).magnitude;
-        bTest = true;
+        bMoving = true;
         SetShakeDisable();
     }
 
@@ -1190,8 +1185,8 @@ public class GamePuzzleScript : MonoBehaviour
         {
             PuzzleManagerScript.bSortEnd = true;
             Vector3 vec = transform.localPosition;
-            float Speed2 = FallDownSpeed * Time.smoothDeltaTime;
-            vec -= vcSortdir * (Speed2);
+            float Speed = FallDownSpeed * Time.smoothDeltaTime;
+            vec -= vcSortdir * (Speed);
             SortLength -= (vec - transform.localPosition).magnitude;
             transform.localPosition = vec;
 
@@ -1245,12 +1240,12 @@ public class GamePuzzleScript : MonoBehaviour
         // The landing bounce has started, so the tile no longer holds the board busy. Deferred
         // shakes are allowed again from this point.
         PuzzleManagerScript.bSortEnd = false;
-        bTest = false;
+        bMoving = false;
 
-        if (bTest2 == true)
+        if (bShakePending == true)
         {
             SetShake(fShakeDelayTime);
-            bTest2 = false;
+            bShakePending = false;
         }
     }
 
@@ -1273,12 +1268,12 @@ public class GamePuzzleScript : MonoBehaviour
         transform.gameObject.GetComponent<TweenPosition>().RemoveOnFinished(new EventDelegate(OnSortingPos));
         // Later shakes and falls now measure from the final sorted position.
         vcLastPositon = vcSortPosition;
-        bTest = false;
+        bMoving = false;
 
-        if (bTest2 == true)
+        if (bShakePending == true)
         {
             SetShake(fShakeDelayTime);
-            bTest2 = false;
+            bShakePending = false;
         }
     }
 
@@ -1408,8 +1403,8 @@ public class GamePuzzleScript : MonoBehaviour
                 nDrawTexture = 0;
             }
 
-            PuzzleUrchinTextureNameList beboFish = (PuzzleUrchinTextureNameList)nDrawTexture;
-            PuzzleSprite.spriteName = beboFish.ToString();
+            PuzzleUrchinTextureNameList urchin = (PuzzleUrchinTextureNameList)nDrawTexture;
+            PuzzleSprite.spriteName = urchin.ToString();
             PuzzleSprite.MakePixelPerfect();
             PuzzleSprite.transform.localScale = new Vector3(PuzzleSprite.transform.localScale.x * 0.8333f, PuzzleSprite.transform.localScale.y * 0.8333f, PuzzleSprite.transform.localScale.z);
         }
