@@ -122,33 +122,23 @@ public class PuzzleManager : MonoBehaviour
 	void Awake()
 	{
 		// Subscribed in Awake, like ShipDataScript, so no scene event is missed before Start.
-		GameObject MainRootObject = GameObject.Find("MainRoot");
-		MainRootScript = MainRootObject.GetComponent<MainRoot>();
+		MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
 		MainRootScript.ActiveSceneEventChanged += Instance_ActiveSceneEventChanged;
 		MainRootScript.ActiveMainGameEventChanged += Instance_ActiveMainGameEventChanged;
 	}
 
 	void Start()
 	{
-		GameObject GameDataObject = GameObject.Find("GameDataManager");
-		GameDataManagerScript = GameDataObject.GetComponent<GameDataManager>();
-		GameObject MainGameObject = GameObject.Find("MainGameGUI");
-		UIMainGameScript = MainGameObject.GetComponent<UIMainGame>();
-		GameObject ItemSelectObject = GameObject.Find("ItemSelectGUI");
-		UIItemSelectScript = ItemSelectObject.GetComponent<UIItemSelect>();
-		GameObject ItemDataObject = GameObject.Find("ItemDataSettings");
-		ItemDataScript = ItemDataObject.GetComponent<GameItemDataSettings>();
-		GameObject ShipDataObject = GameObject.Find("ShipDataSettings");
-		ShipScript = ShipDataObject.GetComponent<ShipDataScript>();
-		GameObject SoundObject = GameObject.Find("GUISound");
-		GUISoundScript = SoundObject.GetComponent<GUISound>();
-		SoundObject = GameObject.Find("GUIExtraSound");
-		GUIExtraSoundScript = SoundObject.GetComponent<GUIExtraSound>();
-		SoundObject = GameObject.Find("GUIVoiceSound");
-		GUIVoiceSoundScript = SoundObject.GetComponent<GUIVoiceSound>();
+		GameDataManagerScript = GameObject.Find("GameDataManager").GetComponent<GameDataManager>();
+		UIMainGameScript = GameObject.Find("MainGameGUI").GetComponent<UIMainGame>();
+		UIItemSelectScript = GameObject.Find("ItemSelectGUI").GetComponent<UIItemSelect>();
+		ItemDataScript = GameObject.Find("ItemDataSettings").GetComponent<GameItemDataSettings>();
+		ShipScript = GameObject.Find("ShipDataSettings").GetComponent<ShipDataScript>();
+		GUISoundScript = GameObject.Find("GUISound").GetComponent<GUISound>();
+		GUIExtraSoundScript = GameObject.Find("GUIExtraSound").GetComponent<GUIExtraSound>();
+		GUIVoiceSoundScript = GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>();
 		ParentPuzzle = GameObject.Find("ParentPuzzle");
-		GameObject LineObject = GameObject.Find("PuzzleLine");
-		DrawPuzzleLineScript = LineObject.GetComponent<DrawPuzzleLine>();
+		DrawPuzzleLineScript = GameObject.Find("PuzzleLine").GetComponent<DrawPuzzleLine>();
 	}
 
 	void Instance_ActiveSceneEventChanged(object sender, MainRoot.SceneEventChangeReason reason)
