@@ -547,27 +547,18 @@ public class UIMainGame : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        GameObject MainRootObject = GameObject.Find("MainRoot");
-        MainRootScript = MainRootObject.GetComponent<MainRoot>();
-        GameObject GUIObject = GameObject.Find("LinePangGUIManager");
-        GUIManagerScript = GUIObject.GetComponent<GameGUIManager>();
-        GameObject GameDataObject = GameObject.Find("GameDataManager");
-        GameDataManagerScript = GameDataObject.GetComponent<GameDataManager>();
-        GameObject ItemDataObject = GameObject.Find("ItemDataSettings");
-        ItemDataScript = ItemDataObject.GetComponent<GameItemDataSettings>();
-        GameObject PuzzleManagerObject = GameObject.Find("PuzzleManager");
-        PuzzleManagerScript = PuzzleManagerObject.GetComponent<PuzzleManager>();
+        MainRootScript = GameObject.Find("MainRoot").GetComponent<MainRoot>();
+        GUIManagerScript = GameObject.Find("LinePangGUIManager").GetComponent<GameGUIManager>();
+        GameDataManagerScript = GameObject.Find("GameDataManager").GetComponent<GameDataManager>();
+        ItemDataScript = GameObject.Find("ItemDataSettings").GetComponent<GameItemDataSettings>();
+        PuzzleManagerScript = GameObject.Find("PuzzleManager").GetComponent<PuzzleManager>();
 
-        GameObject FeverItemSelectGUIObject = GameObject.Find("ItemSelectGUI");
-        UIItemSelectScript = FeverItemSelectGUIObject.GetComponent<UIItemSelect>();
+        UIItemSelectScript = GameObject.Find("ItemSelectGUI").GetComponent<UIItemSelect>();
 
-        GameObject ShipDataSettingsObject = GameObject.Find("ShipDataSettings");
-        ShipScript = ShipDataSettingsObject.GetComponent<ShipDataScript>();
+        ShipScript = GameObject.Find("ShipDataSettings").GetComponent<ShipDataScript>();
 
-        GameObject GUISoundObject = GameObject.Find("GUISound");
-        GUISoundScript = GUISoundObject.GetComponent<GUISound>();
-        GUISoundObject = GameObject.Find("GUIVoiceSound");
-        GUIVoiceSoundScript = GUISoundObject.GetComponent<GUIVoiceSound>();
+        GUISoundScript = GameObject.Find("GUISound").GetComponent<GUISound>();
+        GUIVoiceSoundScript = GameObject.Find("GUIVoiceSound").GetComponent<GUIVoiceSound>();
     }
 	
 	// Update is called once per frame
@@ -594,8 +585,8 @@ public class UIMainGame : MonoBehaviour
                         nUrchinDrawTexture = 0;
                     }
 
-                    NormalUrchinTextureNameList Urh = (NormalUrchinTextureNameList)nUrchinDrawTexture;
-                    InGameBoomSprite.spriteName = Urh.ToString();
+                    NormalUrchinTextureNameList FrameName = (NormalUrchinTextureNameList)nUrchinDrawTexture;
+                    InGameBoomSprite.spriteName = FrameName.ToString();
                     InGameBoomSprite.MakePixelPerfect();
                     Vector3 vecScale = InGameBoomSprite.transform.localScale;
                     vecScale.x *= 0.8f;
@@ -616,8 +607,8 @@ public class UIMainGame : MonoBehaviour
                     nWaveDrawTexture = 0;
                 }
                 
-                InGameWaveTextureNameList ted = (InGameWaveTextureNameList)nWaveDrawTexture;
-                InGameWaveSprite.spriteName = ted.ToString();
+                InGameWaveTextureNameList FrameName = (InGameWaveTextureNameList)nWaveDrawTexture;
+                InGameWaveSprite.spriteName = FrameName.ToString();
                 InGameWaveSprite.MakePixelPerfect();
             }
         }
@@ -636,23 +627,22 @@ public class UIMainGame : MonoBehaviour
                 DrawCurrentEarnGold++;
                 if( DrawCurrentEarnGold > MainRootScript.EarnGold )
                 {
-                    DrawCurrentEarnGold = ( int )MainRootScript.EarnGold;
+                    DrawCurrentEarnGold = MainRootScript.EarnGold;
                 }
             }
            
-            string TotalCost = DrawCurrentEarnGold.ToString();
-            int L = TotalCost.Length;
+            string EarnGold = DrawCurrentEarnGold.ToString();
 
             // 3의 배수가 될때마다 , 를 끼워넣어줌.
-            for( int i = L - 3; i > 0; i -= 3 )
+            for( int i = EarnGold.Length - 3; i > 0; i -= 3 )
             {
                 if( i > 0 )
                 {
-                    TotalCost = TotalCost.Insert( i, "," );
+                    EarnGold = EarnGold.Insert( i, "," );
                 }
             }
 
-            InGameEarnGoldLabel.text = TotalCost;
+            InGameEarnGoldLabel.text = EarnGold;
         }
 
         if(( CurrentScoreLabel != null ) &&
@@ -661,10 +651,9 @@ public class UIMainGame : MonoBehaviour
             // The score jumps straight to the real value; only gold is animated.
             DrawCurrentTotalScore = MainRootScript.CurrentScore;
             string TotalScore = DrawCurrentTotalScore.ToString();
-            int L = TotalScore.Length;
 
             // 3의 배수가 될때마다 , 를 끼워넣어줌.
-            for(int i = L - 3; i > 0; i -= 3 )
+            for(int i = TotalScore.Length - 3; i > 0; i -= 3 )
             {
                 if(i > 0)
                 {
@@ -913,8 +902,7 @@ public class UIMainGame : MonoBehaviour
                         {
                             if( PuzzleManagerScript.dicPuzzleObject.ContainsKey( i ) )
                             {
-                                GamePuzzleScript Do = PuzzleManagerScript.dicPuzzleObject[i].GetComponent<GamePuzzleScript>();
-                                Do.FeverTime = true;
+                                PuzzleManagerScript.dicPuzzleObject[i].GetComponent<GamePuzzleScript>().FeverTime = true;
                             }
                         }
                     }
@@ -932,8 +920,8 @@ public class UIMainGame : MonoBehaviour
                 // 경기중 업데이트.
                 if( MainRootScript.MainSceneEventReason == MainRoot.SceneEventChangeReason.MainGameScene )
                 {
-                    // The round clock runs only while fWaitElaspeTime is exactly 0. Line 887 snaps
-                    // it to 0 after "Go". A whistle use sets it back to 0.5, so the clock pauses
+                    // The round clock runs only while fWaitElaspeTime is exactly 0. The block above
+                    // snaps it to 0 after "Go". A whistle use sets it back to 0.5, so the clock pauses
                     // for that half second.
                     if( fWaitElaspeTime == 0 )
                     {
@@ -948,9 +936,7 @@ public class UIMainGame : MonoBehaviour
                     if(bLeftGameTimeSound == false && fMainGameTimer <= 5.0)
                     {
                         bLeftGameTimeSound = true;
-                        GameObject GUISubSoundObject = GameObject.Find("GUISubSound");
-                        GUISubSound GUISubSoundScript = GUISubSoundObject.GetComponent<GUISubSound>();
-                        GUISubSoundScript.InGameLeftTimeSound();
+                        GameObject.Find("GUISubSound").GetComponent<GUISubSound>().InGameLeftTimeSound();
                     }
 
                     // 게임 종료체크.
@@ -959,7 +945,7 @@ public class UIMainGame : MonoBehaviour
                         fMainGameTimer = 0;
                         
                         // 이어하기가 가능하면 이어하기 대기로, 아니면 마지막 팡으로 간다.
-                        if(MainRootScript.TotalCash - (int)5 >= 0 && bLeadGame == false)
+                        if(MainRootScript.TotalCash - 5 >= 0 && bLeadGame == false)
                         {
                             // 피버활성 중지.
                             if( bFever == true )
@@ -1286,10 +1272,7 @@ public class UIMainGame : MonoBehaviour
 
     public void SetWhale()
     {
-        GUIExtraSound GUISubSoundScript;
-        GameObject SoundObject = GameObject.Find("GUIExtraSound");
-        GUISubSoundScript = SoundObject.GetComponent<GUIExtraSound>();
-        GUISubSoundScript.StartWhaleSound();
+        GameObject.Find("GUIExtraSound").GetComponent<GUIExtraSound>().StartWhaleSound();
 
         bPetSkillStart = true;
         bWhaleMoving = true;
@@ -1311,8 +1294,8 @@ public class UIMainGame : MonoBehaviour
         }
                        
         LastWhaleSprite.enabled = true;
-        LastWhaleTextureNameList Urh = (LastWhaleTextureNameList)nWhaleDrawTexture;
-        LastWhaleSprite.spriteName = Urh.ToString();
+        LastWhaleTextureNameList FrameName = (LastWhaleTextureNameList)nWhaleDrawTexture;
+        LastWhaleSprite.spriteName = FrameName.ToString();
         LastWhaleSprite.MakePixelPerfect();
 
         // 생성.
@@ -1358,10 +1341,7 @@ public class UIMainGame : MonoBehaviour
         // 0 means play the normal swim frames, then switch to spin frames after one full cycle. 1
         // means spinning. -1 would keep it from ever switching.
         nWhaleSpin = 0;
-        GUIExtraSound GUISubSoundScript;
-        GameObject SoundObject = GameObject.Find("GUIExtraSound");
-        GUISubSoundScript = SoundObject.GetComponent<GUIExtraSound>();
-        GUISubSoundScript.StartWhaleSound();
+        GameObject.Find("GUIExtraSound").GetComponent<GUIExtraSound>().StartWhaleSound();
 
         // 월드펫 관련 셋팅.
         bPetSkillStart = false;
@@ -1384,8 +1364,8 @@ public class UIMainGame : MonoBehaviour
         }
 
         LastKWhaleSprite.enabled = true;
-        LastKillerWhaleTextureNameList Urh = ( LastKillerWhaleTextureNameList )nWhaleDrawTexture;
-        LastKWhaleSprite.spriteName = Urh.ToString();
+        LastKillerWhaleTextureNameList FrameName = ( LastKillerWhaleTextureNameList )nWhaleDrawTexture;
+        LastKWhaleSprite.spriteName = FrameName.ToString();
         LastKWhaleSprite.MakePixelPerfect();
 
         // 생성.
@@ -1417,10 +1397,7 @@ public class UIMainGame : MonoBehaviour
 
     public void SetShark()
     {
-        GUIExtraSound SharkSoundScript;
-        GameObject SoundObject = GameObject.Find("GUIExtraSound");
-        SharkSoundScript = SoundObject.GetComponent<GUIExtraSound>();
-        SharkSoundScript.StartWhaleSound();
+        GameObject.Find("GUIExtraSound").GetComponent<GUIExtraSound>().StartWhaleSound();
 
         // Dims the screen only on a normal first pass. A return pass or a fever run leaves the
         // dimming alone.
@@ -1455,12 +1432,12 @@ public class UIMainGame : MonoBehaviour
         }
 
         LastSharkSprite.enabled = true;
-        LastSharkTextureNameList Urh = ( LastSharkTextureNameList )nWhaleDrawTexture;
-        LastSharkSprite.spriteName = Urh.ToString();
+        LastSharkTextureNameList FrameName = ( LastSharkTextureNameList )nWhaleDrawTexture;
+        LastSharkSprite.spriteName = FrameName.ToString();
         LastSharkSprite.MakePixelPerfect();
 
         LastSharkSprite2.enabled = true;
-        LastSharkSprite2.spriteName = Urh.ToString();
+        LastSharkSprite2.spriteName = FrameName.ToString();
         LastSharkSprite2.MakePixelPerfect();
 
         // A return pass reuses the effect object created by the earlier outgoing pass. That object
@@ -1531,10 +1508,7 @@ public class UIMainGame : MonoBehaviour
 
     public void SetMantaRay()
     {
-        GUIExtraSound GUISubSoundScript;
-        GameObject SoundObject = GameObject.Find("GUIExtraSound");
-        GUISubSoundScript = SoundObject.GetComponent<GUIExtraSound>();
-        GUISubSoundScript.StartWhaleSound();
+        GameObject.Find("GUIExtraSound").GetComponent<GUIExtraSound>().StartWhaleSound();
 
         // 맨타레이는 순서대로 행을 없애야하므로, 월드 펫 관련 정보는 사용하지 않음.
         bPetSkillStart = false;
@@ -1557,8 +1531,8 @@ public class UIMainGame : MonoBehaviour
         }
 
         LastMantaRaySprite.enabled = true;
-        LastMantaRaySpinTextureNameList Urh = ( LastMantaRaySpinTextureNameList )nWhaleDrawTexture;
-        LastMantaRaySprite.spriteName = Urh.ToString();
+        LastMantaRaySpinTextureNameList FrameName = ( LastMantaRaySpinTextureNameList )nWhaleDrawTexture;
+        LastMantaRaySprite.spriteName = FrameName.ToString();
         LastMantaRaySprite.MakePixelPerfect();
 
         // 생성.
@@ -1616,26 +1590,26 @@ public class UIMainGame : MonoBehaviour
         if(bWhaleMoving == true )
         {
             Vector3 PetPos = LastWhaleObject.transform.localPosition;
-            float fDeltaTime = 0;
+            float fMoveDistance = 0;
             // Speed is in units per second. After the last pang is triggered it is 440, in defense
             // 180, in fever 340, otherwise 240. The order sets which one wins.
             if(bSetLastpang == true )
             {
-                fDeltaTime = 440 * Time.smoothDeltaTime;
+                fMoveDistance = 440 * Time.smoothDeltaTime;
             }
             else if(MainRootScript.bDefenseMode == true )
             {
-                fDeltaTime = 180 * Time.smoothDeltaTime;
+                fMoveDistance = 180 * Time.smoothDeltaTime;
             }
             else if(PuzzleManagerScript.bFeverWhale == true )
             {
-                fDeltaTime = 340 * Time.smoothDeltaTime;
+                fMoveDistance = 340 * Time.smoothDeltaTime;
             }
             else
             {
-                fDeltaTime = 240 * Time.smoothDeltaTime;
+                fMoveDistance = 240 * Time.smoothDeltaTime;
             }
-            PetPos -= vecWhaleLastPos * fDeltaTime;
+            PetPos -= vecWhaleLastPos * fMoveDistance;
             LastWhaleObject.transform.localPosition = PetPos;
 
             Vector3 TargetPos = new Vector3(480, -217, 0);
@@ -1766,8 +1740,8 @@ public class UIMainGame : MonoBehaviour
                     nWhaleDrawTexture = 0;
                 }
 
-                LastWhaleTextureNameList Urh = (LastWhaleTextureNameList)nWhaleDrawTexture;
-                LastWhaleSprite.spriteName = Urh.ToString();
+                LastWhaleTextureNameList FrameName = (LastWhaleTextureNameList)nWhaleDrawTexture;
+                LastWhaleSprite.spriteName = FrameName.ToString();
                 LastWhaleSprite.MakePixelPerfect();
             }
         }
@@ -1779,24 +1753,24 @@ public class UIMainGame : MonoBehaviour
         if( bWhaleMoving == true )
         {
             Vector3 PetPos = LastWhaleObject.transform.localPosition;
-            float fDeltaTime = 0;
+            float fMoveDistance = 0;
             if( bSetLastpang == true )
             {
-                fDeltaTime = 440 * Time.smoothDeltaTime;
+                fMoveDistance = 440 * Time.smoothDeltaTime;
             }
             else if( MainRootScript.bDefenseMode == true )
             {
-                fDeltaTime = 180 * Time.smoothDeltaTime;
+                fMoveDistance = 180 * Time.smoothDeltaTime;
             }
             else if( PuzzleManagerScript.bFeverWhale == true )
             {
-                fDeltaTime = 340 * Time.smoothDeltaTime;
+                fMoveDistance = 340 * Time.smoothDeltaTime;
             }
             else
             {
-                fDeltaTime = 240 * Time.smoothDeltaTime;
+                fMoveDistance = 240 * Time.smoothDeltaTime;
             }
-            PetPos -= vecWhaleLastPos * fDeltaTime;
+            PetPos -= vecWhaleLastPos * fMoveDistance;
             LastWhaleObject.transform.localPosition = PetPos;
 
             Vector3 TargetPos = new Vector3( 480, -167, 0 ); 
@@ -1912,8 +1886,8 @@ public class UIMainGame : MonoBehaviour
                         nWhaleDrawTexture = 0;
                     }
 
-                    LastKillerWhaleSpinTextureNameList Urh = ( LastKillerWhaleSpinTextureNameList )nWhaleDrawTexture;
-                    LastKWhaleSprite.spriteName = Urh.ToString();
+                    LastKillerWhaleSpinTextureNameList FrameName = ( LastKillerWhaleSpinTextureNameList )nWhaleDrawTexture;
+                    LastKWhaleSprite.spriteName = FrameName.ToString();
                     LastKWhaleSprite.MakePixelPerfect();
                 }
                 else
@@ -1929,8 +1903,8 @@ public class UIMainGame : MonoBehaviour
                         nWhaleDrawTexture = 0;
                     }
 
-                    LastKillerWhaleTextureNameList Urh = ( LastKillerWhaleTextureNameList )nWhaleDrawTexture;
-                    LastKWhaleSprite.spriteName = Urh.ToString();
+                    LastKillerWhaleTextureNameList FrameName = ( LastKillerWhaleTextureNameList )nWhaleDrawTexture;
+                    LastKWhaleSprite.spriteName = FrameName.ToString();
                     LastKWhaleSprite.MakePixelPerfect();
                 }
             }
@@ -1945,32 +1919,32 @@ public class UIMainGame : MonoBehaviour
             Vector3 PetPos2 = LastWhaleObject2.transform.localPosition;
             
             // 비쥬얼상 파이어 보다 살짝 늦게 나가도록 조정.
-            float fDeltaTime = 0;
+            float fMoveDistance = 0;
             if( bSetLastpang == true )
             {
-                fDeltaTime = 440 * Time.smoothDeltaTime;
+                fMoveDistance = 440 * Time.smoothDeltaTime;
             }
             else if( MainRootScript.bDefenseMode == true )
             {
-                fDeltaTime = 240 * Time.smoothDeltaTime;
+                fMoveDistance = 240 * Time.smoothDeltaTime;
             }
             else if( PuzzleManagerScript.bFeverWhale == true )
             {
-                fDeltaTime = 340 * Time.smoothDeltaTime;
+                fMoveDistance = 340 * Time.smoothDeltaTime;
             }
             else
             {
-                fDeltaTime = 340 * Time.smoothDeltaTime;
+                fMoveDistance = 340 * Time.smoothDeltaTime;
             }
 
-            PetPos -= vecWhaleLastPos * fDeltaTime;
+            PetPos -= vecWhaleLastPos * fMoveDistance;
             LastWhaleObject.transform.localPosition = PetPos;
 
             // The second shark moves only on the board and only while PuzzleManager's bLastShark
             // is false.
             if( MainRootScript.bDefenseMode == false && PuzzleManagerScript.bLastShark == false )
             {
-                PetPos2 -= vecWhaleLastPos2 * fDeltaTime;
+                PetPos2 -= vecWhaleLastPos2 * fMoveDistance;
                 LastWhaleObject2.transform.localPosition = PetPos2;
             }
 
@@ -1996,10 +1970,8 @@ public class UIMainGame : MonoBehaviour
             {
                 // A return pass mirrors the target through the origin. (480,-217) becomes
                 // (-480,217), matching where the return pass starts.
-                Vector3 vtemp = TargetPos;
-                vtemp.x *= -1;
-                vtemp.y *= -1;
-                TargetPos = vtemp;
+                TargetPos.x *= -1;
+                TargetPos.y *= -1;
             }
 
             // 타겟위치에 약간의 오차로 끝트머리까지 가게 조정.
@@ -2117,10 +2089,10 @@ public class UIMainGame : MonoBehaviour
                     nWhaleDrawTexture = 0;
                 }
 
-                LastSharkTextureNameList Urh = ( LastSharkTextureNameList )nWhaleDrawTexture;
-                LastSharkSprite.spriteName = Urh.ToString();
+                LastSharkTextureNameList FrameName = ( LastSharkTextureNameList )nWhaleDrawTexture;
+                LastSharkSprite.spriteName = FrameName.ToString();
                 LastSharkSprite.MakePixelPerfect();
-                LastSharkSprite2.spriteName = Urh.ToString();
+                LastSharkSprite2.spriteName = FrameName.ToString();
                 LastSharkSprite2.MakePixelPerfect();
             }
         }
@@ -2131,24 +2103,24 @@ public class UIMainGame : MonoBehaviour
         if( bWhaleMoving == true )
         {
             Vector3 PetPos = LastWhaleObject.transform.localPosition;
-            float fDeltaTime = 0;
+            float fMoveDistance = 0;
             if( bSetLastpang == true )
             {
-                fDeltaTime = 440 * Time.smoothDeltaTime;
+                fMoveDistance = 440 * Time.smoothDeltaTime;
             }
             else if( MainRootScript.bDefenseMode == true )
             {
-                fDeltaTime = 180 * Time.smoothDeltaTime;
+                fMoveDistance = 180 * Time.smoothDeltaTime;
             }
             else if( PuzzleManagerScript.bFeverWhale == true )
             {
-                fDeltaTime = 340 * Time.smoothDeltaTime;
+                fMoveDistance = 340 * Time.smoothDeltaTime;
             }
             else
             {
-                fDeltaTime = 240 * Time.smoothDeltaTime;
+                fMoveDistance = 240 * Time.smoothDeltaTime;
             }
-            PetPos -= vecWhaleLastPos * fDeltaTime;
+            PetPos -= vecWhaleLastPos * fMoveDistance;
             LastWhaleObject.transform.localPosition = PetPos;
 
             Vector3 TargetPos = new Vector3( 0, 800, 0 );
@@ -2283,8 +2255,8 @@ public class UIMainGame : MonoBehaviour
                     nWhaleDrawTexture = 0;
                 }
 
-                LastMantaRaySpinTextureNameList Urh = ( LastMantaRaySpinTextureNameList )nWhaleDrawTexture;
-                LastMantaRaySprite.spriteName = Urh.ToString();
+                LastMantaRaySpinTextureNameList FrameName = ( LastMantaRaySpinTextureNameList )nWhaleDrawTexture;
+                LastMantaRaySprite.spriteName = FrameName.ToString();
                 LastMantaRaySprite.MakePixelPerfect();
             }
         }
@@ -2459,8 +2431,7 @@ public class UIMainGame : MonoBehaviour
             {
                 if( PuzzleManagerScript.dicPuzzleObject.ContainsKey( i ) )
                 {
-                    GamePuzzleScript Do = PuzzleManagerScript.dicPuzzleObject[i].GetComponent<GamePuzzleScript>();
-                    Do.FeverTime = true;
+                    PuzzleManagerScript.dicPuzzleObject[i].GetComponent<GamePuzzleScript>().FeverTime = true;
                 }
             }
         }
@@ -2471,7 +2442,7 @@ public class UIMainGame : MonoBehaviour
         // The gauge is score / BoomStartScore. Higher fill speeds up the urchin animation.
         // Example: 300 / 500 = 0.6, which gives a frame every 0.030 s. At 0.8 or more it is 0.010
         // s.
-        fBoomBarValue = (float)nScore / (float)GameDataManagerScript.BoomStartScore;
+        fBoomBarValue = (float)nScore / GameDataManagerScript.BoomStartScore;
 
         if(fBoomBarValue >= 0.8f)
         {
@@ -2628,9 +2599,7 @@ public class UIMainGame : MonoBehaviour
         {
             if( MainRootScript.MainGameEventReason == MainRoot.MainGameEventChangeReason.StartGame )
             {
-                GameObject GUISoundObject = GameObject.Find("GUISound");
-                GUISound GUISoundScript = GUISoundObject.GetComponent<GUISound>();
-                GUISoundScript.UIButtonSound();
+                GameObject.Find("GUISound").GetComponent<GUISound>().UIButtonSound();
 
                 GUIManagerScript.OpenMainMenuPopup();
             }
@@ -2713,8 +2682,8 @@ public class UIMainGame : MonoBehaviour
             }
 
             nUrchinDrawTexture = 0;
-            NormalUrchinTextureNameList Urh = ( NormalUrchinTextureNameList )nUrchinDrawTexture;
-            InGameBoomSprite.spriteName = Urh.ToString();
+            NormalUrchinTextureNameList FrameName = ( NormalUrchinTextureNameList )nUrchinDrawTexture;
+            InGameBoomSprite.spriteName = FrameName.ToString();
             InGameBoomSprite.MakePixelPerfect();
             // MakePixelPerfect sets the sprite to its native size, so the 0.8 shrink must come
             // after it every time the sprite changes.
@@ -2802,8 +2771,8 @@ public class UIMainGame : MonoBehaviour
                         }
 
                         nUrchinDrawTexture = 0;
-                        NormalUrchinTextureNameList Urh = ( NormalUrchinTextureNameList )nUrchinDrawTexture;
-                        InGameBoomSprite.spriteName = Urh.ToString();
+                        NormalUrchinTextureNameList FrameName = ( NormalUrchinTextureNameList )nUrchinDrawTexture;
+                        InGameBoomSprite.spriteName = FrameName.ToString();
                         InGameBoomSprite.MakePixelPerfect();
                         Vector3 vecScale2 = InGameBoomSprite.transform.localScale;
                         vecScale2.x *= 0.8f;
@@ -2881,8 +2850,8 @@ public class UIMainGame : MonoBehaviour
                         }
 
                         nUrchinDrawTexture = 0;
-                        NormalUrchinTextureNameList Urh = ( NormalUrchinTextureNameList )nUrchinDrawTexture;
-                        InGameBoomSprite.spriteName = Urh.ToString();
+                        NormalUrchinTextureNameList FrameName = ( NormalUrchinTextureNameList )nUrchinDrawTexture;
+                        InGameBoomSprite.spriteName = FrameName.ToString();
                         InGameBoomSprite.MakePixelPerfect();
                         Vector3 vecScale2 = InGameBoomSprite.transform.localScale;
                         vecScale2.x *= 0.8f;
@@ -2965,14 +2934,12 @@ public class UIMainGame : MonoBehaviour
 
     UISprite GetSpriteObjectComponent(string ObjectName)
     {
-        GameObject TempObject = GameObject.Find(ObjectName);
-        return TempObject.GetComponent<UISprite>();
+        return GameObject.Find(ObjectName).GetComponent<UISprite>();
     }
 
     UILabel GetLabelObjectComponent(string ObjectName)
     {
-        GameObject TempObject = GameObject.Find(ObjectName);
-        return TempObject.GetComponent<UILabel>();
+        return GameObject.Find(ObjectName).GetComponent<UILabel>();
     }
     /// <summary>
     /// Drops the scene references so the destroyed UI is not held. Not every reference is cleared
@@ -3228,8 +3195,8 @@ public class UIMainGame : MonoBehaviour
         InGameBoomFrontSprite = GetSpriteObjectComponent("InGameBoomFrontSprite");
         InGameBoomArrowSprite = GetSpriteObjectComponent("InGameBoomArrowSprite");
         InGameBoomSprite = GetSpriteObjectComponent("InGameBoomSprite");
-        NormalUrchinTextureNameList Urh = (NormalUrchinTextureNameList)nUrchinDrawTexture;
-        InGameBoomSprite.spriteName = Urh.ToString();
+        NormalUrchinTextureNameList FrameName = (NormalUrchinTextureNameList)nUrchinDrawTexture;
+        InGameBoomSprite.spriteName = FrameName.ToString();
         InGameBoomSprite.MakePixelPerfect();
         Vector3 vecScale = InGameBoomSprite.transform.localScale;
         vecScale.x *= 0.8f;
@@ -3375,8 +3342,7 @@ public class UIMainGame : MonoBehaviour
 
         }
 
-        GameObject Temp = GameObject.Find("InGameBomeBarSprite");
-        InGameBomeBarSprite = Temp.GetComponent<UISprite>();
+        InGameBomeBarSprite = GameObject.Find("InGameBomeBarSprite").GetComponent<UISprite>();
         InGameBomeBarSprite.fillAmount = 0;
 
         Vector3 vecTemp = new Vector3(0, 0, 1);
