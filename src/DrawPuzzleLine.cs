@@ -57,11 +57,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 	/// </summary>
 	void Start () {
 
-		GameObject MainRoot = GameObject.Find ("MainRoot");
-		MainRootScript = MainRoot.GetComponent<MainRoot> ();
+		MainRootScript = GameObject.Find ("MainRoot").GetComponent<MainRoot> ();
 
-		GameObject PuzzleManager = GameObject.Find ("PuzzleManager");
-		PuzzleManagerScript = PuzzleManager.GetComponent<PuzzleManager> ();
+		PuzzleManagerScript = GameObject.Find ("PuzzleManager").GetComponent<PuzzleManager> ();
 
 		SetLine ();
 	}
@@ -269,10 +267,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 						// Turns the id back into array indices: column = id / PuzzleHeight, row =
 						// id % PuzzleHeight. Example with PuzzleHeight 7: id 17 gives column 2,
 						// row 3.
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos1 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos1 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						// In every sector, matched or not, the free end slot at index is pinned to
 						// the current centre.
 						linePoints[index] = DrawLineCenterPos;
@@ -295,10 +292,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos1 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos1 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -320,10 +316,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos1 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos1 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -372,10 +367,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						
 						linePoints[index] = DrawLineCenterPos;
@@ -397,10 +391,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						
 						linePoints[index] = DrawLineCenterPos;
@@ -421,10 +414,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -444,10 +436,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -467,10 +458,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos2 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -514,10 +504,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos3 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos3 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -537,10 +526,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos3 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos3 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -560,10 +548,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos3 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos3 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -606,10 +593,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						
 						linePoints[index] = DrawLineCenterPos;
@@ -630,10 +616,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						
 						linePoints[index] = DrawLineCenterPos;
@@ -654,10 +639,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -679,10 +663,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -703,10 +686,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos4 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -749,10 +731,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos5 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos5 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -772,10 +753,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos5 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos5 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -795,10 +775,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos5 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos5 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 						
@@ -841,10 +820,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -864,10 +842,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -889,10 +866,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -913,10 +889,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -936,10 +911,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos6 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -981,10 +955,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos7 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos7 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1005,10 +978,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos7 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos7 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1029,10 +1001,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos7 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos7 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1075,10 +1046,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1099,10 +1069,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1123,10 +1092,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1147,10 +1115,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1171,10 +1138,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos8 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1218,10 +1184,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 						
 						
 						linePoints[index] = DrawLineCenterPos;
@@ -1242,10 +1207,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						
 
@@ -1267,10 +1231,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1290,10 +1253,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1313,10 +1275,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1337,10 +1298,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1361,10 +1321,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1384,10 +1343,9 @@ public class DrawPuzzleLine : MonoBehaviour {
 					if(!isDestroy && nPuzzleID != -1 && nPuzzleID == nSelectedPuzzleID)
 					{
 						
-						int n1, n2;
-						n1 = nTarget / PuzzleManagerScript.PuzzleHeight;
-						n2 = nTarget % PuzzleManagerScript.PuzzleHeight;
-						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [n1, n2];
+						int nColumn = nTarget / PuzzleManagerScript.PuzzleHeight;
+						int nRow = nTarget % PuzzleManagerScript.PuzzleHeight;
+						PrevPos9 = PuzzleManagerScript.vecPuzzleLinePosition [nColumn, nRow];
 
 						linePoints[index] = DrawLineCenterPos;
 
@@ -1440,8 +1398,8 @@ public class DrawPuzzleLine : MonoBehaviour {
 	float getAngle(Vector2 a, Vector2 b) {
 		float angle_x = b.x - a.x;
 		float angle_y = b.y - a.y;
-		float degree = Mathf.Atan2 (angle_x, angle_y);
-		float angle = degree * 180 / Mathf.PI;
+		float radian = Mathf.Atan2 (angle_x, angle_y);
+		float angle = radian * 180 / Mathf.PI;
 			
 		return angle;
 	}
