@@ -976,7 +976,7 @@ public class GamePuzzleScript : MonoBehaviour
 
             if (bSorting == false)
             {
-                TweenPosition tweenPos = TweenPosition.Begin(transform.gameObject, 0.1f, vcLastPositon);
+                TweenPosition.Begin(transform.gameObject, 0.1f, vcLastPositon);
             }
             else
             {

@@ -117,8 +117,7 @@ public class InGameEffect : MonoBehaviour
 				fRotValue -= fRotSpeed * fDeltaTime;
 				if(fRotValue >= 360.0f)		fRotValue = 360.0f;
 				else if(fRotValue < 0.0f)	fRotValue = 360.0f;
-				Quaternion Quater = Quaternion.Euler(0, 0, fRotValue);
-				EffectSprite.transform.localRotation = Quater;
+				EffectSprite.transform.localRotation = Quaternion.Euler(0, 0, fRotValue);
 			}
 
 			if(transform.localPosition.y <= -500)	Release();

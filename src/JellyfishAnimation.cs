@@ -41,8 +41,8 @@ public class JellyfishAnimation : MonoBehaviour
 				fDealySec = 0.0f;
 				nDrawTexture += 1;
 				if(nDrawTexture >= (int)PuzzleJellyfishTextureNameList.TotalCount)	nDrawTexture = 0;
-				PuzzleJellyfishTextureNameList ObstacleTextureName = (PuzzleJellyfishTextureNameList)nDrawTexture;
-				JellyfishSprite.spriteName = ObstacleTextureName.ToString();
+				PuzzleJellyfishTextureNameList FrameName = (PuzzleJellyfishTextureNameList)nDrawTexture;
+				JellyfishSprite.spriteName = FrameName.ToString();
 				JellyfishSprite.MakePixelPerfect();
 			}
 		}
@@ -54,8 +54,8 @@ public class JellyfishAnimation : MonoBehaviour
 				fDealySec = 0.0f;
 				nDrawTexture += 1;
 				if(nDrawTexture >= (int)PuzzleJellyfishTextureNameList.TotalCount)	nDrawTexture = 0;
-				PuzzleJellyfishTextureNameList ObstacleTextureName = (PuzzleJellyfishTextureNameList)nDrawTexture;
-				JellyfishSprite.spriteName = ObstacleTextureName.ToString();
+				PuzzleJellyfishTextureNameList FrameName = (PuzzleJellyfishTextureNameList)nDrawTexture;
+				JellyfishSprite.spriteName = FrameName.ToString();
 				JellyfishSprite.MakePixelPerfect();
 			}
 		}
@@ -90,11 +90,10 @@ public class JellyfishAnimation : MonoBehaviour
 		float fRotation = Mathf.Atan2(vcGoalPos.y * vcStartPos.x - vcStartPos.y * vcGoalPos.x, vcGoalPos.y * vcGoalPos.x - vcStartPos.y * vcStartPos.x);
 		fRotation *= 2.0f;
 
-		Quaternion quater = Quaternion.Euler(0, 0, -fRotation);
-		transform.localRotation = quater;
+		transform.localRotation = Quaternion.Euler(0, 0, -fRotation);
 		nDrawTexture = 0;
-		PuzzleJellyfishTextureNameList ObstacleTextureName = (PuzzleJellyfishTextureNameList)nDrawTexture;
-		JellyfishSprite.spriteName = ObstacleTextureName.ToString();
+		PuzzleJellyfishTextureNameList FrameName = (PuzzleJellyfishTextureNameList)nDrawTexture;
+		JellyfishSprite.spriteName = FrameName.ToString();
 		JellyfishSprite.MakePixelPerfect();
 		JellyfishSprite.enabled = true;
 		AniDealyTime = Random.Range(0.02f,0.05f);

@@ -375,11 +375,11 @@ public class PuzzleItemEffectScript : MonoBehaviour
 		}
 		else if(SetDamage == true || SetTime == true)
 		{
-			TweenScale ScaleTween = TweenScale.Begin(PuzzleItemObject, 0.4f, Vector3.one);
+			TweenScale.Begin(PuzzleItemObject, 0.4f, Vector3.one);
 		}
 		else
 		{
-			TweenScale ScaleTween = TweenScale.Begin(PuzzleItemObject, 0.4f, new Vector3(0.6f, 0.6f, 1.0f));
+			TweenScale.Begin(PuzzleItemObject, 0.4f, new Vector3(0.6f, 0.6f, 1.0f));
 		}
 	}
 	
@@ -413,8 +413,8 @@ public class PuzzleItemEffectScript : MonoBehaviour
 		
 		Vector3 vecPos = UIPuzzleDamageLabel.transform.localPosition;
 		vecPos.y = 250.0f;
-		TweenPosition PositionTween = TweenPosition.Begin(UIPuzzleDamageLabel.gameObject, 1.0f, vecPos);
-		TweenAlpha AlphaTween = TweenAlpha.Begin(UIPuzzleDamageLabel.gameObject, 1.0f, 0.0f);
+		TweenPosition.Begin(UIPuzzleDamageLabel.gameObject, 1.0f, vecPos);
+		TweenAlpha.Begin(UIPuzzleDamageLabel.gameObject, 1.0f, 0.0f);
 		if(BubbleColor % 4 == 1)
 		{
 			UIPuzzleSubParticleEffect.transform.localScale = Vector3.one * 0.75f;

@@ -64,10 +64,9 @@ public class UILevelUp : MonoBehaviour {
 			//----------------------------------------------------------
 			// 회전하는 광선의 Sprite은 z축을 기준으로 회전한다
 			//----------------------------------------------------------
-			Quaternion 	QuatValue 		= Quaternion.Euler(0,0,fRotValue);								// Rotation Value
 			// Only valid while bResultShine is true, since LevelUpShineSprite is null before
 			// SetLevelUpPage and after DestroyLevelUpPage.
-			LevelUpShineSprite.transform.localRotation	= QuatValue;										// Result Shine Sprite
+			LevelUpShineSprite.transform.localRotation	= Quaternion.Euler(0,0,fRotValue);										// Result Shine Sprite
 		}
 	}
 	
@@ -243,8 +242,7 @@ public class UILevelUp : MonoBehaviour {
 
 		// Applies the zero angle immediately, so the sprite does not show the previous angle
 		// before the first Update.
-		Quaternion 	QuatValue 				= Quaternion.Euler( 0,0,0 );
-		LevelUpShineSprite.transform.localRotation	= QuatValue;
+		LevelUpShineSprite.transform.localRotation	= Quaternion.Euler( 0,0,0 );
 		
 		//===============================================
 		//  UI Voice Label Sound											   

@@ -2568,7 +2568,7 @@ public class UIMainGame : MonoBehaviour
 
     public void OnFeverScale()
     {
-        TweenScale ts = TweenScale.Begin(InGameFeverObject, 0.15f, new Vector3(1, 1, 1));
+        TweenScale.Begin(InGameFeverObject, 0.15f, new Vector3(1, 1, 1));
     }
 
     public void OnLinkScale()
@@ -2589,7 +2589,7 @@ public class UIMainGame : MonoBehaviour
 
     public void OnComboScale()
     {
-        TweenScale ts = TweenScale.Begin(InGameComboObject, 0.15f, new Vector3(1, 1, 1));
+        TweenScale.Begin(InGameComboObject, 0.15f, new Vector3(1, 1, 1));
     }
 
     public void OnPauseClick()

@@ -30,8 +30,7 @@ public class UIMedal : MonoBehaviour {
 	
 	private UISprite GetSpriteObjectComponent( string ObjectName )
 	{
-		GameObject CurrentObject = GameObject.Find( ObjectName );
-		return CurrentObject.GetComponent( "UISprite" ) as UISprite;
+		return GameObject.Find( ObjectName ).GetComponent( "UISprite" ) as UISprite;
 	}
 	
 	void Start ()
@@ -68,8 +67,7 @@ public class UIMedal : MonoBehaviour {
 				fRotValue = 360.0f;
 			}
 			
-			Quaternion values	= Quaternion.Euler(0,0,fRotValue);
-			MedalShineBGSprite.transform.localRotation= values;
+			MedalShineBGSprite.transform.localRotation= Quaternion.Euler(0,0,fRotValue);
 			
 			// Each sparkle has its own countdown. When it runs out, the sparkle moves to a random
 			// spot in its corner band and fades out, and the countdown restarts at 1.5s.
@@ -171,9 +169,9 @@ public class UIMedal : MonoBehaviour {
 		
 		// Moves the top and bottom bars back to their rest positions, undoing the offsets from
 		// SetMedalPage.
-		TweenPosition tweentopDown = TweenPosition.Begin (GameObject.Find ("MainSceneTopObject"), 0.15f, new Vector3(0.0f, 0.0f, 0.0f) );
+		TweenPosition.Begin (GameObject.Find ("MainSceneTopObject"), 0.15f, new Vector3(0.0f, 0.0f, 0.0f) );
 		
-		TweenPosition tweentopDown2 = TweenPosition.Begin (GameObject.Find ("MainSceneBottomObject"), 0.15f, new Vector3(0.0f, 0.0f, 0.0f) );
+		TweenPosition.Begin (GameObject.Find ("MainSceneBottomObject"), 0.15f, new Vector3(0.0f, 0.0f, 0.0f) );
 	}
 	
 	void SetMedal()
@@ -208,9 +206,9 @@ public class UIMedal : MonoBehaviour {
 		MainRootScript.SetFadeOutBGM(0.1f);
 		
 		// Slides the top bar up by 85 and the bottom bar down by 190 to make room for the medal.
-		TweenPosition tweentopDown = TweenPosition.Begin (GameObject.Find ("MainSceneTopObject"), 0.15f, new Vector3(0.0f, 85.0f, 0.0f) );
+		TweenPosition.Begin (GameObject.Find ("MainSceneTopObject"), 0.15f, new Vector3(0.0f, 85.0f, 0.0f) );
 		
-		TweenPosition tweentopDown2 = TweenPosition.Begin (GameObject.Find ("MainSceneBottomObject"), 0.15f, new Vector3(0.0f, -190.0f, 0.0f) );
+		TweenPosition.Begin (GameObject.Find ("MainSceneBottomObject"), 0.15f, new Vector3(0.0f, -190.0f, 0.0f) );
 		
 		// Object Assign.
 		MedalCloseObject			= GameObject.Find("MedalCloseObject");
@@ -236,8 +234,7 @@ public class UIMedal : MonoBehaviour {
 		fShineSpeed	 		= 40.0f;
 		fRotValue 			= 0.0f;
 		
-		Quaternion values	= Quaternion.Euler(0,0,0);
-		MedalShineBGSprite.transform.localRotation= values;
+		MedalShineBGSprite.transform.localRotation= Quaternion.Euler(0,0,0);
 		
 		GUIVoiceSound MainVoiceSound = GameObject.Find ("GUIVoiceSound").GetComponent( typeof(GUIVoiceSound)) as GUIVoiceSound;
 			MainVoiceSound.InGameComboSound(2);

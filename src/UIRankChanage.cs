@@ -80,9 +80,9 @@ public class UIRankChanage : MonoBehaviour
 			//UI 초기화
 			// Slides the main scene top and bottom bars back to the origin, undoing the offsets of
 			// 85 and -190 applied in SetRankChangePage.
-			TweenPosition TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneTopObject"), 0.15f, new Vector3(0, 0, 0));
+			TweenPosition.Begin(GameObject.Find("MainSceneTopObject"), 0.15f, new Vector3(0, 0, 0));
 			
-			TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, 0, 0));
+			TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, 0, 0));
 			
 		 	MainRootScript.PlayBGM(true, 0.4f);  
 						
@@ -154,11 +154,11 @@ public class UIRankChanage : MonoBehaviour
 	
 	public void OnDiffEnd()
 	{		
-		TweenPosition Tween = TweenPosition.Begin(DiffOrderObject, 0.5f, new Vector3(0, -31, 0));
+		TweenPosition.Begin(DiffOrderObject, 0.5f, new Vector3(0, -31, 0));
 	}
 	public void OnMyEnd()
 	{		
-		TweenPosition Tween = TweenPosition.Begin(MyOrderObject, 0.5f, new Vector3(0, 138, 0));
+		TweenPosition.Begin(MyOrderObject, 0.5f, new Vector3(0, 138, 0));
 	}
 	
 	
@@ -223,9 +223,9 @@ public class UIRankChanage : MonoBehaviour
 		//UI 초기화	
 		// Pushes the top bar up by 85 and the bottom bar down by 190 to make room; closing moves
 		// them back to zero.
-		TweenPosition TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneTopObject"), 0.15f, new Vector3(0, 85, 0));
+		TweenPosition.Begin(GameObject.Find("MainSceneTopObject"), 0.15f, new Vector3(0, 85, 0));
 		
-		TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, -190, 0));
+		TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, -190, 0));
 		  
 		//순위 표시
 		RankChangeCloseObject = GameObject.Find("RankChangeCloseObject");

@@ -312,8 +312,8 @@ public class UIResult : MonoBehaviour
 					{
 						GoldPlusSprite.enabled = true;
 						
-						TweenPosition TweenPos = TweenPosition.Begin(GoldPlusSprite.gameObject, 1, new Vector3(10, -40, 0));
-						TweenAlpha Tween = TweenAlpha.Begin(GoldPlusSprite.gameObject, 1, 0); 
+						TweenPosition.Begin(GoldPlusSprite.gameObject, 1, new Vector3(10, -40, 0));
+						TweenAlpha.Begin(GoldPlusSprite.gameObject, 1, 0); 
 					}
 					
 					AddGoldLabel.text = DrawAddGold.ToString();
@@ -349,8 +349,8 @@ public class UIResult : MonoBehaviour
 					{
 						ExpPlusSprite.enabled = true;
 						
-						TweenPosition TweenPos = TweenPosition.Begin(ExpPlusSprite.gameObject, 1, new Vector3(10, -80, 0));
-						TweenAlpha Tween = TweenAlpha.Begin(ExpPlusSprite.gameObject, 1, 0);
+						TweenPosition.Begin(ExpPlusSprite.gameObject, 1, new Vector3(10, -80, 0));
+						TweenAlpha.Begin(ExpPlusSprite.gameObject, 1, 0);
 					}
 					AddExpLabel.text = DrawAddExp.ToString();
 				}
@@ -392,8 +392,8 @@ public class UIResult : MonoBehaviour
 					{
 						ScorePlusSprite.enabled = true;
 						
-						TweenPosition TweenPos = TweenPosition.Begin(ScorePlusSprite.gameObject, 1, new Vector3(50, 130, 0));
-						TweenAlpha Tween = TweenAlpha.Begin(ScorePlusSprite.gameObject, 1, 0);
+						TweenPosition.Begin(ScorePlusSprite.gameObject, 1, new Vector3(50, 130, 0));
+						TweenAlpha.Begin(ScorePlusSprite.gameObject, 1, 0);
 					}
 				}
 			}
@@ -642,7 +642,7 @@ public class UIResult : MonoBehaviour
 	public void SetResultPopupPage()
 	{			
 		//UI 초기화	
-		TweenPosition TweenPos = TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, -190, 0));
+		TweenPosition.Begin(GameObject.Find("MainSceneBottomObject"), 0.15f, new Vector3(0, -190, 0));
 		
 		fUpdateResultScoring = 1.0f;
 		fResultExpUpdateDeltaTime = 0;
