@@ -90,7 +90,7 @@ public class GameShipScript : MonoBehaviour
     public bool bHitEffect;
     private float fHitDelaySecond;
 
-    private float fHelpDelaySecnond;
+    private float fHelpDelaySecond;
     private float fHelpTweenSecond = 2.0f;
 
     private float fBoomDelaySecond;
@@ -491,11 +491,11 @@ public class GameShipScript : MonoBehaviour
                 {
                     // The help bubble pops up every 5 s. OnHelpScale then pulses it, and it hides
                     // 2 s after that.
-                    fHelpDelaySecnond += Time.smoothDeltaTime;
-                    if(fHelpDelaySecnond >= 5)
+                    fHelpDelaySecond += Time.smoothDeltaTime;
+                    if(fHelpDelaySecond >= 5)
                     {
                         ShipHelpSprite.enabled = true;
-                        fHelpDelaySecnond = 0;
+                        fHelpDelaySecond = 0;
                         ShipHelpSprite.transform.localScale = Vector3.one;
                       
                         TweenScale tween = TweenScale.Begin(
@@ -643,19 +643,19 @@ public class GameShipScript : MonoBehaviour
         Vector3 vStartPos = new Vector3(-200 + (nRandom * 80), 110.0f, 0);
         Vector3 vEndPos = MainShipObject.transform.localPosition;
         vEndPos.y += 80;
-        Quaternion fToRotation;
+        Quaternion LaserRotation;
      
         if(vStartPos.x > vEndPos.x)
         {
             // The angle is measured from straight down. The side test picks the rotation
             // direction, because Vector3.Angle is unsigned.
-            fToRotation = Quaternion.Euler(0, 0, 180 - Vector3.Angle(Vector3.down, vEndPos - vStartPos));
+            LaserRotation = Quaternion.Euler(0, 0, 180 - Vector3.Angle(Vector3.down, vEndPos - vStartPos));
         }
         else
         {
-            fToRotation = Quaternion.Euler(0, 0, 180 + Vector3.Angle(Vector3.down, vEndPos - vStartPos));
+            LaserRotation = Quaternion.Euler(0, 0, 180 + Vector3.Angle(Vector3.down, vEndPos - vStartPos));
         }
-        LaserEffectSprite.transform.localRotation = fToRotation;
+        LaserEffectSprite.transform.localRotation = LaserRotation;
         float fDistance = (vEndPos - vStartPos).magnitude;
         // The beam is as long as the distance plus 40 px overlap. For example, a distance of 250
         // gives a height of 290.

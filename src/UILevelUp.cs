@@ -214,9 +214,9 @@ public class UILevelUp : MonoBehaviour {
 		//=====================================================================
 		// Level Up Facebook Image Operation 변수 초기화
 		//=====================================================================
-		LevelUpCloseObject				 	= GameObject.Find("LevelUpCloseObject") as GameObject;	
-		LevelUpBoastObject					= GameObject.Find("LevelUpBoastObject") as GameObject;	
-		LevelUpShineSprite					= GameObject.Find("LevelUpShineSprite") as GameObject;	
+		LevelUpCloseObject				 	= GameObject.Find("LevelUpCloseObject");	
+		LevelUpBoastObject					= GameObject.Find("LevelUpBoastObject");	
+		LevelUpShineSprite					= GameObject.Find("LevelUpShineSprite");	
 
 		LevelUpUserLabel					= GetLabelObjectComponent( "LevelUpUserLabel" );
 		LevelExpBonusLabel					= GetLabelObjectComponent( "LevelExpBonusLabel" );
